@@ -1,0 +1,21 @@
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+[ StructLayout (
+            LayoutKind.Sequential,
+            Size = 4)]
+[NativeCppClass]
+unsafe struct NativeHandle
+{
+    [SpecialName]
+    public static void Assign(NativeHandle* target, NativeHandle* source)
+    {
+        NativeWord.CloneHandle(target, source);
+    }
+
+    [SpecialName]
+    public static void Release(NativeHandle* handle)
+    {
+        NativeWord.FreeHandle(handle);
+    }
+}

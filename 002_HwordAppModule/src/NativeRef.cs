@@ -1,0 +1,20 @@
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+[StructLayout(
+    LayoutKind.Sequential,
+    Size = 4), NativeCppClass]
+unsafe struct NativeRef
+{
+    [SpecialName]
+    public static void Assign(NativeRef* target, NativeRef* source)
+    {
+        NativeWord.CloneHandleTo(target, source);
+    }
+
+    [SpecialName]
+    public static void Release(NativeRef* handle)
+    {
+        NativeWord.FreeHandleRef(handle);
+    }
+}

@@ -1,0 +1,20 @@
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+[StructLayout(
+    LayoutKind.Sequential,
+    Size = 4), NativeCppClass]
+unsafe struct NativeSlot
+{
+    [SpecialName]
+    public static void Assign(NativeSlot* target, NativeSlot* source)
+    {
+        NativeWord.CloneHandleRef(target, source);
+    }
+
+    [SpecialName]
+    public static void Release(NativeSlot* handle)
+    {
+        NativeWord.FreeHandleSlot(handle);
+    }
+}

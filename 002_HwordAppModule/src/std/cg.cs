@@ -1,0 +1,47 @@
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+namespace std
+{
+	[
+        StructLayout (
+                LayoutKind.Sequential,
+                Size = 4)]
+	[NativeCppClass]
+    unsafe struct ColorEffectHolder
+    {
+        [SpecialName]
+        public static void Assign(ColorEffectHolder* target, ColorEffectHolder* source)
+        {
+            Talretec.Shape.ColorEffect* imp = *(Talretec.Shape.ColorEffect**)source;
+            *(Talretec.Shape.ColorEffect**)source = null;
+            *(Talretec.Shape.ColorEffect**)target = imp;
+        }
+
+        [SpecialName]
+        public static void Release(ColorEffectHolder* holder)
+        {
+            NativeWord.DestroyColorEffect(holder);
+        }
+    }
+}
+
+[
+    StructLayout (
+            LayoutKind.Sequential,
+            Size = 4)]
+[NativeCppClass]
+unsafe public struct CTalretecStringW
+{
+    [SpecialName]
+    public static void Assign(CTalretecStringW* target, CTalretecStringW* source)
+    {
+        NativeWord.ConcatStringW(target, source);
+    }
+
+    [SpecialName]
+    public static void Release(CTalretecStringW* value)
+    {
+        NativeWord.DestroyStringW(value);
+    }
+}

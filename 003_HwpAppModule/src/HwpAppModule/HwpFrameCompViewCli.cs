@@ -1,0 +1,118 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using HwpEngineWrapper;
+
+namespace HwpAppModule
+{
+    public partial class HwpFrameCompViewCli : IHwpAppViewCli, IDisposable
+    {
+        private void Destruct()
+        {
+            this.bpa();
+        }
+
+        public unsafe void SetRuler(HwpRulerCli horzRulerCli, HwpRulerCli vertRulerCli)
+        {
+            if ((horzRulerCli != null) && (vertRulerCli != null))
+            {
+                Module1.SetViewRulers((CHFrameAppView*)this.m_Native, horzRulerCli.GetNative(), vertRulerCli.GetNative());
+            }
+        }
+
+        public unsafe void RefreshScrollBar()
+        {
+            Module1.RefreshView((CHFrameAppView*)this.m_Native);
+        }
+
+        public unsafe void OnVScroll(int command, int pos)
+        {
+            Module1.SetViewZoom((CHFrameAppView*)this.m_Native, command, pos);
+            Module1.ResetView((CHFrameAppView*)this.m_Native);
+        }
+
+        public unsafe void OnHScroll(int command, int pos)
+        {
+            Module1.SetViewScroll((CHFrameAppView*)this.m_Native, command, pos);
+            Module1.ResetView((CHFrameAppView*)this.m_Native);
+        }
+
+        public unsafe void ChangeMemoListView(HwpFrameCompViewCli newAppViewProxy)
+        {
+            Module1.CopyViewState((CHFrameAppView*)this.m_Native, newAppViewProxy.GetNative());
+        }
+
+        public virtual unsafe CHFrameAppView* GetNative()
+        {
+            return (CHFrameAppView*)this.m_Native;
+        }
+
+        public virtual HwpMarker GetMarker()
+        {
+            return this.m_Marker;
+        }
+
+        public virtual HwpViewProxy GetHwpView()
+        {
+            return this.m_View;
+        }
+
+        public virtual unsafe int GetContextID(int x, int y)
+        {
+            return Module1.SetViewSize((CHFrameAppView*)this.m_Native, x, y);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual unsafe bool OnContextMenu(IntPtr wParam, IntPtr lParam)
+        {
+            return Module1.SetViewOption((CHFrameAppView*)this.m_Native, (uint)wParam.ToInt32(), lParam.ToInt32()) == 1;
+        }
+
+        public virtual unsafe uint GetViewFlag()
+        {
+            return Module1.GetViewFlags((CHFrameAppView*)this.m_Native);
+        }
+
+        public virtual unsafe void SetViewFlagEx(uint flag, [MarshalAs(UnmanagedType.U1)] bool adjust)
+        {
+            Module1.SetViewFlags((CHFrameAppView*)this.m_Native, flag, adjust ? 1 : 0);
+        }
+
+        public unsafe void OnResized(int width, int height)
+        {
+            Module1.SetViewOrigin((CHFrameAppView*)this.m_Native, width, height);
+        }
+
+        public unsafe void UpdateRulerInfo()
+        {
+            Module1.ResetView((CHFrameAppView*)this.m_Native);
+        }
+
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (!disposing)
+            {
+                this.bpa();
+            }
+            else
+            {
+                this.Destruct();
+            }
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        private unsafe CHwpFrameCompView* m_Native;
+        private unsafe HwpAppViewSiteProxy* m_NativeSite;
+        private HwpAppDocProxy m_AppDoc;
+        private HwpFrameProxy m_Frame;
+        private HwpMarker m_Marker;
+        private HwpViewProxy m_View;
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.IO.Compression;
+using System.Reflection;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using EvriLor.Properties;
+using System.Windows.Interop;
+    
+    
+namespace EvriLor
+{
+    /// <summary>
+    /// Information.xaml에 대한 상호 작용 논리
+    /// </summary>
+    public partial class Information : Window
+    {
+        public Information()
+        {
+            InitializeComponent();
+            if (Properties.Resources.Culture.IetfLanguageTag == "ar-SA")
+            {
+                FlowDirection = FlowDirection.RightToLeft;
+            }
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            Check_Button.Content = Properties.Resources.Check_Button;
+
+            Version.Text = Properties.Resources.MainWindow_Title + " " + Properties.Resources.Version + " " + Assembly.GetExecutingAssembly().GetName().Version.ToString();
+
+            //Position
+            Left = MainWindow.TempWindow.Left + (MainWindow.TempWindow.ActualWidth / 2) - (this.ActualWidth / 2);
+            Top = MainWindow.TempWindow.Top + (MainWindow.TempWindow.ActualHeight / 2) - (this.ActualHeight / 2);
+        }
+
+        private void Window_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            DragMove();
+        }
+
+        private void Update_Button_Click(object sender, RoutedEventArgs e)
+        {
+            Hide();
+        }
+
+        private void Close_Button_MouseLeftButtonDown(object sender, RoutedEventArgs e)
+        {
+            this.Hide();
+        }
+
+        //For Button
+
+        #region Button Image Set
+        private void Button_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            BrushConverter MOver_Comm = new BrushConverter();
+            Button TitleBarButton = (Button)sender;
+
+            TitleBarButton.Background = (Brush)MOver_Comm.ConvertFrom("#FFE9EEFB");
+            TitleBarButton.BorderBrush = (Brush)MOver_Comm.ConvertFrom("#FF90A5DC");
+
+            var Type = TitleBarButton.Tag.ToString();
+
+            switch (Type)
+            {
+                case "Close":
+                    System.Drawing.Bitmap HoverButton = Properties.Resources.titlebutton_close_Hover;
+                    ButtonImageChange(HoverButton, "Close");
+                    break;
+            }
+        }
+
+        private void Button_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            BrushConverter MOver_Comm = new BrushConverter();
+            Button TitleBarButton = (Button)sender;
+
+            TitleBarButton.Background = (Brush)MOver_Comm.ConvertFrom("#FFFAFAFA");
+            TitleBarButton.BorderBrush = (Brush)MOver_Comm.ConvertFrom("#FFFAFAFA");
+
+            var Type = TitleBarButton.Tag.ToString();
+
+            switch (Type)
+            {
+                case "Close":
+                    System.Drawing.Bitmap HoverButton = Properties.Resources.titlebutton_close;
+                    ButtonImageChange(HoverButton, "Close");
+                    break;
+            }
+        }
+
+        private void ButtonImageChange(System.Drawing.Bitmap ChangeImage, string Type)
+        {
+            IntPtr hBitmap = ChangeImage.GetHbitmap();
+            ImageSource picture = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+
+            switch (Type)
+            {
+                case "Close":
+                    Close_Image.Source = picture;
+                    break;
+            }
+        }
+        #endregion
+    }
+}

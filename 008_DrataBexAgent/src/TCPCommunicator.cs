@@ -1,0 +1,736 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.IO;
+using System.Threading;
+using System.Net;
+using System.Net.Sockets;
+using System.Net.Mime;
+using System.Threading.Tasks;
+using DrataBex.Contract;
+using DrataBex.Host.Contract; //already added in reference.
+
+namespace DrataBex.Agent
+{
+    public class TCPCommunicator : INetWorkCommunicate
+    {
+        // The following code contains field and property definitions...
+        private Thread          mTCPAcceptThread;
+        private Thread          mTCPConnectedThread;
+        private TcpListener     mListener;
+        private Socket          mSocket;
+        private MainFrame       mFrame;
+
+        public TCPCommunicator(MainFrame frame)
+        {
+            mFrame = frame;
+        }
+
+        public bool Init()
+        {
+            string mIPAddress = Constants.GetIPAddress();
+            if (string.IsNullOrEmpty(mIPAddress) || (!mIPAddress.StartsWith("W") && !mIPAddress.StartsWith("E")))
+                return false;
+
+            try
+            {
+                IPAddress ipAd = IPAddress.Parse(mIPAddress.Substring(1));
+
+                /* Initializes the Listener */
+                mListener = new TcpListener(ipAd, 7779);
+
+                /* Start Listeneting at the specified port */
+                mListener.Start();
+
+                Console.WriteLine("The server IP address is " + mListener.LocalEndpoint);
+                Console.WriteLine("Waiting for TCP connection...");
+
+                try
+                {
+                    /* Start Acceptting Thread */
+                    mTCPAcceptThread = new Thread(new ThreadStart(TCPAcceptThread));
+                    mTCPAcceptThread.Start();
+                    /* Update UI With the notify NetworkStatus */
+                    updateUI(ReceiveDataType.StatusNetwork, null, 0);
+                    NotifyNetworkStatusAll((int)SocketStatus.Listen);
+                    return true;
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("\n" + ex.ToString());
+                    updateUI(ReceiveDataType.StatusNetwork, null, -1);
+                    NotifyNetworkStatusAll((int)SocketStatus.Error);
+                }
+                Disconnect(false);
+            }
+            catch (Exception e)
+            {
+                DrataBexEventLog.Fatal("InitTCP: " + e);
+                updateUI(ReceiveDataType.StatusNetwork, null, (int)SocketStatus.Error);
+                NotifyNetworkStatusAll((int)SocketStatus.Error);
+            }
+            return false;
+        }
+
+        void TCPAcceptThread()
+        {
+            try
+            {
+                Socket client = mListener.AcceptSocket();
+                /* Update UI With the notify NetworkStatus */
+                updateUI(ReceiveDataType.StatusNetwork, null, (int)SocketStatus.Connected);
+                mListener.Stop();
+
+                /* Start Timer */
+                StartTimer();
+
+                if (client != null)
+                    connected(client);
+            }
+            catch (ThreadAbortException ex)
+            {
+                Console.WriteLine("\n" + ex.ToString());
+                DrataBexEventLog.Fatal("TCPAcceptThread " + ex);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("\n" + ex.ToString());
+                DrataBexEventLog.Fatal("TCPAcceptThread " + ex);
+            }
+        }
+
+        private void connected(Socket client)
+        {
+            Console.WriteLine("\nTCP Connected");
+            mSocket = client;
+            mTCPConnectedThread = new Thread(new ThreadStart(ConnectedThread));
+            mTCPConnectedThread.Start();
+        }
+
+        private void ConnectedThread()
+        {
+            if (mSocket != null)
+                ReadData(mSocket);
+            /* End */
+            if (mSocket != null)
+            {
+                mSocket.Close();
+                mSocket = null;
+            }
+        }
+
+        private void ReadData(Socket socket)
+        {
+            const String TOKEN = "&%=Z-%&";
+            const String TOKEN2 = "&%=X-%&";
+            const String TOKEN3 = "Drameza&%=Z-%&";
+
+            StringBuilder _stringBuilder = new StringBuilder();
+            String[] token;
+            String[] token3;
+            INetworkService nwService = null;
+            FileStream fileStream = null;
+            long fileLength = 0;
+            long readSize = 0;
+            String presentationName = null;
+            String realDocName = null;
+            String fileName = null;
+            String function = null;
+            bool isAlreadyWriteData = false;
+            int dataLength = 0;
+            String numData = null;
+            String strConnState = null;
+            String subPacket = null;
+            int typeData = -1;
+            int loop = 0;
+            int restOffsetOfPacket = 0;
+
+            token = new String[] { TOKEN };
+            token3 = new String[] { TOKEN3 };
+
+            if (socket != null)
+            {
+                try
+                {
+                    /* Receive data from Client */
+                    byte[] data = new byte[8192];
+                    int totalBytes = 0;
+                    while (true)
+                    {
+                        try
+                        {
+                            totalBytes = socket.Receive(data);
+                            String str;
+                            String[] results;
+                            String[] results_arr;
+                            if (totalBytes > 0)
+                            {
+                                /* Reset the Timer Cnt */
+                                ResetTimer();
+
+                                str = (System.Text.Encoding.UTF8.GetString(data)).Trim('\0');
+
+                                if (str.StartsWith("Drameza"))
+                                {
+                                    results = str.Split(token, StringSplitOptions.None);
+                                    dataLength = Convert.ToInt32(results[1]); // 데이터 길이
+                                    function = results[2]; // 기능키
+                                    presentationName = results[3]; // 문서명
+                                    typeData = Convert.ToInt32(results[4]); // 데이터 타입
+
+                                    Encoding startEnc = Encoding.GetEncoding("ks_c_5601-1987");
+                                    byte[] startBytes = startEnc.GetBytes(str);
+                                    realDocName = startEnc.GetString(startBytes, 0, dataLength);
+                                    updateUI(ReceiveDataType.FileName, realDocName, 0);
+                                    fileLength = Convert.ToInt64(results[5]) + dataLength; // 원본파일 + 문서명
+                                    readSize = totalBytes;
+
+                                    nwService = FindChannel(function, typeData);
+                                    bool isResponded = false;
+                                    /* 통신 시작 또는 중지 */
+                                    if (typeData == NetworkCode.Start)
+                                    {
+                                        if (nwService != null)
+                                        {
+                                            if (_stringBuilder == null)
+                                            {
+                                                _stringBuilder = new StringBuilder();
+                                            }
+                                            else
+                                            {
+                                                _stringBuilder.Clear();
+                                            }
+                                            _stringBuilder.Append(Convert.ToString(NetworkCode.ResponseStartChannel));
+                                            _stringBuilder.Append(TOKEN2);
+                                            _stringBuilder.Append(Win32Api.GetFocusedWindowName());
+                                            _stringBuilder.Append(TOKEN2);
+                                            _stringBuilder.Append(Win32Api.GetActiveWindowTitle());
+                                            _stringBuilder.Append(TOKEN2);
+                                            this.WriteData(function, presentationName, _stringBuilder.ToString());
+                                            nwService.NotifyStatus((int)ConnStatus.ConnStatusOn, function, false);
+
+                                            isResponded = true;
+                                            _stringBuilder.Clear();
+                                        }
+                                        if (function == "HFK_VC")
+                                        {
+                                            NotifyNetworkStatusAllExcludeChannel(nwService, function, (int)SocketSubStatus.HiDisconnected);
+                                        }
+
+                                        if (!isResponded)
+                                        {
+                                            if (_stringBuilder == null)
+                                            {
+                                                _stringBuilder = new StringBuilder();
+                                            }
+                                            else
+                                            {
+                                                _stringBuilder.Clear();
+                                            }
+                                            _stringBuilder.Append(Convert.ToString(NetworkCode.ResponseStart));
+                                            _stringBuilder.Append(TOKEN2);
+                                            this.WriteData("", presentationName, _stringBuilder.ToString());
+                                            _stringBuilder.Clear();
+                                        }
+                                        isAlreadyWriteData = true;
+                                    }
+                                    else if (typeData == NetworkCode.Stop)
+                                    {
+                                        if (nwService != null)
+                                        {
+                                            if (_stringBuilder == null)
+                                            {
+                                                _stringBuilder = new StringBuilder();
+                                            }
+                                            else
+                                            {
+                                                _stringBuilder.Clear();
+                                            }
+                                            _stringBuilder.Append(Convert.ToString(NetworkCode.ResponseStop));
+                                            _stringBuilder.Append(TOKEN2);
+                                            this.WriteData(function, presentationName, _stringBuilder.ToString());
+                                            nwService.NotifyStatus((int)ConnStatus.ConnStatusOff, function, false);
+                                            _stringBuilder.Clear();
+                                        }
+                                        if (function == "HFK_VC")
+                                        {
+                                            NotifyNetworkStatusAll(function, (int)SocketSubStatus.HiDisconnected);
+                                        }
+                                    }
+                                    else if (typeData == NetworkCode.Interrupt)
+                                    {
+                                        if (nwService != null)
+                                        {
+                                            nwService.NotifyStatus((int)ConnStatus.ConnStatusOn, function, false);
+                                        }
+                                        if (function == "HFK_VC")
+                                        {
+                                            NotifyNetworkStatusAllExcludeChannel(nwService, function, (int)SocketSubStatus.HiDisconnected);
+                                        }
+                                        isAlreadyWriteData = true;
+                                    }
+                                    else if (typeData == NetworkCode.Finish)
+                                    {
+                                        if (function == "HFK_VC")
+                                        {
+                                            NotifyNetworkStatusAll(function, (int)SocketSubStatus.HiFinish);
+                                        }
+                                        isAlreadyWriteData = true;
+                                    }
+                                    else
+                                    {
+                                        numData = results[results.Length - 1];
+
+                                        fileName = "";
+
+                                        if (function == "HFK_VC")
+                                        {
+                                            isAlreadyWriteData = mFrame.mVCControl.handleMessage(nwService, realDocName, numData, getUrlOfChannel(nwService));
+
+                                            if (isAlreadyWriteData)
+                                            {
+                                                updateUI(ReceiveDataType.FrameUrl, realDocName, 0);
+                                            }
+                                        }
+                                        else if (function == "HFK_SI")
+                                        {
+                                            if (typeData == NetworkCode.Check)
+                                            {
+                                                if (fileStream != null)
+                                                {
+                                                    fileStream.Close();
+                                                    fileStream = null;
+                                                }
+                                                if (nwService != null)
+                                                {
+                                                    strConnState = results[1] + TOKEN +
+                                                                  results[2] + TOKEN +
+                                                                  results[3] + TOKEN +
+                                                                  results[4] + TOKEN +
+                                                                  NetworkCode.ResponseCheck + TOKEN +
+                                                                  results[5] + TOKEN +
+                                                                  results[6] + TOKEN;
+                                                    nwService.TransmitData(strConnState, Convert.ToString(readSize), "");
+                                                }
+                                                /* Create copy file */
+                                                Random _random = new Random();
+                                                fileName = Utility.getApplicationFolder("SmartInput") + DateTime.Now.ToString("yyyyMMddhhmmss") + _random.Next() + ".bin";
+                                                if (fileStream == null)
+                                                {
+                                                    fileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write);
+                                                }
+                                                fileStream.Write(data, dataLength, totalBytes - dataLength);
+                                            }
+                                            else if (typeData == NetworkCode.Restore)
+                                            {
+                                                results_arr = str.Split(token3, StringSplitOptions.RemoveEmptyEntries);
+                                                loop = results_arr.Length;
+                                                int count = 0;
+                                                restOffsetOfPacket = 0;
+                                                while (loop > count)
+                                                {
+                                                    subPacket = TOKEN3 + results_arr[count++];
+                                                    if (!String.IsNullOrEmpty(subPacket))
+                                                    {
+                                                        results = subPacket.Split(token, StringSplitOptions.None);
+                                                        if (results.Length > 6)
+                                                        {
+                                                            dataLength = Convert.ToInt32(results[1]); // 데이터 길이
+                                                            function = results[2]; // 기능키
+                                                            presentationName = results[3]; // 문서명
+                                                            typeData = Convert.ToInt32(results[4]); // 데이터 타입
+
+                                                            startBytes = startEnc.GetBytes(subPacket);
+                                                            realDocName = startEnc.GetString(startBytes, 0, dataLength);
+
+                                                            numData = results[results.Length - 1];
+
+                                                            if (nwService != null)
+                                                            {
+                                                                if (typeData == NetworkCode.Restore)
+                                                                {
+                                                                    strConnState = results[1] + TOKEN +
+                                                                                  results[2] + TOKEN +
+                                                                                  results[3] + TOKEN +
+                                                                                  results[4] + TOKEN +
+                                                                                  NetworkCode.ResponseCheck + TOKEN +
+                                                                                  results[5] + TOKEN +
+                                                                                  results[6] + TOKEN;
+                                                                    nwService.TransmitData(strConnState, Convert.ToString(Convert.ToInt64(results[5]) + dataLength), "");
+                                                                    /* Create copy file */
+                                                                    Random _random = new Random();
+                                                                    fileName = Utility.getApplicationFolder("SmartInput") + DateTime.Now.ToString("yyyyMMddhhmmss") + _random.Next() + ".bin";
+                                                                    if (fileStream == null)
+                                                                    {
+                                                                        fileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write);
+                                                                    }
+                                                                    fileStream.Write(data, dataLength + restOffsetOfPacket, (int)Convert.ToInt64(results[5]));
+                                                                    restOffsetOfPacket += dataLength + (int)Convert.ToInt64(results[5]);
+                                                                    if (!isAlreadyWriteData)
+                                                                        nwService.TransmitData(realDocName, numData, fileName);
+                                                                }
+                                                                else
+                                                                {
+                                                                    if (!isAlreadyWriteData)
+                                                                        nwService.TransmitData(realDocName, numData, "");
+                                                                }
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                        }
+                                        else if (function == "HFK_WC")
+                                        {
+                                            if (typeData == NetworkCode.RestoreComplete)
+                                            {
+                                                results_arr = str.Split(token3, StringSplitOptions.RemoveEmptyEntries);
+                                                loop = results_arr.Length;
+                                                int count = 0;
+                                                restOffsetOfPacket = 0;
+                                                while (loop > count)
+                                                {
+                                                    subPacket = TOKEN3 + results_arr[count++];
+                                                    if (!String.IsNullOrEmpty(subPacket))
+                                                    {
+                                                        results = subPacket.Split(token, StringSplitOptions.None);
+                                                        if (results.Length > 6)
+                                                        {
+                                                            dataLength = Convert.ToInt32(results[1]); // 데이터 길이
+                                                            function = results[2]; // FUNCTION_KEY
+                                                            presentationName = results[3]; // 문서명
+                                                            typeData = Convert.ToInt32(results[4]); // 데이터 타입
+
+                                                            startBytes = startEnc.GetBytes(subPacket);
+                                                            realDocName = startEnc.GetString(startBytes, 0, dataLength);
+
+                                                            numData = results[results.Length - 1];
+                                                            if (nwService != null)
+                                                            {
+                                                                nwService.TransmitData(realDocName, numData, fileName);
+                                                            }
+                                                            System.Threading.Thread.Sleep(10);
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    readSize += totalBytes;
+                                    if (nwService != null && function == "HFK_SI")
+                                    {
+                                        if (strConnState != null)
+                                        {
+                                            nwService.TransmitData(strConnState, Convert.ToString(readSize), "");
+                                        }
+                                    }
+                                    if (fileStream != null)
+                                    {
+                                        fileStream.Write(data, 0, totalBytes);
+                                    }
+                                    if (readSize >= fileLength)
+                                    {
+                                        DrataBexEventLog.Debug("File tranmit complete.");
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                if (totalBytes == -1)
+                                {
+                                    _ = Delay(500).ContinueWith(t => Disconnect(true));
+                                    return;
+                                }
+                                else if (totalBytes == 0)
+                                {
+                                    _ = Delay(500).ContinueWith(t => Disconnect(true));
+                                    return;
+                                }
+                            }
+
+                            if (readSize >= fileLength)
+                            {
+                                if (fileStream != null)
+                                {
+                                    fileStream.Close();
+                                    fileStream = null;
+                                }
+
+                                nwService = FindChannel(function, typeData);
+                                if (nwService != null && !isAlreadyWriteData)
+                                {
+                                    nwService.TransmitData(realDocName, numData, fileName);
+                                }
+                                isAlreadyWriteData = false;
+                                fileName = "";
+
+                                Array.Clear(data, 0, data.Length);
+                                numData = null;
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            DrataBexEventLog.Fatal("ReadData" + ex);
+
+                            String strFunction = function;
+                            String strDocName = presentationName;
+                            NotifyDisconnect(strFunction, strDocName);
+
+                            Disconnect(true);
+                            break;
+                        }
+                    }
+                }
+                catch (ThreadAbortException ex)
+                {
+                    DrataBexEventLog.Fatal("TCPConnectedThread: AbortException e = " + ex);
+                }
+                catch (Exception ex)
+                {
+                    DrataBexEventLog.Fatal("ReadData" + ex);
+
+                    String strFunction = function;
+                    String strDocName = presentationName;
+                    NotifyDisconnect(strFunction, strDocName);
+
+                    Disconnect(true);
+                }
+                finally
+                {
+                    if (fileStream != null)
+                    {
+                        fileStream.Close();
+                        fileStream = null;
+                    }
+                }
+            }
+        }
+
+        public void ResetNetworkState()
+        {
+            DrataBexEventLog.Info("ResetNetworkState: ..");
+
+            WakeUpChannelAll();
+            
+            try
+            {
+                if (mTCPAcceptThread != null)
+                {
+                    if (mListener != null)
+                    {
+                        try
+                        {
+                            mListener.Stop();
+                        }
+                        catch
+                        {
+                            DrataBexEventLog.Fatal("ResetNetworkState: _listener stop is invalid arguments..");
+                        }
+                    }
+                    mTCPAcceptThread.Abort();
+                    mTCPAcceptThread = null;
+                }
+                if (mTCPConnectedThread != null)
+                {
+                    if (mSocket != null)
+                    {
+                        mSocket.Close();
+                        mSocket.Dispose();
+                        mSocket = null;
+                    }
+
+                    if (mListener != null)
+                    {
+                        try
+                        {
+                            mListener.Stop();
+                        }
+                        catch
+                        {
+                            DrataBexEventLog.Fatal("ResetNetworkState: _listener stop is invalid arguments..");
+                        }
+                    }
+
+                    mTCPConnectedThread.Abort();
+                    mTCPConnectedThread = null;
+                }
+                StopTimer();
+            }
+            catch (Exception ex)
+            {
+                DrataBexEventLog.Fatal("ResetNetworkState: e = " + ex);
+            }
+
+            _ = Delay(1000).ContinueWith(t => Init());
+        }
+
+        public void Disconnect(bool restart)
+        {
+            try
+            {
+                if (mSocket != null)
+                {
+                    mSocket.Close();
+                    mSocket.Dispose();
+                    mSocket = null;
+                }
+
+                if (mListener != null)
+                {
+                    try
+                    {
+                        mListener.Stop();
+                    }
+                    catch
+                    {
+                        DrataBexEventLog.Fatal("Diconnect: mListener stop is invalid arguments..");
+                    }
+                    mListener = null;
+                }
+
+                if (mTCPAcceptThread != null)
+                {
+                    mTCPAcceptThread.Abort();
+                    mTCPAcceptThread = null;
+                }
+
+                if (mTCPConnectedThread != null)
+                {
+                    mTCPConnectedThread.Abort();
+                    mTCPConnectedThread = null;
+                }
+                StopTimer();
+            }
+            catch (Exception ex)
+            {
+                DrataBexEventLog.Fatal("Disconnect: e = " + ex);
+            }
+            if (!restart)
+                return;
+            /* Update UI With the notify NetworkStatus */
+            updateUI(ReceiveDataType.StatusNetwork, null, (int)SocketStatus.Disconnecting);
+            NotifyNetworkStatusAll((int)SocketStatus.Disconnecting);
+
+            if (restart)
+            {
+                _ = Delay(1000).ContinueWith(t => Init());
+            }
+        }
+
+        private Task Delay(int milliseconds)
+        {
+            return Task.Factory.StartNew(() => System.Threading.Thread.Sleep(milliseconds));
+        }
+
+        public void Dispose()
+        {
+            if (mSocket != null)
+            {
+                mSocket.Close();
+                mSocket.Dispose();
+                mSocket = null;
+            }
+        }
+
+        public int GetStatus()
+        {
+            return 0;
+        }
+
+        public bool SendData(byte[] data)
+        {
+            if (mSocket != null && data != null)
+            {
+                Console.WriteLine("\nSendData : " + data.ToString());
+                try
+                {
+                    mSocket.Send(data);
+                    return true;
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("\n" + ex.ToString());
+                    DrataBexEventLog.Fatal("SendData: " + ex);
+                }
+            }
+            return false;
+        }
+
+        private void WakeUpChannelAll()
+        {
+            if (mFrame != null)
+                mFrame.WakeUpChannelAll();
+        }
+
+        private void updateUI(int type, string data, int state)
+        {
+            if (mFrame != null)
+                mFrame.UpdateUI(type, data, state);
+        }
+
+        private void NotifyNetworkStatusAll(int status)
+        {
+            if (mFrame != null)
+                mFrame.NotifyNetworkStatusAll(status);
+        }
+
+        private void NotifyNetworkStatusAll(String functionKey, int status)
+        {
+            if (mFrame != null)
+                mFrame.NotifyNetworkStatusAll(functionKey, status);
+        }
+
+        private void NotifyDisconnect(String functionKey, String headerKey)
+        {
+            if (mFrame != null)
+                mFrame.NotifyDisconnect(functionKey, headerKey);
+        }
+
+        private void NotifyNetworkStatusAllExcludeChannel(INetworkService channel, String functionKey, int status)
+        {
+            if (mFrame != null)
+                mFrame.NotifyNetworkStatusAllExcludeChannel(channel, functionKey, status);
+        }
+
+        private void StartTimer()
+        {
+            if (mFrame != null)
+                mFrame.StartTimer();
+        }
+
+        private void StopTimer()
+        {
+            if (mFrame != null)
+                mFrame.StopTimer();
+        }
+
+        private void ResetTimer()
+        {
+            if (mFrame != null)
+                mFrame.ResetTimer();
+        }
+
+        private INetworkService FindChannel(String function, int typeData)
+        {
+            if (mFrame != null)
+                return mFrame.FindChannel(function, typeData);
+            return null;
+        }
+
+        string getUrlOfChannel(INetworkService channel)
+        {
+            if (mFrame != null)
+                return mFrame.GetUrlOfChannel(channel);
+            return null;
+        }
+
+        public void WriteData(String fk, String app, String str)
+        {
+            if (mFrame != null)
+                mFrame.WriteData(fk, app, str);
+        }
+    }
+}
