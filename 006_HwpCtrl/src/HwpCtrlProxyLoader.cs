@@ -29,7 +29,7 @@ namespace HwpCtrl
         public void LoadProxy(object manager)
         {
             string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            path = path.Substring(0, path.LastIndexOf("\\") + 1);
+            path = path.Substring(0, path.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
             path += "HwpCtrlProxy.dll";
             System.Reflection.Assembly asm = System.Reflection.Assembly.LoadFrom(path);
 
