@@ -494,7 +494,7 @@ namespace ValsaTia
             resources.Add("/static/js/app.14-1.0.0.js", Properties.Resources.app_14_1_0_0);
             resources.Add("/static/js/app.15-1.0.0.js", Properties.Resources.app_15_1_0_0);
             resources.Add("/static/js/app.16-1.0.0.js", Properties.Resources.app_16_1_0_0);
-            resources.Add("/static/js/app.17-1.0.0.js", Properties.Resources.app_16_1_0_0);
+            resources.Add("/static/js/app.17-1.0.0.js", Properties.Resources.app_17_1_0_0);
         }
 
         public IResourceHandler Create(IBrowser browser, IFrame frame, string schemeName, IRequest request)

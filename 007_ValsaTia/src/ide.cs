@@ -52,7 +52,10 @@ namespace ValsaTia
                     if (null == m_IDEApp)
                         m_Presentation.ShowIDE();
                     else
+                    {
+                        m_Presentation.ShowIDE();
                         m_IDEApp.Run(m_IDEApp.MainWindow);
+                    }
                 }
                 else
                 {

@@ -1,0 +1,68 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Markup;
+using CefSharp;
+using CefSharp.WinForms;
+
+namespace ValsaTia
+{
+    public partial class MainWindow : Window
+    {
+        private const string SCHEME_NAME = "vbaide";
+        private const string INDEX_URL = "vbaide://ide/index.html";
+        private long m_Culture;
+
+        internal MainWindow(IDEPresentation presentation)
+        {
+            InitializeComponent();
+            if (!Cef.IsInitialized)
+            {
+                CefSettings settings = new CefSettings();
+                settings.RegisterScheme(new CefCustomScheme { SchemeName = SCHEME_NAME, SchemeHandlerFactory = new IDESchemeHandelerFactory(presentation) });
+                Cef.Initialize(settings);
+            }
+            Browser = new ChromiumWebBrowser(INDEX_URL);
+            Browser.Size = new System.Drawing.Size(998, 668);
+            Browser.KeyboardHandler = new IDEKeyBoardEventHandler();
+            Browser.Controls.Add(new StatusbarPanelImpl { MainWindow = this });
+            m_BrowserHost.CefBrowser = Browser;
+            m_BrowserHost.Child = Browser;
+        }
+
+        public ChromiumWebBrowser Browser { get; private set; }
+
+        public long Culture
+        {
+            get { return m_Culture; }
+            set
+            {
+                m_Culture = value;
+                Language = XmlLanguage.GetLanguage(new CultureInfo((int)value).IetfLanguageTag);
+            }
+        }
+
+        private void Minimize_Click(object sender, RoutedEventArgs e)
+        {
+            SystemCommands.MinimizeWindow(this);
+        }
+
+        private void Maximize_Click(object sender, RoutedEventArgs e)
+        {
+            if (WindowState == WindowState.Maximized)
+                SystemCommands.RestoreWindow(this);
+            else
+                SystemCommands.MaximizeWindow(this);
+        }
+
+        private void Close_Click(object sender, RoutedEventArgs e)
+        {
+            SystemCommands.CloseWindow(this);
+        }
+    }
+}
+
+// The shell integration library's WindowChrome is part of WPF since .NET 4.5 (System.Windows.Shell); the window uses that one.
+namespace Microsoft.Windows.Shell
+{
+}
