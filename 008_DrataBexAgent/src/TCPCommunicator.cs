@@ -28,7 +28,7 @@ namespace DrataBex.Agent
 
         public bool Init()
         {
-            string mIPAddress = Constants.GetIPAddress();
+            string mIPAddress = System.Configuration.ConfigurationManager.AppSettings["IPAddress"] ?? Constants.GetIPAddress();
             if (string.IsNullOrEmpty(mIPAddress) || (!mIPAddress.StartsWith("W") && !mIPAddress.StartsWith("E")))
                 return false;
 
