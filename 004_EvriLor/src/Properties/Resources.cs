@@ -7,7 +7,7 @@ namespace EvriLor.Properties
     /// <summary>
     /// 문자열(Resources.resx, Culture의 언어)과 이미지(Properties/Images, 어셈블리에 포함).
     /// </summary>
-    internal class Resources
+    internal partial class Resources
     {
         private static ResourceManager resourceMan;
 
