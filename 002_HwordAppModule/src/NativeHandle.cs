@@ -10,12 +10,12 @@ unsafe struct NativeHandle
     [SpecialName]
     public static void Assign(NativeHandle* target, NativeHandle* source)
     {
-        NativeWord.CloneHandle(target, source);
+        Module1.CloneHandle(target, source);
     }
 
     [SpecialName]
     public static void Release(NativeHandle* handle)
     {
-        NativeWord.FreeHandle(handle);
+        Module1.FreeHandle(handle);
     }
 }

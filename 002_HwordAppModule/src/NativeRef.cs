@@ -9,12 +9,12 @@ unsafe struct NativeRef
     [SpecialName]
     public static void Assign(NativeRef* target, NativeRef* source)
     {
-        NativeWord.CloneHandleTo(target, source);
+        Module1.CloneHandleTo(target, source);
     }
 
     [SpecialName]
     public static void Release(NativeRef* handle)
     {
-        NativeWord.FreeHandleRef(handle);
+        Module1.FreeHandleRef(handle);
     }
 }

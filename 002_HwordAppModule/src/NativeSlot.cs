@@ -9,12 +9,12 @@ unsafe struct NativeSlot
     [SpecialName]
     public static void Assign(NativeSlot* target, NativeSlot* source)
     {
-        NativeWord.CloneHandleRef(target, source);
+        Module1.CloneHandleRef(target, source);
     }
 
     [SpecialName]
     public static void Release(NativeSlot* handle)
     {
-        NativeWord.FreeHandleSlot(handle);
+        Module1.FreeHandleSlot(handle);
     }
 }

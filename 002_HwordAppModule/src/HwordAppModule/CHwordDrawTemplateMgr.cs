@@ -20,8 +20,8 @@ namespace HwordAppModule
             {
                 CDrawTemplateMgr* kt;
                 kt = k;
-                NativeWord.ReloadTemplates((CHwordCommonTemplateMgr*)kt);
-                NativeWord.delete(kt);
+                Module1.ReloadTemplates((CHwordCommonTemplateMgr*)kt);
+                Module1.delete(kt);
                 m_Native = null;
             }
         }
@@ -39,7 +39,7 @@ namespace HwordAppModule
         }
         unsafe public bool LoadDownloadContents()
         {
-            return NativeWord.GetTemplateCount((CHwordCommonTemplateMgr*)GetNative()) == 1;
+            return Module1.GetTemplateCount((CHwordCommonTemplateMgr*)GetNative()) == 1;
         }
         public void Dispose()
         {

@@ -27,7 +27,7 @@ namespace HwordAppModule
 	    }
 	    unsafe public bool LoadDownloadContents()
 	    {
-            return NativeWord.GetTemplateCount((CHwordCommonTemplateMgr*)GetNative()) == 1;
+            return Module1.GetTemplateCount((CHwordCommonTemplateMgr*)GetNative()) == 1;
 	    }
 	    unsafe public int GetItemCount()
 	    {
@@ -39,12 +39,12 @@ namespace HwordAppModule
         {
             if (null == m_Native)
             {
-                CFileTemplateMgr* pNative = (CFileTemplateMgr*)NativeWord.AllocateNativeMemory(5204u);
+                CFileTemplateMgr* pNative = (CFileTemplateMgr*)Module1.AllocateNativeMemory(5204u);
                 try
                 {
                     if(null != pNative)
                     {
-                        m_Native = NativeWord.GetFileTemplateMgr(pNative);
+                        m_Native = Module1.GetFileTemplateMgr(pNative);
                     }
                     else
                     {
@@ -53,7 +53,7 @@ namespace HwordAppModule
                 }
                 catch
                 {
-                    NativeWord.delete(pNative);
+                    Module1.delete(pNative);
                     throw;
                 }
             }

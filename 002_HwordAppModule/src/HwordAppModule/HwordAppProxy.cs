@@ -33,7 +33,7 @@ namespace HwordAppModule
             IChartResSiteCli chartResSite,
             IDiagramEngineResSiteCli diagramSite)
 	    {
-		    m_Native = NativeWord.HwordGetApp();
+		    m_Native = Module1.HwordGetApp();
 		    IntPtr x = SiteCreator.CreateOfficeFrameworkSite(OfficeFrameworkSite);
 		    m_OfficeFrameworkSite = (IOfficeFrameworkSite*)x.ToPointer();
 		    IntPtr ch = SiteCreator.CreateShapeEngineResSite(shapeEngineResSite);
@@ -46,8 +46,8 @@ namespace HwordAppModule
 		    m_ChartResSite = (IChartResSite*)y.ToPointer();
 		    IntPtr dia = SiteCreator.CreateDiagramEngineResSite(diagramSite);
 		    m_DiagramResSite = (IDiagramEngineResSite*)dia.ToPointer();
-		    NativeWord.SetFrameworkSite(m_Native, m_OfficeFrameworkSite);
-		    std.ClipboardDataList* ast = (std.ClipboardDataList*)NativeWord.AllocateNativeMemory(12u);
+		    Module1.SetFrameworkSite(m_Native, m_OfficeFrameworkSite);
+		    std.ClipboardDataList* ast = (std.ClipboardDataList*)Module1.AllocateNativeMemory(12u);
 		    try
 		    {
 			    if(null != ast)
@@ -64,7 +64,7 @@ namespace HwordAppModule
 		    }
 		    catch
 		    {
-			    NativeWord.delete(ast);
+			    Module1.delete(ast);
 			    throw;
 		    }
 		    m_NativeSite = null;
@@ -76,7 +76,7 @@ namespace HwordAppModule
 
         unsafe public void InitInstance()
         {
-            if (0 == NativeWord.InitializeAppResources(NativeWord.HwordGetApp(), NativeWord.GetHwordAppInstance(), m_ShapeEngineResSite, m_UiEngineResSite, m_EditorResSite, m_ChartResSite, m_DiagramResSite))
+            if (0 == Module1.InitializeAppResources(Module1.HwordGetApp(), Module1.GetHwordAppInstance(), m_ShapeEngineResSite, m_UiEngineResSite, m_EditorResSite, m_ChartResSite, m_DiagramResSite))
             {
                 m_Native = null;
             }
@@ -86,7 +86,7 @@ namespace HwordAppModule
         {
             if (null != m_Native)
             {
-                NativeWord.GetAppStatus(m_Native);
+                Module1.GetAppStatus(m_Native);
                 m_Native = null;
             }
             HwordAppSiteProxy* x = m_NativeSite;
@@ -94,8 +94,8 @@ namespace HwordAppModule
             {
                 HwordAppSiteProxy* ty;
                 ty = x;
-                NativeWord.DestroyAppSiteProxy(ty);
-                NativeWord.delete(ty);
+                Module1.DestroyAppSiteProxy(ty);
+                Module1.delete(ty);
                 m_NativeSite = null;
             }
         }
@@ -106,13 +106,13 @@ namespace HwordAppModule
 	
 	    unsafe public HwordFrameProxy CreateNewFrame()
 	    {
-		    CHwordFrame* cHwordFrame = (CHwordFrame*)NativeWord.AllocateNativeMemory((uint)160);
+		    CHwordFrame* cHwordFrame = (CHwordFrame*)Module1.AllocateNativeMemory((uint)160);
             CHwordFrame* imp; 
 		    try
 		    {
 			    if(null != cHwordFrame)
 			    {
-				    imp = NativeWord.CloneFrame(cHwordFrame);
+				    imp = Module1.CloneFrame(cHwordFrame);
 			    }
                 else
                 {
@@ -121,12 +121,12 @@ namespace HwordAppModule
 		    }
 		    catch
 		    {
-			    NativeWord.delete((void*)cHwordFrame);
+			    Module1.delete((void*)cHwordFrame);
 			    throw;
 		    }
 		    if(null == imp)
 			    return null;
-		    NativeWord.ReleaseFrame((CHwordFrame*)imp);
+		    Module1.ReleaseFrame((CHwordFrame*)imp);
 		    HwordFrameProxy pApp = new HwordFrameProxy(this);
 		    pApp.InitNative(imp);
 		
@@ -148,23 +148,23 @@ namespace HwordAppModule
 	    }
 	    unsafe public void RegisterClassObjects()
 	    {
-		    if(0 == NativeWord.RegisterComClassObjects((CComModule*)NativeWord.HwordGetApp(), 4u, 0u))
-			    NativeWord.SetAppState(NativeWord.HwordGetApp(), 1);
+		    if(0 == Module1.RegisterComClassObjects((CComModule*)Module1.HwordGetApp(), 4u, 0u))
+			    Module1.SetAppState(Module1.HwordGetApp(), 1);
 	    }
 
 	    unsafe public void RegisterDocObject()
 	    {
-            NativeWord.GetAppMode(NativeWord.HwordGetApp());
+            Module1.GetAppMode(Module1.HwordGetApp());
 	    }
 	
 	    unsafe public bool RegisterServer(bool bRegister)
 	    {
-		    return 0 != NativeWord.SetAppMode(NativeWord.HwordGetApp(), bRegister?1:0);
+		    return 0 != Module1.SetAppMode(Module1.HwordGetApp(), bRegister?1:0);
 	    }
 
 	    unsafe public void SetEmbedded(bool isEmbedded)
 	    {
-            NativeWord.SetAppVisible(NativeWord.HwordGetApp(), isEmbedded);
+            Module1.SetAppVisible(Module1.HwordGetApp(), isEmbedded);
 	    }
 	
 	    public IHwordAppSiteProxy GetAppSite()
@@ -181,7 +181,7 @@ namespace HwordAppModule
 	    {
 		    CHwordApp* imp = m_Native;
 		    if(null != imp)
-			    NativeWord.InitializeApp(imp);
+			    Module1.InitializeApp(imp);
 	    }
 	
 	    protected virtual void Dispose(bool disposing)

@@ -1,7 +1,7 @@
 using System;
 namespace HwordAppModule
 {
-    public class HwordAppViewProxy : IDisposable
+    public partial class HwordAppViewProxy : IDisposable
     {
         IHwordAppViewSiteProxy m_Site;
 
@@ -22,8 +22,8 @@ namespace HwordAppModule
             {
                 HwordAppViewSiteProxy* ty;
                 ty = x;
-                NativeWord.DestroyAppViewSiteProxy(ty);
-                NativeWord.delete(ty);
+                Module1.DestroyAppViewSiteProxy(ty);
+                Module1.delete(ty);
                 m_NativeSite = null;
             }
             m_Site = null;

@@ -8,7 +8,7 @@ using HwordAppModule;
 
 namespace HwordAppModule
 {
-    public class HwordFrameViewProxy : IDisposable
+    public partial class HwordFrameViewProxy : IDisposable
     {
         private unsafe HwordFrameViewSiteProxy* m_NativeSite;
 

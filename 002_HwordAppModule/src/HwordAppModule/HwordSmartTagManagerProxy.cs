@@ -1,7 +1,7 @@
 using System;
 namespace HwordAppModule
 {
-    public class HwordSmartTagManagerProxy : IDisposable
+    public partial class HwordSmartTagManagerProxy : IDisposable
     {
         private IHwordSmartTagManagerSiteProxy m_Site;
         private unsafe HwordSmartTagManagerSiteProxy* m_NativeSite;

@@ -21,7 +21,7 @@ namespace std
         [SpecialName]
         public static void Release(ColorEffectHolder* holder)
         {
-            NativeWord.DestroyColorEffect(holder);
+            Module1.DestroyColorEffect(holder);
         }
     }
 }
@@ -36,12 +36,12 @@ unsafe public struct CTalretecStringW
     [SpecialName]
     public static void Assign(CTalretecStringW* target, CTalretecStringW* source)
     {
-        NativeWord.ConcatStringW(target, source);
+        Module1.ConcatStringW(target, source);
     }
 
     [SpecialName]
     public static void Release(CTalretecStringW* value)
     {
-        NativeWord.DestroyStringW(value);
+        Module1.DestroyStringW(value);
     }
 }

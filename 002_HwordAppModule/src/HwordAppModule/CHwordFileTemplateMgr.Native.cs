@@ -1,0 +1,16 @@
+namespace HwordAppModule
+{
+    public partial class CHwordFileTemplateMgr
+    {
+        unsafe private void ReleaseNative()
+        {
+            CFileTemplateMgr* k = m_Native;
+            if (null != k)
+            {
+                Module1.ReloadTemplates((CHwordCommonTemplateMgr*)k);
+                Module1.delete(k);
+                m_Native = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace HwordAppModule
+{
+    public class HwordMarkerProxy
+    {
+    }
+}
