@@ -1,0 +1,24 @@
+namespace HwpAppModule
+{
+    public partial class HwpAppViewProxy
+    {
+        public unsafe HwpAppViewProxy(HwpFrameProxy frame, HwpAppDocProxy doc)
+        {
+            this.m_Frame = frame;
+            this.m_AppDoc = doc;
+            this.m_Native = Module1.CreateAppView((CHFrameAppView*)Module1.Allocate((uint)sizeof(CHFrameAppView)), frame.GetNative(), doc.GetNative());
+            this.m_View = new HwpEngineWrapper.HwpViewProxy(new System.IntPtr(*(IHwpView**)((byte*)this.m_Native + 40)));
+            this.m_Marker = new HwpEngineWrapper.HwpMarker();
+        }
+
+        private unsafe void boy()
+        {
+            if (this.m_Native != null)
+            {
+                Module1.DestroyAppView(this.m_Native);
+                Module1.delete(this.m_Native);
+                this.m_Native = null;
+            }
+        }
+    }
+}

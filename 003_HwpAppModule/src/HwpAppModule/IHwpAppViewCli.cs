@@ -1,0 +1,7 @@
+namespace HwpAppModule
+{
+    public interface IHwpAppViewCli
+    {
+        unsafe CHFrameAppView* GetNative();
+    }
+}

@@ -1,0 +1,6 @@
+namespace HwpAppModule
+{
+    public interface IHwpFrameProxy
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace HwpAppModule
+{
+    // Which of the engine's global parameter sets a set stands for.
+    public enum ParameterType
+    {
+        Brush,
+        PenBrush,
+        TextBrush,
+        TextPenBrush
+    }
+}
