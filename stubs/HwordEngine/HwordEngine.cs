@@ -36,6 +36,9 @@ public static unsafe class HwordEngine
         return doc;
     }
 
+    // an open document shown in another frame (or again)
+    public static void ShowDocument(CHwordFrame* frame, IHwordDocument* doc) => Module1.OpenDocumentProxy(Site(frame), doc);
+
     public static string GetDocumentPath(IHwordDocument* doc) => new string((char*)doc->Path);
 
     public static void CloseDocument(IHwordDocument* doc)
