@@ -97,7 +97,7 @@ namespace HwpAppModule
 [StructLayout(LayoutKind.Explicit, Size = 16)]
 public struct CHncOleFrame { [FieldOffset(0)] public int InplaceItem; [FieldOffset(4)] public int LayoutCount; }
 
-[StructLayout(LayoutKind.Explicit, Size = 128)]
+[StructLayout(LayoutKind.Explicit, Size = 136)]
 public struct CHwpMainFrame
 {
     [FieldOffset(0)] public int Site;
@@ -128,6 +128,7 @@ public struct CHwpMainFrame
     [FieldOffset(116)] public int ImageManager;
     [FieldOffset(120)] public int Preview;
     [FieldOffset(124)] public int Docs;
+    [FieldOffset(128)] public int CompMgr;
 }
 
 // Document (0x91C bytes, allocated by the proxy). Paths are inline UTF-16, 260 characters.

@@ -551,6 +551,9 @@ internal unsafe partial class Module1
 
     internal static void DestroyCompMgr(CHwpFrameCompMgr* mgr)
     {
+        CHwpMainFrame* frame = (CHwpMainFrame*)mgr->Frame;
+        if (frame != null && frame->CompMgr == (int)mgr)
+            frame->CompMgr = 0;
         aol(mgr);
         delete(mgr->OrgTitle);
         delete(mgr->SrcFileName);
@@ -563,6 +566,7 @@ internal unsafe partial class Module1
     {
         mgr->Frame = (int)frame;
         mgr->SplitView = splitView;
+        frame->CompMgr = (int)mgr;
         CHFrameAppDoc* target = (CHFrameAppDoc*)frame->Docs;
         CHFrameAppDoc* source = target != null ? (CHFrameAppDoc*)target->NextDoc : null;
         if (source == null)
