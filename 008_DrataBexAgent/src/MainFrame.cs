@@ -298,7 +298,7 @@ namespace DrataBex.Agent
         private void OnIdle(object state)
         {
             DrataBexEventLog.Info("The phone has been idle too long.");
-            mCommunicator.Dispose();
+            mCommunicator.Disconnect(true);
         }
         #endregion
 

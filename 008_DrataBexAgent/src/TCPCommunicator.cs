@@ -366,6 +366,8 @@ namespace DrataBex.Agent
                                                                     }
                                                                     fileStream.Write(data, dataLength + restOffsetOfPacket, (int)Convert.ToInt64(results[5]));
                                                                     restOffsetOfPacket += dataLength + (int)Convert.ToInt64(results[5]);
+                                                                    fileStream.Close();
+                                                                    fileStream = null;
                                                                     if (!isAlreadyWriteData)
                                                                         nwService.TransmitData(realDocName, numData, fileName);
                                                                 }
@@ -378,6 +380,7 @@ namespace DrataBex.Agent
                                                         }
                                                     }
                                                 }
+                                                isAlreadyWriteData = true;
                                             }
                                         }
                                         else if (function == "HFK_WC")
@@ -413,6 +416,7 @@ namespace DrataBex.Agent
                                                         }
                                                     }
                                                 }
+                                                isAlreadyWriteData = true;
                                             }
                                         }
                                     }
@@ -608,7 +612,7 @@ namespace DrataBex.Agent
             {
                 DrataBexEventLog.Fatal("Disconnect: e = " + ex);
             }
-            if (!restart)
+            if (!restart || (Thread.CurrentThread.ThreadState & ThreadState.AbortRequested) != 0)
                 return;
             /* Update UI With the notify NetworkStatus */
             updateUI(ReceiveDataType.StatusNetwork, null, (int)SocketStatus.Disconnecting);

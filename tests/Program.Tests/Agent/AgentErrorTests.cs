@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using System.Text;
+using DrataBex.Contract;
+using DrataBex.Host.Contract;
+using Xunit;
+
+namespace Program.Tests.Agent
+{
+    /// <summary>
+    /// The rules and error paths the agent's jobs rest on.
+    /// </summary>
+    public class AgentErrorTests
+    {
+        const string Z = Phone.Z;
+        const string X = Phone.X;
+
+        [Fact]
+        public void TextsThatComeInOneReadEachGetTheirOwnBin()
+        {
+            byte[] first = Encoding.UTF8.GetBytes("first text");
+            byte[] second = Encoding.UTF8.GetBytes("둘째");
+            using (var agent = new Agent())
+            using (var host = AgentJobTests.JoinedHost())
+            {
+                var phone = new Phone();
+                phone.SendRaw(Phone.Packet("HFK_SI", "memo.hwp", NetworkCode.Restore, first).Concat(Phone.Packet("HFK_SI", "memo.hwp", NetworkCode.Restore, second)).ToArray());
+                foreach (byte[] text in new[] { first, second })
+                {
+                    Assert.Equal("408", ((string)host.NextMessage()[0]).Split(new[] { Z }, StringSplitOptions.None)[4]);
+                    object[] message = host.NextMessage();
+                    Assert.Equal(Encoding.UTF8.GetString(text), message[1]);
+                    Assert.Equal(text, (byte[])message[3]);
+                }
+                host.AssertNothingMore();
+                AgentJobTests.HangUp(phone, host);
+            }
+        }
+
+        [Fact]
+        public void DisabledFunctionIsNotServed()
+        {
+            using (var agent = new Agent())
+            using (var host = AgentJobTests.JoinedHost())
+            {
+                host.Service.SetEnableOfFuction(Host.Url, "HFK_SI", false);
+                Assert.False((bool)host.NextStatus()[2]);
+                var phone = new Phone();
+                phone.Send("HFK_SI", "memo.hwp", NetworkCode.Start);
+                Assert.Equal(new[] { "", "memo.hwp", NetworkCode.ResponseStart + X }, phone.Receive());
+                phone.Send("HFK_SI", "memo.hwp", NetworkCode.Restore, Encoding.UTF8.GetBytes("lost"));
+                host.AssertNothingMore();
+                AgentJobTests.HangUp(phone, host);
+            }
+        }
+
+        [Fact]
+        public void HostThatStoppedIsNoLongerServed()
+        {
+            using (var agent = new Agent())
+            {
+                using (var host = AgentJobTests.JoinedHost()) { }
+                var phone = new Phone();
+                phone.Send("HFK_SI", "memo.hwp", NetworkCode.Start);
+                Assert.Equal(new[] { "", "memo.hwp", NetworkCode.ResponseStart + X }, phone.Receive());
+                Assert.Null(agent.Frame.FindChannel("HFK_SI", NetworkCode.Start));
+
+                using (var host = new Host())
+                {
+                    host.Start();
+                    Assert.Equal(new object[] { Constants.CONNECT_STATUS_CONNECTED, "HFK_SI", false }, host.NextStatus());
+                    AgentJobTests.HangUp(phone, host);
+                }
+            }
+        }
+
+        [Fact]
+        public void MalformedPacketDropsThePhoneUntilInitializeConnection()
+        {
+            using (var agent = new Agent())
+            using (var host = AgentJobTests.JoinedHost())
+            {
+                var phone = new Phone();
+                phone.SendRaw(Encoding.UTF8.GetBytes("Drameza" + Z + "x" + Z + "HFK_SI" + Z));
+                Assert.Equal(-1, phone.Client.GetStream().ReadByte());
+                Assert.Throws<System.Net.Sockets.SocketException>(() => new System.Net.Sockets.TcpClient().Connect("127.0.0.1", Constants.DEFAULT_TCP_PORT));
+
+                agent.MenuItem("Initialize Connection").PerformClick();
+                Assert.Equal(Constants.CONNECT_STATUS_DISCONNECTED, host.NextStatus()[0]);
+                Assert.Equal(Constants.CONNECT_STATUS_WAIT, host.NextStatus()[0]);
+                AgentJobTests.HangUp(new Phone(), host);
+            }
+        }
+
+        [Fact]
+        public void HostWithoutAgentIsToldNone()
+        {
+            using (var host = new Host())
+            {
+                host.Start();
+                Assert.Equal(new object[] { Constants.CONNECT_STATUS_NONE, "", false }, host.NextStatus(15));
+            }
+        }
+    }
+}
