@@ -128,7 +128,7 @@ public unsafe struct CHwordTranslateManager
 
 // spelling run over a frame's document: current state at 0x40, state at 0x44
 [StructLayout(LayoutKind.Explicit, Size = 72)]
-public struct CHwordSpellingHelper
+internal struct CHwordSpellingHelper
 {
     [FieldOffset(0)] public int Frame;
     [FieldOffset(4)] public int ErrorCount;
@@ -143,17 +143,17 @@ public struct CHwordSpellingHelper
 
 // owner-drawn gallery images drawn so far
 [StructLayout(LayoutKind.Explicit, Size = 264)]
-public unsafe struct CHwordUIImageManager
+internal unsafe struct CHwordUIImageManager
 {
     [FieldOffset(0)] public int Count;
     [FieldOffset(8)] public fixed long Keys[32];
 }
 
 // template managers share one base: a vector<wstring> of loaded template paths at 5032
-[StructLayout(LayoutKind.Sequential, Size = 5204)] public struct CHwordCommonTemplateMgr { }
-[StructLayout(LayoutKind.Sequential, Size = 5204)] public struct CFileTemplateMgr { }
-[StructLayout(LayoutKind.Sequential, Size = 5204)] public struct CDrawTemplateMgr { }
-[StructLayout(LayoutKind.Sequential, Size = 5204)] public struct CLabelTemplateMgr { }
+[StructLayout(LayoutKind.Sequential, Size = 5204)] internal struct CHwordCommonTemplateMgr { }
+[StructLayout(LayoutKind.Sequential, Size = 5204)] internal struct CFileTemplateMgr { }
+[StructLayout(LayoutKind.Sequential, Size = 5204)] internal struct CDrawTemplateMgr { }
+[StructLayout(LayoutKind.Sequential, Size = 5204)] internal struct CLabelTemplateMgr { }
 
 // a view of a document in a frame; its IHwordView interface part is at +16
 [StructLayout(LayoutKind.Explicit, Size = 32)]
@@ -173,13 +173,13 @@ public struct CHwordFrameAppView
 
 // window: alive mark, style, parent
 [StructLayout(LayoutKind.Sequential, Size = 16)] public struct HWND__ { public int Alive, Style; public long Parent; }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct HINSTANCE__ { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct HINSTANCE__ { }
 
 [StructLayout(LayoutKind.Sequential, Size = 28)]
 public struct tagSCROLLINFO { public int cbSize, fMask, nMin, nMax, nPage, nPos, nTrackPos; }
 
-[StructLayout(LayoutKind.Sequential, Size = 16)] public struct _GUID { public int Data1; public short Data2, Data3; public long Data4; }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct IUnknown { }
+[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct _GUID { public int Data1; public short Data2, Data3; public long Data4; }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IUnknown { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] public struct IHwordFrame { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] public struct IHwordView { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] public struct IHwordViewSite { }
@@ -193,18 +193,18 @@ public struct tagSCROLLINFO { public int cbSize, fMask, nMin, nMax, nPage, nPos,
 [StructLayout(LayoutKind.Sequential, Size = 4)] public struct IHwordTableShapeHandler { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] public struct IHwordFlagHandler { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] public struct IHwordMarker { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct IHwordOleUtility { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct IHwordEngineSite { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct IOfficeFrameworkSite { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct IShapeEngineResSite { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct IChartResSite { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct IDiagramEngineResSite { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct _tag_VBX_MACRO_PROC_INFO { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IHwordOleUtility { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IHwordEngineSite { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IOfficeFrameworkSite { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IShapeEngineResSite { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IChartResSite { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IDiagramEngineResSite { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct _tag_VBX_MACRO_PROC_INFO { }
 // parameter set as HncParameterSetModule hands it over: CHncParameterSet is its native word, IHncParameterSet the handle in it
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct IHncParameterSet { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct CHncParameterSet { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IHncParameterSet { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CHncParameterSet { }
 
-namespace ATL { [StructLayout(LayoutKind.Sequential, Size = 12)] public struct CComModule { } }
-namespace TalretecOfficeUtil { [StructLayout(LayoutKind.Sequential, Size = 4)] public struct IClipboardSite { } }
-namespace Talretec.Shape.UI { [StructLayout(LayoutKind.Sequential, Size = 4)] public struct IUIEngineResSite { } }
-namespace Talretec.Shape.Editor { [StructLayout(LayoutKind.Sequential, Size = 4)] public struct IEditorResSite { } }
+namespace ATL { [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct CComModule { } }
+namespace TalretecOfficeUtil { [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IClipboardSite { } }
+namespace Talretec.Shape.UI { [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IUIEngineResSite { } }
+namespace Talretec.Shape.Editor { [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IEditorResSite { } }

@@ -5,56 +5,56 @@ using System.Runtime.InteropServices;
 
 namespace std
 {
-    [StructLayout(LayoutKind.Sequential, Size = 24)] public struct WideString { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] public struct WideStringEntry { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] public struct StdStorage { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct WideBufferVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct ContainerVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct ClipboardSiteVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct ClipboardDataList { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct CtrlProxyVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct StringVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct StringMap { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct NodeSet { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] public struct ClipboardSiteAllocator { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] public struct PropertyListAllocator { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] public struct _Container_base0 { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] public struct _Scalar_ptr_iterator_tag { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] public struct ViewPointAllocator { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] public struct StorageHolder { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] public struct BufferHolder { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] public struct StdBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] public struct NodeSetIterator { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] public struct TreeNodeIterator { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] public struct TreeHeadPointer { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct StringPair { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct PropertyList { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct PropertyListNodes { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct PropertyTree { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct Tree { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct TreeNodeList { }
-    [StructLayout(LayoutKind.Sequential, Size = 20)] public struct PropertyTreeNode { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] public struct TreeNode { }
-    [StructLayout(LayoutKind.Sequential, Size = 36)] public struct EntryBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct exception { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct logic_error { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct WideString { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct WideStringEntry { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct StdStorage { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct WideBufferVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ContainerVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ClipboardSiteVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ClipboardDataList { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct CtrlProxyVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct StringVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct StringMap { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct NodeSet { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ClipboardSiteAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct PropertyListAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Container_base0 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Scalar_ptr_iterator_tag { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ViewPointAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct StorageHolder { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct BufferHolder { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct StdBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct NodeSetIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct TreeNodeIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct TreeHeadPointer { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct StringPair { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PropertyList { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PropertyListNodes { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PropertyTree { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct Tree { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct TreeNodeList { }
+    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct PropertyTreeNode { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct TreeNode { }
+    [StructLayout(LayoutKind.Sequential, Size = 36)] internal struct EntryBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct exception { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct logic_error { }
 }
 
 namespace msclr.interop.details
 {
-    [StructLayout(LayoutKind.Sequential, Size = 4)] public struct AppSiteProxyRoot { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct AppSiteProxyRoot { }
 }
 
 namespace Talretec.Shape
 {
     // colour effect value: type, amount, colour
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct ColorEffect { public int Type, Amount, Color; }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ColorEffect { public int Type, Amount, Color; }
 }
 
 namespace Talretec.Memory
 {
     // owned block: pointer (32-bit) and size
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct NativeMemoryBlock { public int Data, Size; }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeMemoryBlock { public int Data, Size; }
 }
 
 unsafe partial class Module1

@@ -47,11 +47,6 @@ namespace HwordAppModule
             }
         }
 
-        public IHwordFrameSiteProxy GetSite()
-        {
-            return m_Site;
-        }
-
         public unsafe void Destroy()
         {
             CHwordFrame* frame = m_Native;

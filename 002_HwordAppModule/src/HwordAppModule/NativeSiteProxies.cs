@@ -5,10 +5,10 @@ namespace HwordAppModule
 {
     // native site objects the engine holds: vtable, then gcroot handles to the managed site (and owner)
     [StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass]
-    public struct HwordAppSiteProxy { }
+    internal struct HwordAppSiteProxy { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass]
-    public struct HwordFrameSiteProxy { }
+    internal struct HwordFrameSiteProxy { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass]
     public struct HwordFrameViewSiteProxy { }
@@ -20,15 +20,15 @@ namespace HwordAppModule
     public struct HwordViewSiteProxy { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass]
-    public struct HwordSmartTagManagerSiteProxy { }
+    internal struct HwordSmartTagManagerSiteProxy { }
 
     // command UI state: vtable, enabled, checked, text (std::wstring)
     [StructLayout(LayoutKind.Sequential, Size = 36), NativeCppClass]
-    public struct CHwordCmdUI { }
+    internal struct CHwordCmdUI { }
 
     // (first, second) handed out by the engine, deleted by the caller
     [StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass]
-    public struct NativeIntPair { }
+    internal struct NativeIntPair { }
 }
 
 unsafe partial class Module1
