@@ -1,5 +1,5 @@
 // Stand-in for the word-processor engine's exported functions the module calls: the application object,
-// frames, documents, views, windows and the parameter-set layout. State lives in the engine's structs.
+// frames, documents, views and windows. State lives in the engine's structs.
 using System;
 using System.Runtime.InteropServices;
 
