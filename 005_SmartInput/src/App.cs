@@ -294,11 +294,11 @@ namespace SmartInput
 
         public void OpenFromOtherInstance(Int64 threadId)
         {
-            if (Instance.ControlEngine != null)
+            if (ControlEngine != null)
             {
-                if (Instance.ControlEngine.DlgManager != null)
+                if (ControlEngine.DlgManager != null)
                 {
-                    Instance.ControlEngine.DlgManager.ClearModal();
+                    ControlEngine.DlgManager.ClearModal();
                 }
             }
         }

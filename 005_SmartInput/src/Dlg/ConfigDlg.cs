@@ -52,8 +52,8 @@ namespace SmartInput.Dlg
 
         private void UnregisterEvent()
         {
-            configChangeEvent.Dispose();
-            closing.Dispose();
+            configChangeEvent = null;
+            closing = null;
         }
         #endregion
 

@@ -42,7 +42,7 @@ namespace SmartInput.Dlg
 
         private void UnregisterEvent()
         {
-            this.closing.Dispose();
+            this.closing = null;
         }
 
         protected override void OnClosed()
