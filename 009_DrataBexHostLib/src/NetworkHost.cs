@@ -40,7 +40,11 @@ namespace DrataBex.HostLib
             mStopped = false;
 
             string agentName = Path.GetFileNameWithoutExtension(Constants.ConnectAgentName);
-            if (!Constants.IsRunningProcessByName(agentName))
+            string agentUrl = Constants.getHostURL(agentName, Environment.UserName);
+            NamedPipeClientStream pipe = new NamedPipeClientStream(".", agentUrl.Substring(agentUrl.IndexOf("://") + 3).Replace('/', '_'), PipeDirection.InOut);
+            // Where processes are not named after their program (Mono names them after the runtime),
+            // an agent that answers on its pipe is running too.
+            if (!Constants.IsRunningProcessByName(agentName) && !Connect(pipe, 0))
             {
                 try
                 {
@@ -51,16 +55,9 @@ namespace DrataBex.HostLib
                     Console.WriteLine("NetworkHost: cannot start " + Constants.ConnectAgentName + ": " + ex.Message);
                 }
             }
-
-            string agentUrl = Constants.getHostURL(agentName, Environment.UserName);
-            NamedPipeClientStream pipe = new NamedPipeClientStream(".", agentUrl.Substring(agentUrl.IndexOf("://") + 3).Replace('/', '_'), PipeDirection.InOut);
-            try
+            if (!pipe.IsConnected && !Connect(pipe, CONNECT_TIMEOUT))
             {
-                pipe.Connect(CONNECT_TIMEOUT);
-            }
-            catch (Exception ex)
-            {
-                Console.WriteLine("NetworkHost: the agent does not answer: " + ex.Message);
+                Console.WriteLine("NetworkHost: the agent does not answer.");
                 pipe.Dispose();
                 Status(Constants.CONNECT_STATUS_NONE, "", false);
                 return;
@@ -126,6 +123,19 @@ namespace DrataBex.HostLib
             }
             if (!mStopped)
                 Status(Constants.CONNECT_STATUS_NONE, "", false);
+        }
+
+        private static bool Connect(NamedPipeClientStream pipe, int timeout)
+        {
+            try
+            {
+                pipe.Connect(timeout);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         private void Status(int status, string functionKey, bool data)

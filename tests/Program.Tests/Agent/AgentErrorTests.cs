@@ -93,6 +93,25 @@ namespace Program.Tests.Agent
         }
 
         [Fact]
+        public void ExitWithThePhoneConnectedStopsListening()
+        {
+            using (var agent = new Agent())
+            using (var host = AgentJobTests.JoinedHost())
+            {
+                var phone = new Phone();
+                phone.Send("HFK_SI", "memo.hwp", NetworkCode.Start);
+                phone.Receive();
+                Assert.Equal(Constants.CONNECT_STATUS_CONNECTED, host.NextStatus()[0]);
+
+                agent.MenuItem("Exit").PerformClick();
+                Assert.Equal(Constants.CONNECT_STATUS_AGENT_EXIT, host.NextStatus()[0]);
+                Assert.Equal(-1, phone.Client.GetStream().ReadByte());
+                System.Threading.Thread.Sleep(2000);
+                Assert.Throws<System.Net.Sockets.SocketException>(() => new System.Net.Sockets.TcpClient().Connect("127.0.0.1", Constants.DEFAULT_TCP_PORT));
+            }
+        }
+
+        [Fact]
         public void HostWithoutAgentIsToldNone()
         {
             using (var host = new Host())
