@@ -67,7 +67,7 @@ namespace SmartInput
                 }
                 else
                 {
-                    path = obj as string;
+                    path = (obj as string).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                 }
 
                 if (!Directory.Exists(path))
