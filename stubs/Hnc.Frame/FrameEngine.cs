@@ -3,7 +3,7 @@
  * program, with its controls engine and frames, and its link to the connection agent. The link
  * goes through the network-host plug-in: DrataBex.Host.Contract's LoadDll loads it from the
  * program's folder, the service starts at the program's host address, and what the agent sends
- * comes back into the handlers the program set, on the thread that initialised the engine.
+ * comes back into the handlers the program set, queued on the thread that initialised the engine.
  */
 using System;
 using System.IO;
@@ -107,9 +107,13 @@ namespace Hnc.Frame
             Post(() => { if (statusHandler != null) statusHandler(sender, status, functionKey); });
         }
 
+        /// <summary>
+        /// Queued even on the engine's own thread, so that what the service reports while it
+        /// starts reaches the program once its start-up is over.
+        /// </summary>
         private void Post(Action action)
         {
-            if (dispatcher == null || dispatcher.CheckAccess())
+            if (dispatcher == null)
                 action();
             else
                 dispatcher.BeginInvoke(action);

@@ -148,7 +148,7 @@ namespace Hnc.Frame
                     var actor = ActorLoader.Create(shortCut.Value);
                     if (actor == null)
                         return null;
-                    actor.Run(new RunEventArgs(shortCut.Key.DisplayString));
+                    actor.Run(new RunEventArgs(new KeyGestureConverter().ConvertToInvariantString(shortCut.Key)));
                     var disposable = actor as IDisposable;
                     if (disposable != null)
                         disposable.Dispose();

@@ -52,9 +52,9 @@ namespace Microsoft.WindowsAPICodePack.Shell
                     bitmap.Freeze();
                     return bitmap;
                 }
-                catch (NotSupportedException)
+                catch (Exception)
                 {
-                    // no decoder for the file: the icon of its type
+                    // no decoder reads the file: the icon of its type
                 }
                 using (var icon = System.Drawing.Icon.ExtractAssociatedIcon(path))
                     return Imaging.CreateBitmapSourceFromHIcon(icon.Handle, Int32Rect.Empty, BitmapSizeOptions.FromWidthAndHeight(icon.Width, icon.Height));
