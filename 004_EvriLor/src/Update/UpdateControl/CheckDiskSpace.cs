@@ -98,7 +98,7 @@ namespace EvriLor.Update.UpdateControl
 
             DriveInformation tempDrive = GetDisk( Util.Path.GetDownloadTempPath() );
 
-            tempsize = (int)( item.GetDownloadSize() * 1.5 );
+            tempsize = (long)( item.GetDownloadSize() * 1.5 );
 
             tempDrive.RequirementSize += item.GetDownloadSize() + tempsize;
 

@@ -145,6 +145,11 @@ namespace EvriLor.Update.UpdateControl
 			_WriteLog(s, null);
 		}
 
+		public static void WriteLog(bool success, string message)
+		{
+			_WriteLog(string.Format("({0})_{1}", (success ? "S" : "F"), message), null);
+		}
+
 		public static void WriteLogResumePoint(bool success, string message, UpdateServerResult result)
 		{
 			string s = string.Format(

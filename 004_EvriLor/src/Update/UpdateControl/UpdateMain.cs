@@ -98,6 +98,7 @@ namespace EvriLor.Update.UpdateControl
 		{
 			m_packageList = new ArrayList();
 			m_rollback = new Rollback(Path.GetDownloadTempPath());
+			EventManager.GetInstance().Notify += UpdateServer_Notify;
 
 			if (UpdateLog.IsAbort() == false)
 			{

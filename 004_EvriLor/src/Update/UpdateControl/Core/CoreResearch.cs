@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using EvriLor.Update.UpdateControl.Filter;
 using EvriLor.Update.UpdateControl.Protocol;
-using EvriLor.Update.UpdateControl.Utils;
+using EvriLor.Update.UpdateControl.Util;
 
 namespace EvriLor.Update.UpdateControl.Core
 {

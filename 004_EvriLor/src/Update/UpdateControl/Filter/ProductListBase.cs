@@ -1,0 +1,9 @@
+using System.Collections;
+
+namespace EvriLor.Update.UpdateControl.Filter
+{
+    // 업데이트할 구성요소(IPrdocutItemBase) 목록
+    public class ProductListBase : ArrayList
+    {
+    }
+}
