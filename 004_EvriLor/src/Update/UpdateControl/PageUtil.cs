@@ -1,3 +1,4 @@
+using System;
 using System.Resources;
 
 namespace EvriLor.Update.UpdateControl
@@ -5,7 +6,10 @@ namespace EvriLor.Update.UpdateControl
     // 처리 결과를 알림창의 문구와 버튼으로 바꾼다. 문구는 PageUtil.resx 에 결과 이름으로 있다.
     public class PageUtil
     {
-        private static readonly ResourceManager s_messages = new ResourceManager(typeof(PageUtil));
+        // PageUtil.resx 는 프로젝트 폴더 경로로 이름이 붙어 들어간다 (EvriLor.src.Update.UpdateControl.PageUtil.resources)
+        private static readonly ResourceManager s_messages = new ResourceManager(
+            Array.Find(typeof(PageUtil).Assembly.GetManifestResourceNames(), name => name.EndsWith(".PageUtil.resources")).Replace(".resources", ""),
+            typeof(PageUtil).Assembly);
 
         public static string ErrorCodeToMessage(UpdateServerResult result)
         {
