@@ -9,6 +9,7 @@ using EvriLor.Update.UpdateControl.Filter.Delta;
 using EvriLor.UpdateExample;
 using Xunit;
 using Path = System.IO.Path;
+using EnginePath = EvriLor.Update.UpdateControl.Util.Path;
 
 namespace Program.Tests.EvriLorUpdate
 {
@@ -97,7 +98,7 @@ namespace Program.Tests.EvriLorUpdate
         [Fact]
         public void The_disk_space_needed_is_the_sum_over_the_items()
         {
-            string temp = EvriLor.Update.UpdateControl.Util.Path.GetDownloadTempPath();
+            string temp = EnginePath.GetDownloadTempPath();
             long size = new DriveInfo(temp.Substring(0, 1)).TotalFreeSpace / 6;   // each item needs 4 times its size there
             XmlDocument xml = new XmlDocument();
             xml.LoadXml(string.Format("<Product><A Size=\"{0}\"/><B Size=\"{0}\"/></Product>", size));

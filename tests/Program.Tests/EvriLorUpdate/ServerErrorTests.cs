@@ -8,6 +8,7 @@ using EvriLor.Update.UpdateControl;
 using Microsoft.Win32;
 using Xunit;
 using Path = System.IO.Path;
+using EnginePath = EvriLor.Update.UpdateControl.Util.Path;
 
 namespace Program.Tests.EvriLorUpdate
 {
@@ -73,7 +74,7 @@ namespace Program.Tests.EvriLorUpdate
             UpdatePage.Init();
             UpdatePage.GetADUri();
             UpdatePage.UpdateCheck(new List<string>());
-            string cab = Path.Combine(EvriLor.Update.UpdateControl.Util.Path.GetDownloadTempPath(), "talretecutils_2020", "talretecutils_2020.cab");
+            string cab = Path.Combine(EnginePath.GetDownloadTempPath(), "talretecutils_2020", "talretecutils_2020.cab");
             string package = null, name = null, version = null;
             UpdatePage.m_updateServer.UpdateListInfo(cab, "key6b", ref package, ref name, ref version);
             Assert.Equal(new[] { "", ";" }, new[] { package, version });

@@ -6,6 +6,7 @@ using EvriLor.Update.UpdateControl.Util;
 using EvriLor.UpdateExample;
 using Xunit;
 using Path = System.IO.Path;
+using EnginePath = EvriLor.Update.UpdateControl.Util.Path;
 
 namespace Program.Tests.EvriLorUpdate
 {
@@ -14,7 +15,7 @@ namespace Program.Tests.EvriLorUpdate
     public class UpdateJobTests
     {
         private readonly EngineMachine m;
-        private string Temp { get { return EvriLor.Update.UpdateControl.Util.Path.GetDownloadTempPath(); } }
+        private string Temp { get { return EnginePath.GetDownloadTempPath(); } }
 
         public UpdateJobTests(EngineMachine machine)
         {
