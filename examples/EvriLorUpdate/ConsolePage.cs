@@ -64,7 +64,9 @@ namespace EvriLor
         {
             m_updateServer = new UpdateMain();
             IsAlreadyAbortCheck = false;
-            if (m_updateServer.IsRollbackStatus() || m_updateServer.IsAbnormalStopped())
+            bool abnormalStop = m_updateServer.IsAbnormalStopped();
+            bool rollbackStop = m_updateServer.IsRollbackStatus();
+            if (rollbackStop || abnormalStop)
                 m_updateServer.SetAlwaysRollbackMode(true);
         }
 
