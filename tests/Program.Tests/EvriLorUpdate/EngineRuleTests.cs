@@ -105,9 +105,9 @@ namespace Program.Tests.EvriLorUpdate
             CheckDiskSpace one = new CheckDiskSpace();
             CheckDiskSpace two = new CheckDiskSpace();
 
-            one.AddTarget(new DeltaProductItem(xml.DocumentElement.ChildNodes[0], "None_2020", ""));
-            two.AddTarget(new DeltaProductItem(xml.DocumentElement.ChildNodes[0], "None_2020", ""));
-            two.AddTarget(new DeltaProductItem(xml.DocumentElement.ChildNodes[1], "None_2020", ""));
+            one.AddTarget(new DeltaProductItem(xml.DocumentElement.ChildNodes[0], "None_2020", "", false));
+            two.AddTarget(new DeltaProductItem(xml.DocumentElement.ChildNodes[0], "None_2020", "", false));
+            two.AddTarget(new DeltaProductItem(xml.DocumentElement.ChildNodes[1], "None_2020", "", false));
 
             Assert.True(one.IsOK());
             Assert.False(two.IsOK());

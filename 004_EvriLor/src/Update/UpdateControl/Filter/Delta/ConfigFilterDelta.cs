@@ -8,7 +8,6 @@ namespace EvriLor.Update.UpdateControl.Filter.Delta
     // 제품 XML 형식 110 (Delta): Main/VersionInfo 의 Project/Delta 가 제품의 새 버전, Main/Product 아래 구성요소마다 새 버전과 캐비닛.
     public class ConfigFilterDelta : FilterInterface
     {
-        private readonly string m_folder;
         private readonly string m_xmlPath;
         private readonly string m_product;
         private readonly bool m_newRelease;
@@ -18,7 +17,6 @@ namespace EvriLor.Update.UpdateControl.Filter.Delta
 
         public ConfigFilterDelta(string folder, string xmlPath, string product, bool newRelease)
         {
-            m_folder = folder;
             m_xmlPath = xmlPath;
             m_product = product;
             m_newRelease = newRelease;
@@ -41,7 +39,7 @@ namespace EvriLor.Update.UpdateControl.Filter.Delta
             {
                 if (node.NodeType != XmlNodeType.Element)
                     continue;
-                DeltaProductItem item = new DeltaProductItem(node, m_product, m_installPath);
+                DeltaProductItem item = new DeltaProductItem(node, m_product, m_installPath, m_newRelease);
                 if (item.IsLatest())
                     continue;
                 if (item.IsNewReleae() && item.IsRemoveMark())

@@ -27,7 +27,8 @@ namespace EvriLor.Update.UpdateControl.Filter.Delta
         private readonly bool m_selfUpdate;
         private readonly string m_currentVersion;
 
-        public DeltaProductItem(XmlNode node, string product, string productPath)
+        // newRelease: 제품이 아직 설치되지 않았으면(UpdateItem.IsNewRelease) 구성요소도 모두 새로 설치하는 것
+        public DeltaProductItem(XmlNode node, string product, string productPath, bool newRelease)
         {
             m_product = product;
             m_component = node.Name;
@@ -44,7 +45,7 @@ namespace EvriLor.Update.UpdateControl.Filter.Delta
 
             string project = null, delta = null;
             string key = GetRegistryPath();
-            if (key != null && UpdateMain.RegGetString(Registry.LocalMachine, key, "Project", ref project) && UpdateMain.RegGetString(Registry.LocalMachine, key, "Delta", ref delta))
+            if (!newRelease && key != null && UpdateMain.RegGetString(Registry.LocalMachine, key, "Project", ref project) && UpdateMain.RegGetString(Registry.LocalMachine, key, "Delta", ref delta))
             {
                 m_currentVersion = project + ";" + delta;
             }
