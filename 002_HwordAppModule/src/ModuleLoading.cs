@@ -1,20 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.Serialization;
 
 namespace ModuleLoading
 {
-    [Serializable]
     internal class ModuleLoadException : Exception
     {
         public ModuleLoadException(string message) : base(message) { }
 
         public ModuleLoadException(string message, Exception innerException) : base(message, innerException) { }
-
-        protected ModuleLoadException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 
-    [Serializable]
     internal class ModuleLoadExceptionHandlerException : ModuleLoadException
     {
         public Exception NestedException { get; set; }
@@ -24,8 +19,6 @@ namespace ModuleLoading
         {
             NestedException = nestedException;
         }
-
-        protected ModuleLoadExceptionHandlerException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 
     // runs the module's uninitializers, last added first, when the domain unloads or the process exits

@@ -90,7 +90,6 @@ public static unsafe class HwordEngine
     static HwordAppSiteProxy* AppSite => (HwordAppSiteProxy*)App->AppSite;
     public static CHwordFrame* ActiveFrame() => AppSite != null ? Module1.GetActiveFrame(AppSite) : null;
     public static int FrameCount() => AppSite != null ? Module1.GetFrameCount2(AppSite) : 0;
-    public static CHwordFrame* FrameAt(int index) => AppSite != null ? Module1.GetFrameByIndex2(AppSite, index) : null;
 
     // smart tags
     static HwordSmartTagManagerSiteProxy* SmartTagSite => (HwordSmartTagManagerSiteProxy*)App->SmartTagSite;

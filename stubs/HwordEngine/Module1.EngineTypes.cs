@@ -166,10 +166,10 @@ public struct CHwordFrameAppView
     [FieldOffset(16)] public int ViewInterface;
 }
 
-[StructLayout(LayoutKind.Sequential, Size = 16)] public struct CHwordFramePreview { public int Frame, Document, Page, Zoom; }
+[StructLayout(LayoutKind.Sequential, Size = 16)] public struct CHwordFramePreview { }
 
-// document: path (zero-terminated, engine heap), modified flag
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IHwordDocument { public int Path, Modified; }
+// document: path (zero-terminated, engine heap)
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IHwordDocument { public int Path; }
 
 // window: alive mark, style, parent
 [StructLayout(LayoutKind.Sequential, Size = 16)] public struct HWND__ { public int Alive, Style; public long Parent; }

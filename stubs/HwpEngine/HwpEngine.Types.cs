@@ -198,7 +198,6 @@ public struct CHwpRulerTabButtonWnd
     [FieldOffset(4)] public int Window;
     [FieldOffset(8)] public int Width;
     [FieldOffset(12)] public int Height;
-    [FieldOffset(16)] public int TabKind;
 }
 
 [StructLayout(LayoutKind.Explicit, Size = 48)]
@@ -258,17 +257,6 @@ public unsafe struct CHwpUIHelper
 
 // Widget bridges: the widget handle at +36 (the font combo's at +48), the colour at +44, the text pane's
 // label handle at +40 and enabled state at +48; the interface part at +64 points back at its owner from +4.
-[StructLayout(LayoutKind.Explicit, Size = 80)]
-public struct CHwpFrameWidget
-{
-    [FieldOffset(0)] public CHncComObject Com;
-    [FieldOffset(36)] public int Handle;
-    [FieldOffset(40)] public int Handle2;
-    [FieldOffset(44)] public CHncColor Color;
-    [FieldOffset(48)] public int Handle3;
-    [FieldOffset(64)] public int XVtable;
-    [FieldOffset(68)] public int XOwner;
-}
 
 [StructLayout(LayoutKind.Sequential, Size = 80)] internal struct CHwpFrameEmbdColorPicker { [StructLayout(LayoutKind.Sequential, Size = 16)] public struct XFrameEmbdColorPicker { } }
 [StructLayout(LayoutKind.Sequential, Size = 80)] internal struct CHwpFrameColorPicker { [StructLayout(LayoutKind.Sequential, Size = 16)] public struct XFrameColorPicker { } }

@@ -98,11 +98,6 @@ namespace Hnc.Controls.Widgets
 
         public bool IsDropDownOpen { get; set; }
 
-        public int AddItem(string text)
-        {
-            return InsertItem(m_Texts.Count, text);
-        }
-
         public int InsertItem(int index, string text)
         {
             if (index < 0 || index > m_Texts.Count)
