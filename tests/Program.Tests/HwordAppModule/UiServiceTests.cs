@@ -273,7 +273,6 @@ namespace Program.Tests.HwordAppModule
                 File.WriteAllText(Path.Combine(folder, "a-report-with-a-long-name.hwdt"), "");
                 using (var files = new CHwordFileTemplateMgr())
                 using (var draws = new CHwordDrawTemplateMgr())
-                using (new CHwordLabelTemplateMgr())
                 {
                     Assert.True(files.LoadDownloadContents());
                     Assert.True(files.LoadDownloadContents());
