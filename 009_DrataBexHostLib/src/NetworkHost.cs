@@ -42,6 +42,7 @@ namespace DrataBex.HostLib
             string agentName = Path.GetFileNameWithoutExtension(Constants.ConnectAgentName);
             string agentUrl = Constants.getHostURL(agentName, Environment.UserName);
             NamedPipeClientStream pipe = new NamedPipeClientStream(".", agentUrl.Substring(agentUrl.IndexOf("://") + 3).Replace('/', '_'), PipeDirection.InOut);
+            int timeout = CONNECT_TIMEOUT;
             // Where processes are not named after their program (Mono names them after the runtime),
             // an agent that answers on its pipe is running too.
             if (!Constants.IsRunningProcessByName(agentName) && !Connect(pipe, 0))
@@ -52,10 +53,12 @@ namespace DrataBex.HostLib
                 }
                 catch (Exception ex)
                 {
+                    // An agent that could not be started is not waited for.
                     Console.WriteLine("NetworkHost: cannot start " + Constants.ConnectAgentName + ": " + ex.Message);
+                    timeout = 0;
                 }
             }
-            if (!pipe.IsConnected && !Connect(pipe, CONNECT_TIMEOUT))
+            if (!pipe.IsConnected && !Connect(pipe, timeout))
             {
                 Console.WriteLine("NetworkHost: the agent does not answer.");
                 pipe.Dispose();

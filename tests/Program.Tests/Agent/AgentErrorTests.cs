@@ -117,7 +117,7 @@ namespace Program.Tests.Agent
             using (var host = new Host())
             {
                 host.Start();
-                Assert.Equal(new object[] { Constants.CONNECT_STATUS_NONE, "", false }, host.NextStatus(15));
+                Assert.Equal(new object[] { Constants.CONNECT_STATUS_NONE, "", false }, host.NextStatus());
             }
         }
     }

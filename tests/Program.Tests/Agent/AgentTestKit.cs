@@ -118,18 +118,18 @@ namespace Program.Tests.Agent
         }
 
         /// <summary>The next status as { status, fk, data }.</summary>
-        public object[] NextStatus(int seconds = 5)
+        public object[] NextStatus()
         {
             object[] status;
-            Assert.True(mStatuses.TryTake(out status, seconds * 1000), "no status came");
+            Assert.True(mStatuses.TryTake(out status, 5000), "no status came");
             return status;
         }
 
         /// <summary>The next message as { header, data, path, the .bin's bytes when it came }.</summary>
-        public object[] NextMessage(int seconds = 5)
+        public object[] NextMessage()
         {
             object[] message;
-            Assert.True(mMessages.TryTake(out message, seconds * 1000), "no message came");
+            Assert.True(mMessages.TryTake(out message, 5000), "no message came");
             return message;
         }
 
