@@ -6,9 +6,7 @@ namespace InTheHand.Net.Bluetooth
 {
     public enum RadioMode
     {
-        PowerOff,
-        Connectable,
-        Discoverable
+        PowerOff
     }
 
     public class BluetoothRadio
