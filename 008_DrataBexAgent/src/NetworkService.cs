@@ -1,20 +1,15 @@
 using System;
 using System.IO;
-using System.Text;
 using DrataBex.Contract;
-using DrataBex.Host.Contract;
+using DrataBex.HostLib;
 
 namespace DrataBex.Agent
 {
     /// <summary>
-    /// The pipe to one host app (its NetworkHost). A message is "Drameza" Z byte count Z and the UTF-8 body,
-    /// whose fields are joined by X; the field that may hold anything comes last.
+    /// The pipe to one host app (its NetworkHost).
     /// </summary>
     public class NetworkService : INetworkService
     {
-        private const string HEADER = Constants.MESSAGE_HEADER_COMMON + Constants.MESSAGE_SEPERATOR;
-        private static readonly string[] FIELD = new string[] { Constants.MSG_CONTENTS_SEPERATOR };
-
         private readonly Stream mPipe;
 
         public string Url { get; set; }
@@ -40,47 +35,18 @@ namespace DrataBex.Agent
         /// </summary>
         public string[] Read()
         {
-            StringBuilder head = new StringBuilder();
-            int b;
-            while ((b = mPipe.ReadByte()) != -1)
-            {
-                head.Append((char)b);
-                string text = head.ToString();
-                if (text.Length > HEADER.Length && text.EndsWith(Constants.MESSAGE_SEPERATOR))
-                {
-                    byte[] body = new byte[Convert.ToInt32(text.Substring(HEADER.Length, text.Length - HEADER.Length - Constants.MESSAGE_SEPERATOR.Length))];
-                    for (int read = 0, n; read < body.Length; read += n)
-                    {
-                        if ((n = mPipe.Read(body, read, body.Length - read)) <= 0)
-                            return null;
-                    }
-                    return Encoding.UTF8.GetString(body).Split(FIELD, 2, StringSplitOptions.None);
-                }
-            }
-            return null;
-        }
-
-        public static string[] Fields(string rest, int count)
-        {
-            return rest.Split(FIELD, count, StringSplitOptions.None);
+            return PipeMessage.Read(mPipe);
         }
 
         private void Write(params string[] fields)
         {
-            byte[] body = Encoding.UTF8.GetBytes(string.Join(Constants.MSG_CONTENTS_SEPERATOR, fields));
-            byte[] head = Encoding.ASCII.GetBytes(HEADER + body.Length + Constants.MESSAGE_SEPERATOR);
-            lock (mPipe)
+            try
             {
-                try
-                {
-                    mPipe.Write(head, 0, head.Length);
-                    mPipe.Write(body, 0, body.Length);
-                    mPipe.Flush();
-                }
-                catch (Exception ex)
-                {
-                    DrataBexEventLog.Fatal("NetworkService: " + Url + " " + ex.Message);
-                }
+                PipeMessage.Write(mPipe, fields);
+            }
+            catch (Exception ex)
+            {
+                DrataBexEventLog.Fatal("NetworkService: " + Url + " " + ex.Message);
             }
         }
 

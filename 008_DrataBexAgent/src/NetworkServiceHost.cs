@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Pipes;
 using System.Threading;
 using DrataBex.Host.Contract;
+using DrataBex.HostLib;
 
 namespace DrataBex.Agent
 {
@@ -74,22 +75,22 @@ namespace DrataBex.Agent
             {
                 if (message[0] == "Start")
                 {
-                    string[] f = NetworkService.Fields(message[1], 2);
+                    string[] f = PipeMessage.Fields(message[1], 2);
                     mFrame.RegisterChannel(service, f[0], f[1]);
                 }
                 else if (message[0] == "Send")
                 {
-                    string[] f = NetworkService.Fields(message[1], 3);
+                    string[] f = PipeMessage.Fields(message[1], 3);
                     mFrame.WriteData(f[0], f[1], f[2]);
                 }
                 else if (message[0] == "Request")
                 {
-                    string[] f = NetworkService.Fields(message[1], 2);
+                    string[] f = PipeMessage.Fields(message[1], 2);
                     mFrame.RequestFunctionEnableState(f[0], f[1]);
                 }
                 else if (message[0] == "Enable")
                 {
-                    string[] f = NetworkService.Fields(message[1], 3);
+                    string[] f = PipeMessage.Fields(message[1], 3);
                     mFrame.SetEnableOfFuction(f[0], f[1], Convert.ToBoolean(f[2]));
                 }
                 else if (message[0] == "Stop")

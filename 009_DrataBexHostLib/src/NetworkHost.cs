@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Pipes;
-using System.Text;
 using System.Threading;
 using DrataBex.Host.Contract;
 
@@ -12,14 +11,10 @@ namespace DrataBex.HostLib
     /// A host app's link to the agent (DrataBex.Agent.exe). StartService starts the agent when it is not
     /// running, joins its pipe (at Constants.getHostURL of the agent for this user) and registers the app's
     /// channel at url; the phone's messages and the agent's statuses come back through the handlers.
-    /// A message is "Drameza" Z byte count Z and the UTF-8 body, whose fields are joined by X; the field
-    /// that may hold anything comes last.
     /// </summary>
     public class NetworkHost : IHostService
     {
         private const int CONNECT_TIMEOUT = 10000;
-        private const string HEADER = Constants.MESSAGE_HEADER_COMMON + Constants.MESSAGE_SEPERATOR;
-        private static readonly string[] FIELD = new string[] { Constants.MSG_CONTENTS_SEPERATOR };
 
         private NamedPipeClientStream mPipe;
         private ReceiveMessageHandler mMessageHandler;
@@ -104,16 +99,16 @@ namespace DrataBex.HostLib
             string[] message;
             try
             {
-                while ((message = Read(pipe)) != null)
+                while ((message = PipeMessage.Read(pipe)) != null)
                 {
                     if (message[0] == "Status")
                     {
-                        string[] f = message[1].Split(FIELD, 3, StringSplitOptions.None);
+                        string[] f = PipeMessage.Fields(message[1], 3);
                         Status(Convert.ToInt32(f[0]), f[1], Convert.ToBoolean(f[2]));
                     }
                     else if (message[0] == "Data")
                     {
-                        string[] f = message[1].Split(FIELD, 3, StringSplitOptions.None);
+                        string[] f = PipeMessage.Fields(message[1], 3);
                         if (mMessageHandler != null)
                             mMessageHandler(this, f[0], f[2], f[1]);
                     }
@@ -147,47 +142,18 @@ namespace DrataBex.HostLib
                 mStatusHandler(this, status, functionKey, data);
         }
 
-        private static string[] Read(Stream pipe)
-        {
-            StringBuilder head = new StringBuilder();
-            int b;
-            while ((b = pipe.ReadByte()) != -1)
-            {
-                head.Append((char)b);
-                string text = head.ToString();
-                if (text.Length > HEADER.Length && text.EndsWith(Constants.MESSAGE_SEPERATOR))
-                {
-                    byte[] body = new byte[Convert.ToInt32(text.Substring(HEADER.Length, text.Length - HEADER.Length - Constants.MESSAGE_SEPERATOR.Length))];
-                    for (int read = 0, n; read < body.Length; read += n)
-                    {
-                        if ((n = pipe.Read(body, read, body.Length - read)) <= 0)
-                            return null;
-                    }
-                    return Encoding.UTF8.GetString(body).Split(FIELD, 2, StringSplitOptions.None);
-                }
-            }
-            return null;
-        }
-
         private void Write(params string[] fields)
         {
             Stream pipe = mPipe;
             if (pipe == null)
                 return;
-            byte[] body = Encoding.UTF8.GetBytes(string.Join(Constants.MSG_CONTENTS_SEPERATOR, fields));
-            byte[] head = Encoding.ASCII.GetBytes(HEADER + body.Length + Constants.MESSAGE_SEPERATOR);
-            lock (pipe)
+            try
             {
-                try
-                {
-                    pipe.Write(head, 0, head.Length);
-                    pipe.Write(body, 0, body.Length);
-                    pipe.Flush();
-                }
-                catch (Exception ex)
-                {
-                    Console.WriteLine("NetworkHost: " + ex.Message);
-                }
+                PipeMessage.Write(pipe, fields);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("NetworkHost: " + ex.Message);
             }
         }
     }
