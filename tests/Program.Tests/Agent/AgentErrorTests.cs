@@ -38,6 +38,23 @@ namespace Program.Tests.Agent
         }
 
         [Fact]
+        public void BatchOfTheWebControlIsHandedOnOnce()
+        {
+            using (var agent = new Agent())
+            using (var host = new Host())
+            {
+                host.Start(Constants.getHostURL("WebControl", Environment.UserName), "-F HFK_WC");
+                Assert.Equal(new object[] { Constants.CONNECT_STATUS_WAIT, "HFK_WC", false }, host.NextStatus());
+                var phone = new Phone();
+                phone.SendRaw(Phone.Packet("HFK_WC", "page", NetworkCode.RestoreComplete, Encoding.UTF8.GetBytes("one")).Concat(Phone.Packet("HFK_WC", "page", NetworkCode.RestoreComplete, Encoding.UTF8.GetBytes("two"))).ToArray());
+                Assert.Equal("one", host.NextMessage()[1]);
+                Assert.Equal("two", host.NextMessage()[1]);
+                host.AssertNothingMore();
+                AgentJobTests.HangUp(phone, host);
+            }
+        }
+
+        [Fact]
         public void DisabledFunctionIsNotServed()
         {
             using (var agent = new Agent())
