@@ -113,8 +113,18 @@ namespace Program.Tests.Agent
         public void Start(string url = null, string arguments = "-F HFK_SI -B")
         {
             Service.StartService(url ?? Url, arguments,
-                (sender, header, data, path) => mMessages.Add(new object[] { header, data, path, File.Exists(path) ? File.ReadAllBytes(path) : null }),
+                (sender, header, data, path) => mMessages.Add(new object[] { header, data, path, Take(path) }),
                 (sender, status, fk, data) => mStatuses.Add(new object[] { status, fk, data }));
+        }
+
+        /// <summary>The .bin's bytes, taking the file away as SmartInput does.</summary>
+        static byte[] Take(string path)
+        {
+            if (!File.Exists(path))
+                return null;
+            byte[] bytes = File.ReadAllBytes(path);
+            File.Delete(path);
+            return bytes;
         }
 
         /// <summary>The next status as { status, fk, data }.</summary>
