@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.IO.MemoryMappedFiles;
 using System.Text;
 
@@ -17,7 +16,6 @@ namespace EvriLor
 
         /// <summary>
         /// 공유 메모리를 열거나 만든다. 이미 열려 있으면 그대로 쓴다.
-        /// Windows에서는 이름 있는 매핑, 그 밖에서는 /dev/shm(없으면 임시 폴더)의 같은 이름 파일을 매핑한다.
         /// </summary>
         public bool OpenSharedMemory(string name, int size)
         {
@@ -28,20 +26,7 @@ namespace EvriLor
 
             try
             {
-                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
-                {
-                    m_map = MemoryMappedFile.CreateOrOpen(name, size);
-                }
-                else
-                {
-                    string dir = Directory.Exists("/dev/shm") ? "/dev/shm" : Path.GetTempPath();
-                    var stream = new FileStream(Path.Combine(dir, name), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-                    if (stream.Length < size)
-                    {
-                        stream.SetLength(size);
-                    }
-                    m_map = MemoryMappedFile.CreateFromFile(stream, null, size, MemoryMappedFileAccess.ReadWrite, HandleInheritability.None, false);
-                }
+                m_map = MemoryMappedFile.CreateOrOpen(name, size);
                 m_view = m_map.CreateViewAccessor(0, size);
                 m_size = size;
                 return true;

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using EvriLor;
 using Xunit;
 
@@ -16,10 +15,6 @@ namespace Program.Tests.EvriLor
         {
             window.Dispose();
             host.Dispose();
-            foreach (string dir in new[] { "/dev/shm", Path.GetTempPath() })
-            {
-                File.Delete(Path.Combine(dir, name));
-            }
         }
 
         [Fact]
