@@ -35,8 +35,7 @@ namespace EvriLor.UpdateExample
 
                 UpdatePage.Init();
                 Console.WriteLine("protocol: {0}", UpdatePage.GetADUri());
-                Console.WriteLine("notices: front {0}, select {1}, end {2}", UpdatePage.m_updateServer.GetInformation().GetFrontNoticeUrl(),
-                    UpdatePage.m_updateServer.GetInformation().GetSelectNoticeUrl(), UpdatePage.m_updateServer.GetInformation().GetEndNoticeUrl());
+                Console.WriteLine("front notice: {0}", UpdatePage.m_updateServer.GetInformation().GetFrontNoticeUrl());
                 Console.WriteLine("check: {0}, latest known: {1}", UpdatePage.IsLate(), string.Join(", ", UpdatePage.m_updateServer.GetOldProdcutList().ToArray()));
 
                 List<string> shown = new List<string>();

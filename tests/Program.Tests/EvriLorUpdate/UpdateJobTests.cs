@@ -32,8 +32,6 @@ namespace Program.Tests.EvriLorUpdate
             Assert.Equal(UpdateServerResult.OK, UpdatePage.GetADUri());
             IUpdateInfo info = UpdatePage.m_updateServer.GetInformation();
             Assert.Equal("http://127.0.0.1/front", info.GetFrontNoticeUrl());
-            Assert.Equal("http://127.0.0.1/select", info.GetSelectNoticeUrl());
-            Assert.Equal("http://127.0.0.1/end", info.GetEndNoticeUrl());
         }
 
         [Fact]

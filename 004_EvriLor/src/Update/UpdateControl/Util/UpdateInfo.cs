@@ -7,8 +7,6 @@ namespace EvriLor.Update.UpdateControl.Util
     {
         Uri GetFrontNotice();
         string GetFrontNoticeUrl();
-        string GetSelectNoticeUrl();
-        string GetEndNoticeUrl();
     }
 
     public class UpdateInfo : IUpdateInfo
@@ -46,16 +44,6 @@ namespace EvriLor.Update.UpdateControl.Util
         public string GetFrontNoticeUrl()
         {
             return m_frontNoticeUrl;
-        }
-
-        public string GetSelectNoticeUrl()
-        {
-            return m_selectNoticeUrl;
-        }
-
-        public string GetEndNoticeUrl()
-        {
-            return m_endNoticeUrl;
         }
     }
 }
