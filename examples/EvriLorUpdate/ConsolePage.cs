@@ -86,10 +86,12 @@ namespace EvriLor
         public static UpdateServerResult IsLate()
         {
             UpdateServerResult result = m_updateServer.IsOccurUpdate();
-            if (result == UpdateServerResult.OK && !new CheckDiskSpace().IsDefaultSizeSpaceExist(Path.GetDownloadTempPath()))
+            if (result == UpdateServerResult.Success_No_Update || result == UpdateServerResult.Error_Process_Packet00
+                || result == UpdateServerResult.Error_Unknown_Update_Server || result == UpdateServerResult.Error_Recevie_Packet)
+                return result;
+            if (!new CheckDiskSpace().IsDefaultSizeSpaceExist(Path.GetDownloadTempPath()))
                 return UpdateServerResult.Error_Not_Enough_Diskspace;
-            if (result == UpdateServerResult.OK)
-                CurrentUpdateStep = UpdateStepSave = UpdateStepEnum.UpdateCheckReady;
+            CurrentUpdateStep = UpdateStepSave = UpdateStepEnum.UpdateCheckReady;
             return result;
         }
 
@@ -117,8 +119,14 @@ namespace EvriLor
             {
                 if (MsgDialog(UpdateServerResult.OK_SelfUpdate) == NoticeMsgBox.ButtonType.OK)
                     m_updateServer.SelfUpdate(result == UpdateServerResult.OK_OnlySelfUpdate);
+                else
+                    m_updateServer.Clear();
             }
-            else if (result != UpdateServerResult.Success_No_Update && result != UpdateServerResult.Error_UserAbort)
+            else if (result == UpdateServerResult.Error_UserAbort)
+            {
+                m_updateServer.Clear();
+            }
+            else if (result != UpdateServerResult.Success_No_Update)
             {
                 MsgDialog(result);
             }
@@ -166,6 +174,7 @@ namespace EvriLor
             IsAlreadyAbortCheck = false;
             m_updateServer.Clear();
             CurrentUpdateStep = UpdateStepSave = UpdateStepEnum.Done;
+            m_updateServer.ProcessStart();
         }
     }
 }
