@@ -30,7 +30,8 @@ namespace EvriLor.UpdateExample
         public readonly string InstallPath;
         public UpdateServer.StandInServer Server;
 
-        // Call before anything reads the registry: Mono reads MONO_REGISTRY_PATH once.
+        // Mono reads MONO_REGISTRY_PATH once, at the first use of the registry: when the process has used it before, the
+        // machine's own store is used, and Dispose leaves that as it found it.
         public Sandbox(string root)
         {
             Root = root;
@@ -178,6 +179,16 @@ namespace EvriLor.UpdateExample
         {
             if (Server != null)
                 Server.Dispose();
+            Registry.LocalMachine.DeleteSubKeyTree(Constants.HKLM_UPDATE, false);
+            foreach (string parent in new[] { @"SOFTWARE\Talretec\Shared", @"SOFTWARE\Talretec" })
+            {
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(parent))
+                {
+                    if (key == null || key.SubKeyCount > 0 || key.ValueCount > 0)
+                        break;
+                }
+                Registry.LocalMachine.DeleteSubKey(parent, false);
+            }
         }
     }
 }
