@@ -17,7 +17,6 @@ internal unsafe partial class Module1
     private static byte* s_ArenaNext;
     private static byte* s_ArenaEnd;
     private static readonly Dictionary<uint, Stack<IntPtr>> s_FreeBlocks = new Dictionary<uint, Stack<IntPtr>>();
-    private static int s_PendingError;
 
     // Reserves the arena in the low 2 GB of the address space.
     private static void InitArena()
@@ -46,10 +45,7 @@ internal unsafe partial class Module1
                 if (s_ArenaNext == null)
                     InitArena();
                 if (s_ArenaNext + rounded + 16 > s_ArenaEnd)
-                {
-                    s_PendingError = 1;
                     return null;
-                }
                 block = s_ArenaNext + 16;
                 *(uint*)(block - 16) = rounded;
                 s_ArenaNext += rounded + 16;
@@ -80,10 +76,9 @@ internal unsafe partial class Module1
         delete((void*)pointer);
     }
 
-    // Failed allocation: the pending bad_alloc is taken.
+    // Failed allocation: the caller answers null; the stand-in keeps no error state.
     internal static void ClearPendingError()
     {
-        s_PendingError = 0;
     }
 
     internal static void* memmove(void* destination, void* source, uint count)
