@@ -127,8 +127,8 @@ namespace SmartInput.View
         {
             InitializeComponent();
             InitControl();
-            this.DataContext = this;
             _fileCollection = new ObservableCollection<SmartInputData>();
+            this.DataContext = this;
             addHandler();
 
         }
