@@ -1,7 +1,5 @@
 using System;
-using System.Globalization;
 using System.Windows;
-using System.Windows.Markup;
 using CefSharp;
 using CefSharp.WinForms;
 
@@ -11,7 +9,6 @@ namespace ValsaTia
     {
         private const string SCHEME_NAME = "vbaide";
         private const string INDEX_URL = "vbaide://ide/index.html";
-        private long m_Culture;
 
         internal MainWindow(IDEPresentation presentation)
         {
@@ -32,15 +29,8 @@ namespace ValsaTia
 
         public ChromiumWebBrowser Browser { get; private set; }
 
-        public long Culture
-        {
-            get { return m_Culture; }
-            set
-            {
-                m_Culture = value;
-                Language = XmlLanguage.GetLanguage(new CultureInfo((int)value).IetfLanguageTag);
-            }
-        }
+        /// <summary>The LCID the office app runs in; the page's locale table is chosen from it.</summary>
+        public long Culture { get; set; }
 
         private void Minimize_Click(object sender, RoutedEventArgs e)
         {
