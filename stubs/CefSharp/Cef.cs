@@ -10,7 +10,6 @@ namespace CefSharp
     public class CefCustomScheme
     {
         public string SchemeName { get; set; }
-        public string DomainName { get; set; }
         public ISchemeHandlerFactory SchemeHandlerFactory { get; set; }
     }
 
@@ -48,8 +47,7 @@ namespace CefSharp
         {
             foreach (CefCustomScheme scheme in s_Schemes)
             {
-                if (string.Equals(scheme.SchemeName, uri.Scheme, StringComparison.OrdinalIgnoreCase)
-                    && (string.IsNullOrEmpty(scheme.DomainName) || string.Equals(scheme.DomainName, uri.Host, StringComparison.OrdinalIgnoreCase)))
+                if (string.Equals(scheme.SchemeName, uri.Scheme, StringComparison.OrdinalIgnoreCase))
                     return scheme.SchemeHandlerFactory;
             }
             return null;

@@ -57,7 +57,7 @@ namespace CefSharp.WinForms
                     Request(new Uri(uri, link.Groups[1].Value));
             }
             IsLoading = false;
-            FrameLoadEnd?.Invoke(this, new FrameLoadEndEventArgs(m_Browser, m_Browser.MainFrame, page != null ? 200 : 404));
+            FrameLoadEnd?.Invoke(this, new FrameLoadEndEventArgs(m_Browser.MainFrame));
         }
 
         private string Request(Uri uri)

@@ -11,10 +11,7 @@ namespace CefSharp
 {
     public enum KeyType
     {
-        RawKeyDown,
-        KeyDown,
-        KeyUp,
-        Char
+        RawKeyDown
     }
 
     [Flags]
@@ -73,16 +70,12 @@ namespace CefSharp
 
     public class FrameLoadEndEventArgs : EventArgs
     {
-        public FrameLoadEndEventArgs(IBrowser browser, IFrame frame, int httpStatusCode)
+        public FrameLoadEndEventArgs(IFrame frame)
         {
-            Browser = browser;
             Frame = frame;
-            HttpStatusCode = httpStatusCode;
         }
 
-        public IBrowser Browser { get; private set; }
         public IFrame Frame { get; private set; }
-        public int HttpStatusCode { get; private set; }
     }
 
     public class ResourceHandler : IResourceHandler
