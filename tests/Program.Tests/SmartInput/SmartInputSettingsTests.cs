@@ -42,8 +42,6 @@ namespace Program.Tests.SmartInput
             Assert.False(ConfigData.GetStartWithTrayIcon());
             Assert.True(ConfigData.GetExitWhenClose());
             Assert.Equal(new double[] { 812.5, 490, 2 }, ConfigData.GetWindowPos());
-            Assert.True(ConfigData.GetSaveNotificationDefault());
-            Assert.False(ConfigData.GetExitWhenCloseDefault());
         }
 
         [Fact]

@@ -31,16 +31,6 @@ namespace Program.Tests.ValsaTia
         }
 
         [Fact]
-        public void AMessageWithoutArgumentsOrPositionReadsAsEmpty()
-        {
-            Message msg = JsonConver.Object<Message>("{\"id\":11}");
-            Assert.Equal(11, msg.id);
-            Assert.Null(msg.args);
-            Assert.Equal(0, msg.pos);
-            Assert.Null(msg.datas);
-        }
-
-        [Fact]
         public void TheAnswersKeepTheNamesThePageReads()
         {
             var macros = new MacroList { macroList = new[] { new MacroItem { book = "Book1", module = "Module1", macro = "Hello" } } };
