@@ -6,4 +6,3 @@ using System.Runtime.CompilerServices;
 [assembly: AssemblyFileVersion("11.0.0.0")]
 
 [assembly: InternalsVisibleTo("Program.Tests")]
-[assembly: InternalsVisibleTo("SmartInputTests")]
