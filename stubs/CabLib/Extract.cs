@@ -16,7 +16,6 @@ namespace CabLib
         {
             public string s_File;        // file name
             public string s_SubFolder;   // folder inside the cabinet, '\' separated, ending with '\' ("" at the root)
-            public string s_RelPath;     // s_SubFolder + s_File
             public string s_FullPath;    // where the file is written
         }
 
@@ -58,7 +57,6 @@ namespace CabLib
                 kCabinetFileInfo info = new kCabinetFileInfo();
                 info.s_File = Path.GetFileName(file);
                 info.s_SubFolder = rel.Substring(0, rel.Length - info.s_File.Length);
-                info.s_RelPath = rel;
                 info.s_FullPath = Path.Combine(s_Folder, Native(rel));
 
                 delBeforeCopyFile handler = evBeforeCopyFile;
