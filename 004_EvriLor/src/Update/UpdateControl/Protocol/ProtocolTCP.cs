@@ -131,9 +131,7 @@ namespace EvriLor.Update.UpdateControl.Protocol
                 string line = ReadLine(stream);
                 if (line == null)
                     return UpdateServerResult.Error_Recevie_Packet;
-                if (line == "NONE")
-                    return UpdateServerResult.Error_Packet;
-                if (line == "KEY")
+                if (line == "NONE" || line == "KEY")
                     return UpdateServerResult.Error_Packet;
                 if (line == "NOFILE")
                     return UpdateServerResult.Error_No_Cabinet_File;
