@@ -232,7 +232,7 @@ public struct CHwpFramePreview
 }
 
 // The frame's UI helper: galleries (item count and selection per control id), the selection's
-// brush parameter sets (handles) and the insert/header/footer state.
+// brush parameter sets (handles), the insert/header/footer state and its frame.
 [StructLayout(LayoutKind.Explicit, Size = 256)]
 public unsafe struct CHwpUIHelper
 {
@@ -250,7 +250,7 @@ public unsafe struct CHwpUIHelper
     [FieldOffset(184)] public int Menu;
     [FieldOffset(188)] public int SelectedObject;
     [FieldOffset(192)] public int TextDirection;
-    [FieldOffset(196)] public int LastAction;
+    [FieldOffset(196)] public int Frame;
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 16)] public struct CHwpUIImageManager { }

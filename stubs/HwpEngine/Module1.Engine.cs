@@ -60,6 +60,7 @@ internal unsafe partial class Module1
             helper->ItemCount[n] = s_GalleryItems[n];
             helper->Selected[n] = -1;
         }
+        helper->Frame = (int)frame;
         helper->BuiltinTemplates = 4;
         helper->Templates = 4;
         frame->DrawAll = 1;
@@ -71,6 +72,8 @@ internal unsafe partial class Module1
         HwpAppCtx* ctx = HwpGetAppCtx();
         if (ctx->ActiveFrame == (int)frame)
             ctx->ActiveFrame = 0;
+        if (frame->Preview != 0)
+            ((CHwpFramePreview*)frame->Preview)->Frame = 0;
         CHwpUIHelper* helper = (CHwpUIHelper*)frame->UIHelper;
         for (int n = 0; n < 6; n++)
             if (helper->Sets[n] != 0)
@@ -631,6 +634,15 @@ internal unsafe partial class Module1
         return 1;
     }
 
+    // The preview's destructor: its frame lets go of it.
+    internal static void delete(CHwpFramePreview* preview)
+    {
+        CHwpMainFrame* frame = preview == null ? null : (CHwpMainFrame*)preview->Frame;
+        if (frame != null && frame->Preview == (int)preview)
+            frame->Preview = 0;
+        delete((void*)preview);
+    }
+
     internal static WindowHandle* GetPreviewWindow(CHwpFramePreview* preview) { return (WindowHandle*)preview->Window; }
 
     internal static void SetPreviewZoom(CHwpFramePreview* preview, int width, int height)
@@ -753,7 +765,7 @@ internal unsafe partial class Module1
     internal static int SetHelperHeight(CHwpUIHelper* helper, uint actionID) { return helper->SelectedObject != 0 ? (int)(actionID & 0xFF) : 0; }
     internal static int SetHelperWidth(CHwpUIHelper* helper, uint actionID) { return helper->SelectedObject != 0 ? (int)(actionID & 0xFF) : 0; }
     internal static int GetHelperIndex(CHwpUIHelper* helper) { return helper->TextDirection; }
-    internal static bool IsHelperIndexValid(CHwpUIHelper* helper, int actionId) { return actionId > 0 && helper->LastAction == actionId; }
+    internal static bool IsHelperIndexValid(CHwpUIHelper* helper, int actionId) { CHwpMainFrame* frame = (CHwpMainFrame*)helper->Frame; return actionId == (int)ActionTrackChange ? frame->TrackChange != 0 : actionId > 0 && frame->LastAction == actionId; }
 
     // Gradient queries read the brush set: 40964 the gradient sub-set, in it 40961 style, 40963 angle.
     private static HncParameterSet HelperSet(CHwpUIHelper* helper, int slot)

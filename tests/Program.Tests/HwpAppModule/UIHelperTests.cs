@@ -65,6 +65,18 @@ namespace Program.Tests.HwpAppModule
         }
 
         [Fact]
+        public void TrackChangeActionReadsAsCheckedAndUncheckedAgain()
+        {
+            using (var frame = new HwpFrameProxy(new RecordingFrameSite()))
+            {
+                Assert.True(frame.DoAction(1));
+                Assert.True(frame.GetUIHelper().IsCheckedAction(1));
+                Assert.True(frame.DoAction(1));
+                Assert.False(frame.GetUIHelper().IsCheckedAction(1));
+            }
+        }
+
+        [Fact]
         public void GalleryAndTableRequestsOutOfRangeAreRefused()
         {
             using (var frame = new HwpFrameProxy(new RecordingFrameSite()))

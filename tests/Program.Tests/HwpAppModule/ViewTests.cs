@@ -137,6 +137,26 @@ namespace Program.Tests.HwpAppModule
         }
 
         [Fact]
+        public void FreedPreviewAndClosedFrameLetGoOfEachOther()
+        {
+            var closed = new HwpFrameProxy(new RecordingFrameSite());
+            using (var frame = new HwpFrameProxy(new RecordingFrameSite()))
+            {
+                var preview = new HwpFramePreviewViewCli();
+                preview.Create(400, 300, frame, new IntPtr(0x10));
+                preview.Dispose();
+                preview = new HwpFramePreviewViewCli();
+                preview.Create(400, 300, closed, new IntPtr(0x10));
+                Assert.True(preview.DoPreview(false));
+                Assert.True(closed.DoPreviewAction(5));
+                Assert.False(frame.DoPreviewAction(5));
+                closed.Dispose();
+                preview.Dispose();
+                Assert.False(frame.DoPreviewAction(5));
+            }
+        }
+
+        [Fact]
         public void RulerTabButtonIsCreatedInItsParent()
         {
             using (var button = new HwpRulerTabButtonCli())
