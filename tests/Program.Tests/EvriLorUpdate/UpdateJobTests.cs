@@ -4,6 +4,7 @@ using EvriLor;
 using EvriLor.Update.UpdateControl;
 using EvriLor.Update.UpdateControl.Util;
 using EvriLor.UpdateExample;
+using Microsoft.Win32;
 using Xunit;
 using Path = System.IO.Path;
 using EnginePath = EvriLor.Update.UpdateControl.Util.Path;
@@ -35,7 +36,7 @@ namespace Program.Tests.EvriLorUpdate
         }
 
         [Fact]
-        public void Check_reports_the_newer_version_as_latest_after_the_disk_space_check()
+        public void Check_reports_the_newer_version_as_not_latest_after_the_disk_space_check()
         {
             UpdatePage.Init();
             UpdatePage.GetADUri();
@@ -80,6 +81,27 @@ namespace Program.Tests.EvriLorUpdate
 
             UpdatePage.m_updateServer.Clear();
             Assert.False(Directory.Exists(Temp));
+        }
+
+        [Fact]
+        public void Two_products_with_a_same_named_component_each_get_their_own_files()
+        {
+            m.Box.Reset();
+            foreach (string name in new[] { "Alpha", "Beta" })
+            {
+                Part help = new Part { Name = "Help", Delta = "2" };
+                help.Files["Help\\index.htm"] = name.ToLower() + " help 2";
+                m.Box.Install(name + "_2021", name, "1", "1", new Part { Name = "Help", Delta = "1" });
+                m.Box.Publish(name + "_2021", name, "1", "2", name + "key", help);
+                Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + Constants.HKLM_UPDATE + "\\" + name + "_2021", "Path", Path.Combine(m.Box.InstallPath, name));
+            }
+            UpdatePage.Init();
+            UpdatePage.GetADUri();
+            UpdatePage.UpdateCheck(new List<string>());
+
+            Assert.Equal(UpdateServerResult.OK, UpdatePage.m_updateServer.RunUpdate());
+            Assert.Equal("alpha help 2", m.Box.ReadInstalled("Alpha\\Help\\index.htm"));
+            Assert.Equal("beta help 2", m.Box.ReadInstalled("Beta\\Help\\index.htm"));
         }
 
         [Fact]

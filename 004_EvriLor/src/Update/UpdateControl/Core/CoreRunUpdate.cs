@@ -57,7 +57,7 @@ namespace EvriLor.Update.UpdateControl.Core
                         return UpdateServerResult.Error_UserAbort;
                     if (UpdateLog.IsProgressOK())
                     {
-                        UpdateServerResult result = product.Download(protocol, prepareTemp);
+                        UpdateServerResult result = product.Download(protocol, prepareTemp + item.GetProduct());
                         if (result != UpdateServerResult.OK)
                         {
                             UpdateLog.WriteLog(false, string.Format("Download {0} {1}", item.GetProduct(), product.GetProductName()), result);
@@ -84,7 +84,7 @@ namespace EvriLor.Update.UpdateControl.Core
                         return UpdateServerResult.Error_UserAbort;
                     if (UpdateLog.IsProgressOK())
                     {
-                        UpdateServerResult result = product.Apply(m_rollback, prepareTemp, installTemp);
+                        UpdateServerResult result = product.Apply(m_rollback, prepareTemp + item.GetProduct(), installTemp);
                         if (result != UpdateServerResult.OK)
                         {
                             UpdateLog.WriteLog(false, string.Format("Apply {0} {1}", item.GetProduct(), product.GetProductName()), result);
