@@ -71,32 +71,41 @@ namespace DrataBex.Agent
         private void Serve(NetworkService service)
         {
             string[] message;
-            while ((message = service.Read()) != null)
+            try
             {
-                if (message[0] == "Start")
+                while ((message = service.Read()) != null)
                 {
-                    string[] f = PipeMessage.Fields(message[1], 2);
-                    mFrame.RegisterChannel(service, f[0], f[1]);
+                    if (message[0] == "Start")
+                    {
+                        string[] f = PipeMessage.Fields(message[1], 2);
+                        mFrame.RegisterChannel(service, f[0], f[1]);
+                    }
+                    else if (message[0] == "Send")
+                    {
+                        string[] f = PipeMessage.Fields(message[1], 3);
+                        mFrame.WriteData(f[0], f[1], f[2]);
+                    }
+                    else if (message[0] == "Request")
+                    {
+                        string[] f = PipeMessage.Fields(message[1], 2);
+                        mFrame.RequestFunctionEnableState(f[0], f[1]);
+                    }
+                    else if (message[0] == "Enable")
+                    {
+                        string[] f = PipeMessage.Fields(message[1], 3);
+                        mFrame.SetEnableOfFuction(f[0], f[1], Convert.ToBoolean(f[2]));
+                    }
+                    else if (message[0] == "Stop")
+                    {
+                        break;
+                    }
                 }
-                else if (message[0] == "Send")
-                {
-                    string[] f = PipeMessage.Fields(message[1], 3);
-                    mFrame.WriteData(f[0], f[1], f[2]);
-                }
-                else if (message[0] == "Request")
-                {
-                    string[] f = PipeMessage.Fields(message[1], 2);
-                    mFrame.RequestFunctionEnableState(f[0], f[1]);
-                }
-                else if (message[0] == "Enable")
-                {
-                    string[] f = PipeMessage.Fields(message[1], 3);
-                    mFrame.SetEnableOfFuction(f[0], f[1], Convert.ToBoolean(f[2]));
-                }
-                else if (message[0] == "Stop")
-                {
-                    break;
-                }
+            }
+            catch (Exception ex)
+            {
+                // the host went away without Stop, or Stop closed its pipe: that channel ends as on Stop
+                if (!mStopped)
+                    DrataBexEventLog.Fatal("NetworkServiceHost: " + service.Url + " " + ex.Message);
             }
             mFrame.UnregisterChannel(service);
             lock (mServices)

@@ -92,6 +92,36 @@ namespace Program.Tests.Agent
         }
 
         [Fact]
+        public void HostWhosePipeBreaksLeavesTheOthersServed()
+        {
+            using (var agent = new Agent())
+            {
+                using (var pipe = new System.IO.Pipes.NamedPipeClientStream(".", DrataBex.Agent.NetworkServiceHost.PipeName, System.IO.Pipes.PipeDirection.InOut))
+                {
+                    pipe.Connect(5000);
+                    byte[] body = Encoding.UTF8.GetBytes("Start" + X + Constants.getHostURL("Broken", Environment.UserName) + X + "-F HFK_SI -B");
+                    byte[] message = Encoding.ASCII.GetBytes(Constants.MESSAGE_HEADER_COMMON + Z + body.Length + Z).Concat(body).ToArray();
+                    pipe.Write(message, 0, message.Length);
+                    for (int i = 0; i < 50 && agent.Frame.FindChannel("HFK_SI", NetworkCode.Start) == null; i++)
+                        System.Threading.Thread.Sleep(100);
+                }
+                System.Threading.Thread.Sleep(500);
+
+                using (var host = AgentJobTests.JoinedHost())
+                {
+                    var phone = new Phone();
+                    phone.Send("HFK_SI", "memo.hwp", NetworkCode.Start);
+                    Assert.StartsWith(NetworkCode.ResponseStartChannel + X, phone.Receive()[2]);
+                    Assert.Equal(Constants.CONNECT_STATUS_CONNECTED, host.NextStatus()[0]);
+                    phone.Send("HFK_SI", "memo.hwp", NetworkCode.Restore, Encoding.UTF8.GetBytes("after"));
+                    host.NextMessage();
+                    Assert.Equal("after", host.NextMessage()[1]);
+                    AgentJobTests.HangUp(phone, host);
+                }
+            }
+        }
+
+        [Fact]
         public void MalformedPacketDropsThePhoneUntilInitializeConnection()
         {
             using (var agent = new Agent())
