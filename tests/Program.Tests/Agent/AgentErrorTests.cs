@@ -99,9 +99,7 @@ namespace Program.Tests.Agent
                 using (var pipe = new System.IO.Pipes.NamedPipeClientStream(".", DrataBex.Agent.NetworkServiceHost.PipeName, System.IO.Pipes.PipeDirection.InOut))
                 {
                     pipe.Connect(5000);
-                    byte[] body = Encoding.UTF8.GetBytes("Start" + X + Constants.getHostURL("Broken", Environment.UserName) + X + "-F HFK_SI -B");
-                    byte[] message = Encoding.ASCII.GetBytes(Constants.MESSAGE_HEADER_COMMON + Z + body.Length + Z).Concat(body).ToArray();
-                    pipe.Write(message, 0, message.Length);
+                    DrataBex.HostLib.PipeMessage.Write(pipe, new[] { "Start", Constants.getHostURL("Broken", Environment.UserName), "-F HFK_SI -B" });
                     for (int i = 0; i < 50 && agent.Frame.FindChannel("HFK_SI", NetworkCode.Start) == null; i++)
                         System.Threading.Thread.Sleep(100);
                 }
