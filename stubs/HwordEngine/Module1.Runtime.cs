@@ -1,7 +1,7 @@
 // Stand-in for the native C runtime and C++/CLI start-up code the word-processor engine module links:
 // operator new / delete, free, memmove, the out-of-memory exit, atexit and the module start-up flags.
-// The heap hands out addresses below 2 GB (one block mapped with MAP_32BIT), as the module keeps
-// pointers in 32-bit ints.
+// The heap hands out addresses below 2 GB (one block mapped at a low address hint, with MAP_32BIT where
+// x86-64 has it; Arm has no such flag), as the module keeps pointers in 32-bit ints.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -17,10 +17,13 @@ unsafe partial class Module1
     [DllImport("libc", SetLastError = true)]
     static extern IntPtr mmap(IntPtr addr, UIntPtr length, int prot, int flags, int fd, IntPtr offset);
 
+    // Where the heap is asked for: below 2 GB, apart from the document engine's stand-in in the same process.
+    const long HeapHint = 0x10000000;
+
     static void MapHeap()
     {
         // PROT_READ|PROT_WRITE, MAP_PRIVATE|MAP_ANONYMOUS|MAP_32BIT|MAP_NORESERVE
-        var block = mmap(IntPtr.Zero, (UIntPtr)HeapSize, 3, 0x02 | 0x20 | 0x40 | 0x4000, -1, IntPtr.Zero);
+        var block = mmap(new IntPtr(HeapHint), (UIntPtr)HeapSize, 3, 0x02 | 0x20 | 0x40 | 0x4000, -1, IntPtr.Zero);
         if (block == new IntPtr(-1) || (ulong)block.ToInt64() + HeapSize > int.MaxValue)
             throw new OutOfMemoryException("no address space below 2 GB for the engine heap");
         heapBase = heapTop = (byte*)block;

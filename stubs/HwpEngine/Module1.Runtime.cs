@@ -9,6 +9,8 @@ internal unsafe partial class Module1
 {
     private const int MAP_PRIVATE = 0x02, MAP_ANONYMOUS = 0x20, MAP_32BIT = 0x40, MAP_NORESERVE = 0x4000;
     private const long ArenaSize = 64L << 20;
+    // Where the arena is asked for: below 2 GB, apart from the word-processor engine's stand-in in the same process.
+    private const long ArenaHint = 0x20000000;
 
     [DllImport("libc", SetLastError = true)]
     private static extern IntPtr mmap(IntPtr addr, UIntPtr length, int prot, int flags, int fd, IntPtr offset);
@@ -18,10 +20,11 @@ internal unsafe partial class Module1
     private static byte* s_ArenaEnd;
     private static readonly Dictionary<uint, Stack<IntPtr>> s_FreeBlocks = new Dictionary<uint, Stack<IntPtr>>();
 
-    // Reserves the arena in the low 2 GB of the address space.
+    // Reserves the arena in the low 2 GB of the address space: at the address hint, which Arm heeds too,
+    // and with MAP_32BIT, which only x86-64 has.
     private static void InitArena()
     {
-        IntPtr arena = mmap(IntPtr.Zero, (UIntPtr)(ulong)ArenaSize, 3, MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT | MAP_NORESERVE, -1, IntPtr.Zero);
+        IntPtr arena = mmap(new IntPtr(ArenaHint), (UIntPtr)(ulong)ArenaSize, 3, MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT | MAP_NORESERVE, -1, IntPtr.Zero);
         if (arena == new IntPtr(-1) || arena.ToInt64() + ArenaSize > int.MaxValue)
             throw new OutOfMemoryException("no memory below 2 GB for the engine heap");
         s_ArenaNext = (byte*)arena;
