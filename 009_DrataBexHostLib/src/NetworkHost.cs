@@ -17,6 +17,7 @@ namespace DrataBex.HostLib
         private const int CONNECT_TIMEOUT = 10000;
 
         private NamedPipeClientStream mPipe;
+        private Thread mReceiver;
         private ReceiveMessageHandler mMessageHandler;
         private ReceiveStatusHandler mStatusHandler;
         private string mUrl;
@@ -65,6 +66,7 @@ namespace DrataBex.HostLib
 
             Thread thread = new Thread(() => Receive(pipe));
             thread.IsBackground = true;
+            mReceiver = thread;
             thread.Start();
         }
 
@@ -74,6 +76,9 @@ namespace DrataBex.HostLib
             if (mPipe != null)
             {
                 Write("Stop", mUrl);
+                // the agent ends the channel and then closes its end: once that is read, the app is no longer served
+                if (mReceiver != Thread.CurrentThread)
+                    mReceiver.Join(CONNECT_TIMEOUT);
                 mPipe.Dispose();
                 mPipe = null;
             }
