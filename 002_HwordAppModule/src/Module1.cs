@@ -160,7 +160,7 @@ internal static TalretecOfficeUtil.IClipboardSite** CopyPointers(TalretecOfficeU
 internal static CHwordFrame* GetActiveFrame(HwordAppModule.HwordAppSiteProxy* self)
 {
 	var site = (NativeHandle*)((byte*)self + 4);
-	if (GetSiteInstance(site).GetActiveFrameProxy() != null)
+	if (GetSiteTarget(site) != null && GetSiteInstance(site).GetActiveFrameProxy() != null)
 		return GetSiteInstance(site).GetActiveFrameProxy().GetNativeFrame();
 	return null;
 }
@@ -407,7 +407,7 @@ internal static unsafe void OpenDocumentProxy(HwordAppModule.HwordFrameSiteProxy
 	HwordAppModule.HwordDocProxy docProxy = HwordAppModule.HwordDocumentManagerProxy.GetInst().GetDocumentProxy(doc);
 	if (docProxy == null)
 		docProxy = HwordAppModule.HwordDocumentManagerProxy.GetInst().CreateDocumentProxy(doc);
-	if (docProxy != null)
+	if (docProxy != null && ResolveFrameSite((NativeCoreStruct*)((byte*)self + 4)) != null)
 		ResolveFrameSiteTarget((NativeCoreStruct*)((byte*)self + 4)).OnDocumentOpened(docProxy);
 }
 

@@ -26,6 +26,7 @@ namespace HwordAppModule
             {
                 Module1.ReleaseFrameViewSite(nativeSite);
                 Module1.delete((void*)nativeSite);
+                this.m_NativeSite = null;
             }
             return;
         }

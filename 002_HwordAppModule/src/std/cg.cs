@@ -36,6 +36,7 @@ unsafe public struct CTalretecStringW
     [SpecialName]
     public static void Assign(CTalretecStringW* target, CTalretecStringW* source)
     {
+        Module1.DestroyStringW(target);
         Module1.ConcatStringW(target, source);
     }
 

@@ -79,6 +79,11 @@ namespace Program.Tests.HwordAppModule
                 appView.SetSite(null);
                 Assert.Equal(0, HwordEngine.GetScrollInfo(site, 1).nMax);
                 Assert.True(HwordEngine.NextAppView(site) == null);
+
+                // the frame view's native site is let go of once, however often the proxy is disposed
+                frameView.Dispose();
+                frameView.Dispose();
+                Assert.True(frameView.GetFrameNativeSite() == null);
             }
         }
 
