@@ -410,12 +410,12 @@ internal unsafe partial class Module1
     internal static void ConfigureUnit(CHwpFrameComboSpin* i, int nUnit, int nPrecision, int nOption)
     {
         NativeCountHandle* combo = (NativeCountHandle*)((byte*)i + 36);
-        if ((nOption & 1) != 0)
+        if (GetSpinCombo(combo) != null && (nOption & 1) != 0)
         {
             ResolveSpinCombo(combo).IsFixedUnit = false;
             ResolveSpinCombo(combo).IsPopupUnitPoint = true;
         }
-        else if ((nOption & 2) != 0)
+        else if (GetSpinCombo(combo) != null && (nOption & 2) != 0)
         {
             ResolveSpinCombo(combo).IsFixedUnit = true;
             ResolveSpinCombo(combo).IsPopupUnitPoint = false;

@@ -529,7 +529,7 @@ internal unsafe partial class Module1
     }
 
     // Creates the tab button's window in the parent; the window handle is returned.
-    internal static WindowHandle* GetTabButtonRect(CHwpRulerTabButtonWnd* button, WindowHandle* parent, void* rect)
+    internal static WindowHandle* CreateTabButtonWnd(CHwpRulerTabButtonWnd* button, WindowHandle* parent, void* rect)
     {
         if (parent == null)
             return null;

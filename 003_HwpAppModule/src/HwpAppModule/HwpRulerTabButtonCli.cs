@@ -12,7 +12,7 @@ public partial class HwpRulerTabButtonCli : IDisposable {
     }
     
     public unsafe IntPtr Create(IntPtr hParent) {
-        return (IntPtr)(void *) Module1.GetTabButtonRect(m_Native, (WindowHandle *) hParent.ToPointer(), null);
+        return (IntPtr)(void *) Module1.CreateTabButtonWnd(m_Native, (WindowHandle *) hParent.ToPointer(), null);
     }
     
     public unsafe CHwpRulerTabButtonWnd * GetNative() {
