@@ -53,8 +53,11 @@ namespace ValsaTia
                         m_Presentation.ShowIDE();
                     else
                     {
+                        // the editor's own application runs once; later calls only show the window
+                        App app = m_IDEApp;
+                        m_IDEApp = null;
                         m_Presentation.ShowIDE();
-                        m_IDEApp.Run(m_IDEApp.MainWindow);
+                        app.Run(app.MainWindow);
                     }
                 }
                 else
@@ -171,7 +174,8 @@ namespace ValsaTia
 
         protected override void OnPaintBackground(PaintEventArgs e)
         {
-            e.Graphics.FillRectangle(new System.Drawing.SolidBrush(BackColor), ClientRectangle);
+            using (var brush = new System.Drawing.SolidBrush(BackColor))
+                e.Graphics.FillRectangle(brush, ClientRectangle);
         }
 
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.LinkDemand, Flags = System.Security.Permissions.SecurityPermissionFlag.UnmanagedCode)]
