@@ -62,7 +62,7 @@ namespace SmartInput
 			{
 				Directory.CreateDirectory( folder );
 
-                FileSystemAccessRule rule = new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
+                FileSystemAccessRule rule = new FileSystemAccessRule(WindowsIdentity.GetCurrent().User, FileSystemRights.FullControl, AccessControlType.Allow);
                 FileSecurity fs = File.GetAccessControl(folder);
                 fs.SetAccessRule(rule);
 
@@ -108,11 +108,11 @@ namespace SmartInput
 			{
 				if(i == 0)
 				{
-					name = name.Replace(extend, "(" + (++i) + ")" + extend);
+					name = name.Substring(0, name.Length - extend.Length) + "(" + (++i) + ")" + extend;
 				}
 				else
 				{
-					name = name.Replace("(" + i + ")" + extend, "(" + (++i) + ")" + extend);
+					name = name.Substring(0, name.Length - ("(" + i + ")" + extend).Length) + "(" + (++i) + ")" + extend;
 				}
 			}
 
@@ -217,7 +217,8 @@ namespace SmartInput
 				// image
 				else if(isImageType(extend))
 				{
-					dataPack.SetData(System.Windows.Forms.DataFormats.Bitmap, WDraw.Image.FromFile(path, true));
+					WDraw.Image image = WDraw.Image.FromFile(path, true);
+					dataPack.SetData(System.Windows.Forms.DataFormats.Bitmap, image);
 					dataPack.SetData(Consts.CLIPBOARD_TAG, null);
                     try
                     {
@@ -227,6 +228,7 @@ namespace SmartInput
                     {
 
                     }
+                    image.Dispose();
                 }
 				// file
 				else
@@ -315,6 +317,7 @@ namespace SmartInput
 			}catch
 			{
 			}
+			proc.Dispose();
 
 			if(moduleName != null)
 				if(moduleName.Equals("HShow.exe") || moduleName.Equals("HCell.exe") || moduleName.Equals("Hwp.exe") || moduleName.Equals("Hword.exe"))

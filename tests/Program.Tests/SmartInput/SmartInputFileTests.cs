@@ -36,6 +36,19 @@ namespace Program.Tests.SmartInput
         }
 
         [Fact]
+        public void ANumberGoesBeforeTheExtensionEvenWithoutOneOrWithItsTextInTheFolder()
+        {
+            string name = Path.Combine(folder, "memo");
+            File.WriteAllText(name, "a");
+            Assert.Equal(Path.Combine(folder, "memo(1)"), Utility.getNextFileName(name));
+
+            string sub = Directory.CreateDirectory(Path.Combine(folder, "notes.txt")).FullName;
+            File.WriteAllText(Path.Combine(sub, "notes.txt"), "a");
+            File.WriteAllText(Path.Combine(sub, "notes(1).txt"), "b");
+            Assert.Equal(Path.Combine(sub, "notes(2).txt"), Utility.getNextFileName(Path.Combine(sub, "notes.txt")));
+        }
+
+        [Fact]
         public void SizesInKilobytesAreShownInTheLargestWholeUnit()
         {
             var culture = CultureInfo.CurrentCulture;

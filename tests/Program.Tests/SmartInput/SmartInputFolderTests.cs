@@ -8,7 +8,7 @@ namespace Program.Tests.SmartInput
 {
     // The default save folder lies under the user's application data (here a temporary one); the exit path
     // (BluetoothControl.Dispose) clears the agent's .bin files left in it. The folder exists beforehand: on its
-    // first creation the program gives Everyone access to it through File.SetAccessControl, which Mono does not support.
+    // first creation the program gives the user full control of it through File.SetAccessControl, which Mono does not support.
     public class SmartInputFolderTests : IDisposable
     {
         // spelt as ConfigData spells it: Windows folds the doubled separators, Mono keeps such keys apart
