@@ -110,6 +110,7 @@ namespace SmartInput
                             return false;
                         }
                     }
+                    return false; // the running instance sits in the tray with no main window: it stays the only one
                     #endregion
                 }
                 else

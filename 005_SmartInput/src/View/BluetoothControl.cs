@@ -151,7 +151,7 @@ namespace SmartInput.View
                             receiveDlg = new ReceiveProgressDlg(receiveTotalFile == 1 ? byteNum : receiveTotalFile, deviceName, fileName);
                             receiveDlg.Topmost = true;
                             timer.Start();
-                            receiveDlg.ShowDialog();
+                            receiveDlg.Show();
                         }
 
                         if (receiveDlg != null)
@@ -206,7 +206,7 @@ namespace SmartInput.View
                         txtFile = txtFile.Trim(' ');
                         txtFile = txtFile.Replace("\"", "");
                         txtFile = txtFile.Replace(Environment.NewLine.ToString(), " ").Replace('\n',' ').Replace('\r', ' ');
-                        file = txtFile + DateTime.Now.ToString("yyyyMMddhhmmss") + ".txt";
+                        file = txtFile + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt";
                         rfile = Path.ChangeExtension(savePath, "txt");
                     }
                     else
