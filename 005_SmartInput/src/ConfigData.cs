@@ -49,6 +49,7 @@ namespace SmartInput
             }
             var bytes = set.SelectMany((value) => BitConverter.GetBytes(value)).ToArray();
             rsKey.SetValue(windowPos, bytes);
+            rsKey.Close();
         }
 
         // 미리보기 저장위치 정보
@@ -92,6 +93,7 @@ namespace SmartInput
             {
                 rsKey.SetValue(KEYNAME_SAVEPATH, set);
             }
+            rsKey.Close();
 
             return set;
         }
@@ -125,6 +127,7 @@ namespace SmartInput
                 rsKey = Registry.CurrentUser.CreateSubKey(settingKey);
             }
             rsKey.SetValue(saveNotification, set);
+            rsKey.Close();
         }
 
         // 프로그램 시작 정보
@@ -156,6 +159,7 @@ namespace SmartInput
                 rsKey = Registry.CurrentUser.CreateSubKey(settingKey);
             }
             rsKey.SetValue(startWithTrayIcon, set);
+            rsKey.Close();
         }
 
         // 종료 시 정보
@@ -187,6 +191,7 @@ namespace SmartInput
                 rsKey = Registry.CurrentUser.CreateSubKey(settingKey);
             }
             rsKey.SetValue(exitWhenClose, set);
+            rsKey.Close();
         }
     }
 }

@@ -94,9 +94,11 @@ namespace SmartInput
                         return thumb;
                     else if (this.Thumbnailpath != null)
                     {
-                        ShellFile shellFile = ShellFile.FromFilePath(Thumbnailpath);
-                        //返回SDK设置的略缩图
-                        thumb=shellFile.Thumbnail.LargeBitmapSource;
+                        using (ShellFile shellFile = ShellFile.FromFilePath(Thumbnailpath))
+                        {
+                            //返回SDK设置的略缩图
+                            thumb=shellFile.Thumbnail.LargeBitmapSource;
+                        }
                         return thumb;
                     }
                     else

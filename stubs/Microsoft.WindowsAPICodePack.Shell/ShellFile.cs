@@ -1,7 +1,8 @@
 /*
  * Stand-in for Microsoft.WindowsAPICodePack.Shell (the Windows Shell's file objects; the package
  * is not served): a file's large thumbnail is the picture itself, scaled to 256 pixels wide, for
- * files the imaging decoders read, and the icon of the file's type for the others.
+ * files the imaging decoders read, and the icon of the file's type for the others. A file object
+ * holds no shell item, so disposing it has nothing to release.
  */
 using System;
 using System.Windows;
@@ -10,7 +11,7 @@ using System.Windows.Media.Imaging;
 
 namespace Microsoft.WindowsAPICodePack.Shell
 {
-    public class ShellFile
+    public class ShellFile : IDisposable
     {
         private ShellFile(string path)
         {
@@ -22,6 +23,10 @@ namespace Microsoft.WindowsAPICodePack.Shell
         public static ShellFile FromFilePath(string path)
         {
             return new ShellFile(path);
+        }
+
+        public void Dispose()
+        {
         }
     }
 

@@ -2,6 +2,7 @@
  * Stand-in for WMPLib, the Windows Media Player COM library (a player can't be had here): a media
  * item tells its play length in seconds, read from the file's own header: the movie header
  * (mvhd) of MP4/MOV files, the file properties object of ASF (WMV) files; 0 for other files.
+ * The player holds nothing open, so closing it has nothing to release.
  */
 using System;
 using System.IO;
@@ -19,6 +20,10 @@ namespace WMPLib
         public IWMPMedia newMedia(string bstrURL)
         {
             return new Media(bstrURL);
+        }
+
+        public void close()
+        {
         }
 
         private class Media : IWMPMedia

@@ -256,7 +256,7 @@ namespace SmartInput.View
                     }
                 }
                 
-                SetFileInfo(this.listView.SelectedItems.Count.ToString() + App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_FileInfo", false) +  Utility.getFileSizeFormat(totalFileSize));
+                SetFileInfo(this.listView.SelectedItems.Count.ToString() + App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_FileInfo", false) +  Utility.getFileSizeFormat(totalFileSize / 1000 + 1));
             }
         }
 
@@ -328,6 +328,10 @@ namespace SmartInput.View
                     rightClickTextBox.AcceptsReturn = false;
                     this.Dispatcher.BeginInvoke(new Action(() => Keyboard.Focus(rightClickTextBox)), DispatcherPriority.Render);
                     rightClickTextBox.Select(0, rightClickItem.Description.Length - rightClickItem.extension.Length);
+                    rightClickTextBox.LostFocus -= new RoutedEventHandler(box_LostFocus);
+                    rightClickTextBox.PreviewTextInput -= new TextCompositionEventHandler(box_PreviewTextInput);
+                    rightClickTextBox.PreviewMouseDoubleClick -= new MouseButtonEventHandler(box_PreviewMouseDoubleClick);
+                    rightClickTextBox.KeyDown -= new KeyEventHandler(box_KeyDown);
                     rightClickTextBox.LostFocus += new RoutedEventHandler(box_LostFocus);
                     rightClickTextBox.PreviewTextInput += new TextCompositionEventHandler(box_PreviewTextInput);
                     rightClickTextBox.PreviewMouseDoubleClick += new MouseButtonEventHandler(box_PreviewMouseDoubleClick);
@@ -361,7 +365,7 @@ namespace SmartInput.View
                 if (rightClickTextBox != null && !rightClickTextBox.Text.ToString().Equals(rightClickItem.Description))
                 {
                     String originExtension = Path.GetExtension(rightClickItem.localPath);
-                    String changedFilePath = ConfigData.GetSavePath() + rightClickTextBox.Text;
+                    String changedFilePath = ConfigData.GetSavePath() + string.Join("_", rightClickTextBox.Text.Split(Path.GetInvalidFileNameChars()));
                     String changedExtension = Path.GetExtension(changedFilePath);
                     String changedFileName = Path.GetFileNameWithoutExtension(changedFilePath);
 
@@ -388,7 +392,15 @@ namespace SmartInput.View
 
                     changedFilePath = Utility.getNextFileName(changedFilePath);
                     
-                    File.Move(rightClickItem.localPath,changedFilePath);
+                    try
+                    {
+                        File.Move(rightClickItem.localPath,changedFilePath);
+                    }
+                    catch (Exception)
+                    {
+                        rightClickTextBox.Text = rightClickItem.Description;
+                        return;
+                    }
 
                     rightClickItem.Description = Path.GetFileName(changedFilePath);
                     rightClickItem.localPath = changedFilePath;
@@ -527,6 +539,7 @@ namespace SmartInput.View
                 WindowsMediaPlayer player = new WindowsMediaPlayer();
                 IWMPMedia media = player.newMedia(path);
                 TimeSpan t = TimeSpan.FromSeconds(media.duration);
+                player.close();
                 inputData.tooltip3 = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_FileDuration", false) + t.ToString(@"hh\:mm\:ss");
             }
             else
@@ -671,7 +684,7 @@ namespace SmartInput.View
                             }
                             catch (Exception)
                             {
-                                break;
+                                continue;
                             }
                         }
                     }

@@ -306,7 +306,8 @@ namespace SmartInput.View
 
         public void ClosePopup()
         {
-            executePopup.IsOpen = false;
+            if (executePopup != null)
+                executePopup.IsOpen = false;
         }
         #endregion
 
