@@ -404,6 +404,7 @@ namespace SmartInput.View
 
                     rightClickItem.Description = Path.GetFileName(changedFilePath);
                     rightClickItem.localPath = changedFilePath;
+                    rightClickItem.extension = Path.GetExtension(changedFilePath);
                     rightClickTextBox.Text = rightClickItem.Description; 
                 }
             }
