@@ -42,6 +42,20 @@ namespace Program.Tests.EvriLorUpdate
         }
 
         [Fact]
+        public void A_protocol_other_than_tcp_or_no_update_key_is_an_unknown_server()
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Constants.HKLM_UPDATE, true))
+                key.SetValue("Protocol", "ftp");
+            UpdatePage.Init();
+            Assert.Equal(UpdateServerResult.Error_Unknown_Update_Server, UpdatePage.GetADUri());
+            Assert.Equal(UpdateServerResult.Error_Unknown_Update_Server, UpdatePage.IsLate());
+
+            m.Box.Reset();
+            UpdatePage.Init();
+            Assert.Equal(UpdateServerResult.Error_Unknown_Update_Server, UpdatePage.GetADUri());
+        }
+
+        [Fact]
         public void A_missing_product_cabinet_fails_the_research()
         {
             File.Delete(m.ServerFile(EngineMachine.Product + ".cab"));

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using EvriLor;
+using EvriLor.Update;
 using EvriLor.Update.UpdateControl;
 using EvriLor.Update.UpdateControl.Util;
 using EvriLor.UpdateExample;
@@ -155,6 +156,18 @@ namespace Program.Tests.EvriLorUpdate
             Assert.Equal("updater 6", File.ReadAllText(Path.Combine(staged, "HncUpdate", "updater.txt")));
             Assert.False(Directory.Exists(Path.Combine(staged, "Other")));
             Assert.Equal("6", UpdateMain.m_SelfUpdateDelta);
+
+            // the updater's cabinet comes down broken: nothing is launched from what an earlier self-update left there
+            m.Box.Reset();
+            m.Box.Install(EngineMachine.Product, "Utils", "1", "5", updater);
+            m.Box.Publish(EngineMachine.Product, "Utils", "1", "6", "key6", newUpdater);
+            Directory.CreateDirectory(Path.Combine(staged, "HncUpdate"));
+            File.WriteAllText(Path.Combine(staged, "HncUpdate", "Setup.exe"), "left from an earlier self-update");   // no program: starting it throws
+            UpdatePage.Answer = result => { File.WriteAllText(m.ServerFile("HncUpdate.cab"), "not a cabinet"); return NoticeMsgBox.ButtonType.OK; };
+            UpdatePage.Init();
+            UpdatePage.GetADUri();
+
+            Assert.Equal(UpdateServerResult.OK_OnlySelfUpdate, UpdatePage.UpdateCheck(new List<string>()));
         }
     }
 }

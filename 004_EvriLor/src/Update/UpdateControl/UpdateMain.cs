@@ -81,9 +81,10 @@ namespace EvriLor.Update.UpdateControl
 
 		private void UpdateServer_Notify(UpdateControlEventArgs e)
 		{
-            if (this.cq != null)
+            Event_Notify handler = this.cq;
+            if (handler != null)
             {
-                this.cq.Invoke(e);
+                handler.Invoke(e);
             }
 
 		}
@@ -454,18 +455,20 @@ namespace EvriLor.Update.UpdateControl
 										try
 										{
 											strVisible = pathKey.GetValue("Visible").ToString();
+											bVisible = (strVisible == "True") ? true : false;
 										}
 										catch
 										{
 											bVisible = true;
 										}
-										bVisible = (strVisible == "True") ? true : false;
 									}
 									#endregion
 										installItem.AddProduct(installvalName, version, uri, bVisible);
 								}
+								pathKey.Close();
 							}
 						}
+						updateKeyHKLM.Close();
 						installedInfoList.Add(installItem);
 
 					}
@@ -633,7 +636,13 @@ namespace EvriLor.Update.UpdateControl
                         string.Compare(itemName.ToLower(), "dratabex.agent.exe") == 0 ||
                         string.Compare(itemName.ToLower(), "smartinput.exe") == 0)
                     {
-                        process.Kill();
+                        try
+                        {
+                            process.Kill();
+                        }
+                        catch
+                        {
+                        }
                     }
                     else
                     {
@@ -969,6 +978,8 @@ namespace EvriLor.Update.UpdateControl
 				}
 
 				FilterInterface filter = update_item.GetFilter();
+				if (filter == null)
+					continue;
 
 				foreach (object productItem in filter.GetProductList())
 				{
@@ -1078,6 +1089,8 @@ namespace EvriLor.Update.UpdateControl
             {
                 product_project = report.GetValue("Project");
             }
+            if (report != null)
+                report.Close();
 
             switch (error)
             {
@@ -1240,6 +1253,10 @@ namespace EvriLor.Update.UpdateControl
                 m_protocol = new ProtocolTCP();
                 UpdateLog.WriteLog("SetProtocol", typeof(ProtocolTCP));
             }
+            else
+            {
+                return UpdateServerResult.Error_Unknown_Update_Server;
+            }
 
 			return m_protocol.Initialize();
 		}
@@ -1354,6 +1371,7 @@ namespace EvriLor.Update.UpdateControl
 			if (result != UpdateServerResult.OK)
 			{
 				UpdateLog.WriteLog(true, "DEBUG: in DeltaProductItem.VerifyUpdateFile(). m_SelfUpdate == true. protocol.DownloadFile() != UpdateServerResult.OK", UpdateServerResult.OK);
+				return;
 			}
 
 			string selfUpdatePath = Path.GetDownloadTempPath();
@@ -1388,6 +1406,7 @@ namespace EvriLor.Update.UpdateControl
 			if (!extract.IsFileCabinet(destinationPath, out headerInfo))
 			{
 				UpdateLog.WriteLog(string.Format("Error. Apply SelfUpdate cabinet fail ({0})", destinationPath), UpdateServerResult.Error_No_Cabinet_File);
+				return;
 			}
 
 			try
@@ -1400,6 +1419,7 @@ namespace EvriLor.Update.UpdateControl
 			{
 				UpdateLog.WriteLog(string.Format("Error Message 1. Cannot apply SelfUpdate cabinet file : {0}", selfUpdatePath), UpdateServerResult.Error_Cannot_Apply_Cabinet);
 				UpdateLog.WriteLog(string.Format("Error Message 2. Exeception : {0}", e.Message), UpdateServerResult.Error_Cannot_Apply_Cabinet);
+				return;
 			}
 
 			XmlNodeList nodeList = XmlManager.getNodes("Main/Execute", prepareTempPath);
@@ -1504,11 +1524,11 @@ namespace EvriLor.Update.UpdateControl
 						break;
 					}
 
-					int end = strHosts.IndexOf("\r\n", start);
+					int end = strHosts.IndexOf("\n", start);
 
 					if (end != -1)
 					{
-						strHosts = strHosts.Remove(start, end - start + 2);
+						strHosts = strHosts.Remove(start, end - start + 1);
 					}
 					else if(end == -1)
 					{
@@ -1568,6 +1588,11 @@ namespace EvriLor.Update.UpdateControl
             {
                 ex.ToString();
                 return false;
+            }
+            finally
+            {
+                if (openSubkey != null)
+                    openSubkey.Close();
             }
 
             return true;
