@@ -325,6 +325,10 @@ namespace EvriLor
         {
             App.Current.Dispatcher.Invoke(new Action(() =>
             {
+                if (this.displayMode != ListDisplayMode.Month)
+                {
+                    return;
+                }
                 DateTime currentDate = this.activityCalendar.DisplayDate;
                 this.LoadFromMonth(currentDate);
             }));

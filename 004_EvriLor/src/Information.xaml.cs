@@ -93,10 +93,14 @@ namespace EvriLor
             }
         }
 
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         private void ButtonImageChange(System.Drawing.Bitmap ChangeImage, string Type)
         {
             IntPtr hBitmap = ChangeImage.GetHbitmap();
             ImageSource picture = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hBitmap); // the image source keeps its own copy of the pixels
 
             switch (Type)
             {

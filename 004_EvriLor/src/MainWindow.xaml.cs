@@ -238,9 +238,9 @@ namespace EvriLor
                     IsUpdateRunning = true;
                 });
             }
-                 UpdateProcessClose();
                  if (IsUpdateRunning == false)
                  {
+                     UpdateProcessClose();
                      string Flag;
                      if (SharedMemory.OpenSharedMemory("HSSM", 2048) == true)
                      {
@@ -414,6 +414,9 @@ namespace EvriLor
             TempWindow.Focus();
         }
 
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         private void ButtonImageChange(System.Drawing.Bitmap ChangeImage, string Type)
         {
             IntPtr bmpPt = ChangeImage.GetHbitmap();
@@ -423,6 +426,7 @@ namespace EvriLor
                IntPtr.Zero,
                Int32Rect.Empty,
                BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(bmpPt); // the image source keeps its own copy of the pixels
             switch (Type)
             {
                 case "Close":
@@ -639,7 +643,7 @@ namespace EvriLor
                 MakeFolderPath = System.IO.Path.Combine(CommonPrograms_Parent, StartMenuParent);
             }
 
-            Directorys = System.IO.Directory.GetDirectories(MakeFolderPath, SearchPattern + "*");
+            Directorys = System.IO.Directory.Exists(MakeFolderPath) ? System.IO.Directory.GetDirectories(MakeFolderPath, SearchPattern + "*") : new string[0];
 
             foreach(string it in Directorys)
             {

@@ -1105,7 +1105,8 @@ namespace EvriLor
                     {
                         if (keyname.Contains("HOffice_2020") || keyname.Contains("TFOffice_2020"))
                         {
-                            Url = (string)LocalMachine.OpenSubKey(keyname).GetValue("UpdateInfoUrl");
+                            using (RegistryKey productKey = LocalMachine.OpenSubKey(keyname))
+                                Url = (string)productKey.GetValue("UpdateInfoUrl");
                             break;
                         }
                     }

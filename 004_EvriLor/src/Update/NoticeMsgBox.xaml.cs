@@ -19,7 +19,7 @@ namespace EvriLor.Update
         }
 
         private ButtonType Type;
-        private ButtonType UserSelected;
+        private ButtonType UserSelected = ButtonType.Cancel; // 버튼을 고르지 않고 닫으면 취소
 
         private void AddHotKey()
         {
@@ -27,23 +27,23 @@ namespace EvriLor.Update
             {
                 RoutedCommand RetryHotKey = new RoutedCommand();
                 RetryHotKey.InputGestures.Add(new KeyGesture(Key.R, ModifierKeys.Alt)); // 명시적인 단축키 등록
-                CommandBindings.Add(new CommandBinding(RetryHotKey, Retry_Button_Click)); // 클릭 실행
+                CommandBindings.Add(new CommandBinding(RetryHotKey, Retry_Button_Click, (s, e) => e.CanExecute = Retry_Button.Visibility == Visibility.Visible)); // 클릭 실행
 
                 RoutedCommand AgreeHotKey = new RoutedCommand();
                 AgreeHotKey.InputGestures.Add(new KeyGesture(Key.S, ModifierKeys.Alt)); // 명시적인 단축키 등록
-                CommandBindings.Add(new CommandBinding(AgreeHotKey, Agree_Button_Click)); // 클릭 실행
+                CommandBindings.Add(new CommandBinding(AgreeHotKey, Agree_Button_Click, (s, e) => e.CanExecute = Agree_Button.Visibility == Visibility.Visible)); // 클릭 실행
 
                 RoutedCommand CancelHotKey = new RoutedCommand();
                 CancelHotKey.InputGestures.Add(new KeyGesture(Key.C, ModifierKeys.Alt)); // 명시적인 단축키 등록
-                CommandBindings.Add(new CommandBinding(CancelHotKey, Cancel_Button_Click)); // 클릭 실행
+                CommandBindings.Add(new CommandBinding(CancelHotKey, Cancel_Button_Click, (s, e) => e.CanExecute = Cancel_Button.Visibility == Visibility.Visible)); // 클릭 실행
 
                 RoutedCommand YesHotKey = new RoutedCommand();
                 YesHotKey.InputGestures.Add(new KeyGesture(Key.Y, ModifierKeys.Alt)); // 명시적인 단축키 등록
-                CommandBindings.Add(new CommandBinding(YesHotKey, Agree_Button_Click)); // 클릭 실행
+                CommandBindings.Add(new CommandBinding(YesHotKey, Agree_Button_Click, (s, e) => e.CanExecute = Yes_Button.Visibility == Visibility.Visible)); // 클릭 실행
 
                 RoutedCommand NoHotKey = new RoutedCommand();
                 NoHotKey.InputGestures.Add(new KeyGesture(Key.N, ModifierKeys.Alt)); // 명시적인 단축키 등록
-                CommandBindings.Add(new CommandBinding(NoHotKey, Cancel_Button_Click)); // 클릭 실행
+                CommandBindings.Add(new CommandBinding(NoHotKey, Cancel_Button_Click, (s, e) => e.CanExecute = No_Button.Visibility == Visibility.Visible)); // 클릭 실행
             }
             catch (Exception ex)
             {
