@@ -6,6 +6,7 @@ using System.Threading;
 using System.Net;
 using System.Net.Sockets;
 using System.Net.Mime;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using DrataBex.Contract;
 using DrataBex.Host.Contract; //already added in reference.
@@ -168,7 +169,7 @@ namespace DrataBex.Agent
                                 /* Reset the Timer Cnt */
                                 ResetTimer();
 
-                                str = (System.Text.Encoding.UTF8.GetString(data)).Trim('\0');
+                                str = (System.Text.Encoding.UTF8.GetString(data, 0, totalBytes)).Trim('\0');
 
                                 if (str.StartsWith("Drameza"))
                                 {
@@ -178,7 +179,7 @@ namespace DrataBex.Agent
                                     presentationName = results[3]; // 문서명
                                     typeData = Convert.ToInt32(results[4]); // 데이터 타입
 
-                                    Encoding startEnc = Encoding.GetEncoding("ks_c_5601-1987");
+                                    Encoding startEnc = Encoding.UTF8;
                                     byte[] startBytes = startEnc.GetBytes(str);
                                     realDocName = startEnc.GetString(startBytes, 0, dataLength);
                                     updateUI(ReceiveDataType.FileName, realDocName, 0);
@@ -323,6 +324,11 @@ namespace DrataBex.Agent
                                             }
                                             else if (typeData == NetworkCode.Restore)
                                             {
+                                                if (fileStream != null)
+                                                {
+                                                    fileStream.Close();
+                                                    fileStream = null;
+                                                }
                                                 results_arr = str.Split(token3, StringSplitOptions.RemoveEmptyEntries);
                                                 loop = results_arr.Length;
                                                 int count = 0;
@@ -483,7 +489,17 @@ namespace DrataBex.Agent
                             String strDocName = presentationName;
                             NotifyDisconnect(strFunction, strDocName);
 
-                            Disconnect(true);
+                            if (Monitor.TryEnter(this))
+                            {
+                                try
+                                {
+                                    Disconnect(true);
+                                }
+                                finally
+                                {
+                                    Monitor.Exit(this);
+                                }
+                            }
                             break;
                         }
                     }
@@ -500,7 +516,17 @@ namespace DrataBex.Agent
                     String strDocName = presentationName;
                     NotifyDisconnect(strFunction, strDocName);
 
-                    Disconnect(true);
+                    if (Monitor.TryEnter(this))
+                    {
+                        try
+                        {
+                            Disconnect(true);
+                        }
+                        finally
+                        {
+                            Monitor.Exit(this);
+                        }
+                    }
                 }
                 finally
                 {
@@ -513,6 +539,7 @@ namespace DrataBex.Agent
             }
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void ResetNetworkState()
         {
             DrataBexEventLog.Info("ResetNetworkState: ..");
@@ -571,6 +598,7 @@ namespace DrataBex.Agent
             _ = Delay(1000).ContinueWith(t => Init());
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void Disconnect(bool restart)
         {
             try
@@ -601,7 +629,7 @@ namespace DrataBex.Agent
                     mTCPAcceptThread = null;
                 }
 
-                if (mTCPConnectedThread != null)
+                if (mTCPConnectedThread != null && mTCPConnectedThread != Thread.CurrentThread)
                 {
                     mTCPConnectedThread.Abort();
                     mTCPConnectedThread = null;
@@ -637,6 +665,7 @@ namespace DrataBex.Agent
                 mSocket.Dispose();
                 mSocket = null;
             }
+            Disconnect(false);
         }
 
         public int GetStatus()

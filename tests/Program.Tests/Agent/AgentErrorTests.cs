@@ -120,7 +120,7 @@ namespace Program.Tests.Agent
         }
 
         [Fact]
-        public void MalformedPacketDropsThePhoneUntilInitializeConnection()
+        public void MalformedPacketDropsThePhoneAndTheAgentListensAgain()
         {
             using (var agent = new Agent())
             using (var host = AgentJobTests.JoinedHost())
@@ -128,13 +128,59 @@ namespace Program.Tests.Agent
                 var phone = new Phone();
                 phone.SendRaw(Encoding.UTF8.GetBytes("Drameza" + Z + "x" + Z + "HFK_SI" + Z));
                 Assert.Equal(-1, phone.Client.GetStream().ReadByte());
-                Assert.Throws<System.Net.Sockets.SocketException>(() => new System.Net.Sockets.TcpClient().Connect("127.0.0.1", Constants.DEFAULT_TCP_PORT));
-
-                agent.MenuItem("Initialize Connection").PerformClick();
                 Assert.Equal(Constants.CONNECT_STATUS_DISCONNECTED, host.NextStatus()[0]);
                 Assert.Equal(Constants.CONNECT_STATUS_WAIT, host.NextStatus()[0]);
                 AgentJobTests.HangUp(new Phone(), host);
             }
+        }
+
+        [Fact]
+        public void KoreanDocumentNameKeepsTheHeaderWhole()
+        {
+            byte[] text = Encoding.UTF8.GetBytes("Hello");
+            byte[] file = new byte[3000];
+            new Random(3).NextBytes(file);
+            byte[] note = Phone.Packet("HFK_SI", "회의록.hwp", NetworkCode.Restore, text);
+            byte[] photo = Phone.Packet("HFK_SI", "회의록.hwp", NetworkCode.Check, file, "사진.jpg");
+            using (var agent = new Agent())
+            using (var host = AgentJobTests.JoinedHost())
+            {
+                var phone = new Phone();
+                phone.SendRaw(note);
+                host.NextMessage();
+                object[] message = host.NextMessage();
+                Assert.Equal(Encoding.UTF8.GetString(note, 0, note.Length - text.Length), message[0]);
+                Assert.Equal(text, (byte[])message[3]);
+
+                phone.SendRaw(photo);
+                do message = host.NextMessage();
+                while (((string)message[0]).Split(new[] { Z }, StringSplitOptions.None)[4] == "408");
+                Assert.Equal(Encoding.UTF8.GetString(photo, 0, photo.Length - file.Length), message[0]);
+                Assert.Equal(file, (byte[])message[3]);
+                AgentJobTests.HangUp(phone, host);
+            }
+        }
+
+        [Fact]
+        public void TextAfterAFileCutShortGetsItsOwnBin()
+        {
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/Fabrikam/SmartInput/";
+            string[] before = System.IO.Directory.CreateDirectory(folder).GetFiles().Select(f => f.FullName).ToArray();
+            byte[] text = Encoding.UTF8.GetBytes("the text that comes after the file was cut short");
+            byte[] file = Phone.Packet("HFK_SI", "memo.hwp", NetworkCode.Check, new byte[100], "photo.jpg");
+            using (var agent = new Agent())
+            using (var host = AgentJobTests.JoinedHost())
+            {
+                var phone = new Phone();
+                phone.SendRaw(file.Take(file.Length - 90).ToArray());
+                host.NextMessage();
+                phone.Send("HFK_SI", "memo.hwp", NetworkCode.Restore, text);
+                host.NextMessage();
+                Assert.Equal(text, (byte[])host.NextMessage()[3]);
+                AgentJobTests.HangUp(phone, host);
+            }
+            foreach (string bin in System.IO.Directory.GetFiles(folder).Except(before))
+                System.IO.File.Delete(bin);
         }
 
         [Fact]

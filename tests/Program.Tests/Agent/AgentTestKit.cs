@@ -19,7 +19,6 @@ namespace Program.Tests.Agent
     {
         public const string Z = Constants.MESSAGE_SEPERATOR;
         public const string X = Constants.MSG_CONTENTS_SEPERATOR;
-        static readonly Encoding Ks = Encoding.GetEncoding("ks_c_5601-1987");
 
         public readonly TcpClient Client = new TcpClient();
         NetworkStream mStream;
@@ -41,10 +40,10 @@ namespace Program.Tests.Agent
         {
             payload = payload ?? new byte[0];
             Func<int, string> header = n => "Drameza" + Z + n + Z + fk + Z + doc + Z + type + Z + payload.Length + Z + name + Z;
-            int len = Ks.GetByteCount(header(0));
-            while (Ks.GetByteCount(header(len)) != len)
-                len = Ks.GetByteCount(header(len));
-            return Ks.GetBytes(header(len)).Concat(payload).ToArray();
+            int len = Encoding.UTF8.GetByteCount(header(0));
+            while (Encoding.UTF8.GetByteCount(header(len)) != len)
+                len = Encoding.UTF8.GetByteCount(header(len));
+            return Encoding.UTF8.GetBytes(header(len)).Concat(payload).ToArray();
         }
 
         public void Send(string fk, string doc, int type, byte[] payload = null, string name = "")
