@@ -29,7 +29,7 @@ namespace DrataBex.Agent
             { ID_TOOLTIP_MENU_APP_AUTO_RUN_WHEN_OFFICE_START,new StringRes("한컴오피스 실행 시 자동 실행", "AutoRun when Drameza Office Starts")},
             { ID_TOOLTIP_MENU_APP_OWNER,    new StringRes("(관리자)",        "(Administrator)")},
             { ID_TOOLTIP_MENU_APP_NAME,     new StringRes("zenmerio 툴즈 에이전트", "Drameza Tools Agent")},
-            { ID_TOOLTIP_MENU_APP_AUTH_DIALOG_SUMMARY,new StringRes("관리자 권한으로 실행시 정상동작하지 않을 수 있습니다. 계속하시겠습니까?", "관리자 권한으로 실행시 정상동작하지 않을 수 있습니다. 계속하시겠습니까?")},
+            { ID_TOOLTIP_MENU_APP_AUTH_DIALOG_SUMMARY,new StringRes("관리자 권한으로 실행시 정상동작하지 않을 수 있습니다. 계속하시겠습니까?", "Running as administrator may not work properly. Do you want to continue?")},
         };
 
         string mCultureName = "en-US";
