@@ -489,17 +489,7 @@ namespace DrataBex.Agent
                             String strDocName = presentationName;
                             NotifyDisconnect(strFunction, strDocName);
 
-                            if (Monitor.TryEnter(this))
-                            {
-                                try
-                                {
-                                    Disconnect(true);
-                                }
-                                finally
-                                {
-                                    Monitor.Exit(this);
-                                }
-                            }
+                            DisconnectAfterFailedRead();
                             break;
                         }
                     }
@@ -516,17 +506,7 @@ namespace DrataBex.Agent
                     String strDocName = presentationName;
                     NotifyDisconnect(strFunction, strDocName);
 
-                    if (Monitor.TryEnter(this))
-                    {
-                        try
-                        {
-                            Disconnect(true);
-                        }
-                        finally
-                        {
-                            Monitor.Exit(this);
-                        }
-                    }
+                    DisconnectAfterFailedRead();
                 }
                 finally
                 {
@@ -596,6 +576,23 @@ namespace DrataBex.Agent
             }
 
             _ = Delay(1000).ContinueWith(t => Init());
+        }
+
+        // A failed read ends the connection and listens again, unless Exit, the idle watchdog or Initialize Connection
+        // is tearing it down already: their Disconnect may be aborting this thread, so it never waits for the lock.
+        private void DisconnectAfterFailedRead()
+        {
+            if (Monitor.TryEnter(this))
+            {
+                try
+                {
+                    Disconnect(true);
+                }
+                finally
+                {
+                    Monitor.Exit(this);
+                }
+            }
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
