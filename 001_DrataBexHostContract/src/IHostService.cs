@@ -9,7 +9,7 @@ namespace DrataBex.Host.Contract
 
     public interface IHostService
     {
-        void StartService(string url, string arguments, ReceiveMessageHandler handle1, ReceiveStatusHandler handle2);
+        void StartService(string url, string arguments, ReceiveMessageHandler onMessage, ReceiveStatusHandler onStatus);
         void StopService();
 
         void SendMsg(string fk, string app, string s);

@@ -28,11 +28,11 @@ namespace DrataBex.HostLib
             return true;
         }
 
-        public void StartService(string url, string arguments, ReceiveMessageHandler handle1, ReceiveStatusHandler handle2)
+        public void StartService(string url, string arguments, ReceiveMessageHandler onMessage, ReceiveStatusHandler onStatus)
         {
             mUrl = url;
-            mMessageHandler = handle1;
-            mStatusHandler = handle2;
+            mMessageHandler = onMessage;
+            mStatusHandler = onStatus;
             mStopped = false;
 
             string agentName = Path.GetFileNameWithoutExtension(Constants.ConnectAgentName);
