@@ -40,7 +40,7 @@ namespace DrataBex.Host.Contract
         public const string HFK_WC = "HFK_WC";
         public const string HFK_COM = "HFK_COM";
         /// <summary>
-        /// The two separators are multi-character tokens; no method shown here splits on them.
+        /// The two separators are multi-character tokens; no method in this class splits on them.
         /// </summary>
         public const string MESSAGE_SEPERATOR = "&%=Z-%&";
         public const string MSG_CONTENTS_SEPERATOR = "&%=X-%&";
@@ -123,9 +123,7 @@ namespace DrataBex.Host.Contract
                 cryptoStream = null;
             }
 
-            string DecryptedData = Encoding.Unicode.GetString(PlainText, 0, DecryptedCount);
-
-            return DecryptedData;
+            return Encoding.Unicode.GetString(PlainText, 0, DecryptedCount);
         }
 
         public static bool IsRunningProcessByName(string processName)
@@ -172,9 +170,7 @@ namespace DrataBex.Host.Contract
                 text = INSTALL_URL;
             }
 
-            System.Drawing.Bitmap result = writer.Write(text);
-
-            return result;
+            return writer.Write(text);
         }
 
 #region "***************** For QR Code 옛날코드 ********************************"
@@ -200,8 +196,7 @@ namespace DrataBex.Host.Contract
             };
             var textBytes = System.Text.Encoding.UTF8.GetBytes(plainText);
             var cipherBytes = aesdic.CreateEncryptor().TransformFinalBlock(textBytes, 0, textBytes.Length);
-            var encValue = Convert.ToBase64String(cipherBytes);
-            return encValue;
+            return Convert.ToBase64String(cipherBytes);
         }
 
         private static string GetBTAndIPAddress()

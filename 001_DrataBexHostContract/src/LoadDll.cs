@@ -72,7 +72,7 @@ namespace DrataBex.Host.Contract
         private bool init()
         {
 
-            MethodInfo method = (m_cls_instance.GetType()).GetMethod("Init");
+            MethodInfo method = m_cls_instance.GetType().GetMethod("Init");
             
             if (method != null)
             {
