@@ -13,7 +13,7 @@ namespace HwpCtrl
         private MethodInfo m_GetOfficeFrameSiteCliMethod;
         private MethodInfo m_GetXControlManagerMethod;
 
-		private MethodInfo m_SetOwner;
+		private MethodInfo m_SetOwnerMethod;
 
 
         public HwpCtrlProxyLoader()
@@ -42,7 +42,7 @@ namespace HwpCtrl
             this.m_GetOfficeFrameSiteCliMethod = proxy.GetMethod("GetOfficeFrameSiteCli");
             this.m_GetXControlManagerMethod = proxy.GetMethod("GetXControlManager");
 
-			this.m_SetOwner = proxy.GetMethod("SetOwner");
+			this.m_SetOwnerMethod = proxy.GetMethod("SetOwner");
 
             this.m_InitMethod.Invoke(this.m_CtrlProxy, new object[] { manager });
         }
@@ -69,7 +69,7 @@ namespace HwpCtrl
 
 		public void SetOwner(IntPtr owner)
 		{
-            this.m_SetOwner.Invoke(this.m_CtrlProxy, new object[] { owner });
+            this.m_SetOwnerMethod.Invoke(this.m_CtrlProxy, new object[] { owner });
 		}
     }
 }
