@@ -16,7 +16,7 @@ using System.Windows.Controls;
 using CefSharp;
 using CefSharp.WinForms;
 using ValsaTia.Models.Js;
-using ValsaTia.Utill;
+using ValsaTia.Util;
 using Microsoft.Windows.Shell;
 using System.Windows.Interop;
 using Message = ValsaTia.Models.Js.Message;
@@ -192,7 +192,7 @@ namespace ValsaTia
                 if (datas != null)
                 {
                     msg.datas = datas;
-                    SendMessage(JsonConver.String(msg));
+                    SendMessage(JsonConverter.String(msg));
                 }
             }));
         }
@@ -229,7 +229,7 @@ namespace ValsaTia
                 if (datas != null)
                 {
                     msg.datas = datas;
-                    SendMessage(JsonConver.String(msg));
+                    SendMessage(JsonConverter.String(msg));
                 }
             }));
         }
@@ -238,7 +238,7 @@ namespace ValsaTia
         {
             if (null != m_Browser)
             {
-                Message message = JsonConver.Object<Message>(msg);
+                Message message = JsonConverter.Object<Message>(msg);
                 switch (message.id)
                 {
                     case VM_IDE_CLOSE:
@@ -292,7 +292,7 @@ namespace ValsaTia
 
         public void initializeIDE(bool bFull = true)
         {
-            String appInfo = JsonConver.String(m_Adapter.GetAppInfo());
+            String appInfo = JsonConverter.String(m_Adapter.GetAppInfo());
             if (bFull)
             {
                 String setting = GetUTF8String("setting");
@@ -305,7 +305,7 @@ namespace ValsaTia
                 long lcid = m_Adapter.GetLcid();
                 String lang = lcidToString(lcid);
                 String locale = GetUTF8String(lang);
-                Dictionary<String, Object> localeJSON = JsonConver.Dictionary(locale);
+                Dictionary<String, Object> localeJSON = JsonConverter.Dictionary(locale);
                 Dictionary<String, Object> idePlugin = (Dictionary<String, Object>)localeJSON["ID_VBAIDE"];
                 m_TitleName = (String)idePlugin["text"];
                 m_MainWindow.Title = m_TitleName;
@@ -361,7 +361,7 @@ namespace ValsaTia
         {
             if (null != m_Browser)
             {
-                String procStr = JsonConver.String(procedures);
+                String procStr = JsonConverter.String(procedures);
                 SendMessage(VM_SET_PROJECT_PROCEDURE, string.Format("{{ id:\"{0}:{1}\", funcs:{2} }}", projectName, moduleName, procStr));
             }
         }

@@ -11,7 +11,7 @@ using System.Windows.Data;
 using CefSharp;
 using CefSharp.WinForms;
 using ValsaTia.Models.Js;
-using ValsaTia.Utill;
+using ValsaTia.Util;
 
 namespace ValsaTia
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
-using ValsaTia.Utill;
+using ValsaTia.Util;
 using Xunit;
 using Resources = ValsaTia.Properties.Resources;
 
@@ -41,7 +41,7 @@ namespace Program.Tests.ValsaTia
         {
             foreach (string lang in new[] { "jp", "zh_cn", "zh_tw", "en", "ru", "vi", "ko" })
             {
-                Dictionary<string, object> locale = JsonConver.Dictionary(Encoding.UTF8.GetString((byte[])Resources.ResourceManager.GetObject(lang)));
+                Dictionary<string, object> locale = JsonConverter.Dictionary(Encoding.UTF8.GetString((byte[])Resources.ResourceManager.GetObject(lang)));
                 var title = (Dictionary<string, object>)locale["ID_VBAIDE"];
                 Assert.False(string.IsNullOrEmpty((string)title["text"]), lang);
             }

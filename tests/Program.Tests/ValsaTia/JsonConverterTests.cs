@@ -1,17 +1,17 @@
 using System.Collections;
 using System.Collections.Generic;
 using ValsaTia.Models.Js;
-using ValsaTia.Utill;
+using ValsaTia.Util;
 using Xunit;
 
 namespace Program.Tests.ValsaTia
 {
-    public class JsonConverTests
+    public class JsonConverterTests
     {
         [Fact]
         public void ARequestOfThePageComesBackWithItsAnswer()
         {
-            Message msg = JsonConver.Object<Message>("{\"id\":103,\"args\":[\"Book1\",\"Module1\"],\"pos\":7}");
+            Message msg = JsonConverter.Object<Message>("{\"id\":103,\"args\":[\"Book1\",\"Module1\"],\"pos\":7}");
             Assert.Equal(103, msg.id);
             Assert.Equal(new[] { "Book1", "Module1" }, msg.args);
 
@@ -20,7 +20,7 @@ namespace Program.Tests.ValsaTia
                 code = "Sub Hello()\r\n    MsgBox \"\\\"Hi\"\r\nEnd Sub",
                 funcs = new[] { new FunctionItem { name = "Hello", isSub = true, isPublic = true } }
             };
-            Dictionary<string, object> reply = JsonConver.Dictionary(JsonConver.String(msg));
+            Dictionary<string, object> reply = JsonConverter.Dictionary(JsonConverter.String(msg));
             Assert.Equal(7, reply["pos"]);
             Assert.Equal(103, reply["id"]);
             var datas = (Dictionary<string, object>)reply["datas"];
@@ -34,7 +34,7 @@ namespace Program.Tests.ValsaTia
         public void TheAnswersKeepTheNamesThePageReads()
         {
             var macros = new MacroList { macroList = new[] { new MacroItem { book = "Book1", module = "Module1", macro = "Hello" } } };
-            var item = (Dictionary<string, object>)((IList)JsonConver.Dictionary(JsonConver.String(macros))["macroList"])[0];
+            var item = (Dictionary<string, object>)((IList)JsonConverter.Dictionary(JsonConverter.String(macros))["macroList"])[0];
             Assert.Equal("Book1", item["book"]);
             Assert.Equal("Module1", item["module"]);
             Assert.Equal("Hello", item["macro"]);
@@ -45,7 +45,7 @@ namespace Program.Tests.ValsaTia
                 folderName = new[] { "Modules" },
                 nodes = new[] { new Node { name = "Book1", nodes = new[] { new Node { name = "Module1", folder = 0 } } } }
             };
-            var project = (Dictionary<string, object>)((IList)JsonConver.Dictionary(JsonConver.String(info))["nodes"])[0];
+            var project = (Dictionary<string, object>)((IList)JsonConverter.Dictionary(JsonConverter.String(info))["nodes"])[0];
             var module = (Dictionary<string, object>)((IList)project["nodes"])[0];
             Assert.Equal("Book1", project["name"]);
             Assert.Equal("Module1", module["name"]);
@@ -57,7 +57,7 @@ namespace Program.Tests.ValsaTia
                 name = "Module1",
                 properties = new Dictionary<string, object> { { "Name", new PropertyItem { category = "Misc", type = "string", value = "Module1" } } }
             };
-            var items = (Dictionary<string, object>)JsonConver.Dictionary(JsonConver.String(property))["properties"];
+            var items = (Dictionary<string, object>)JsonConverter.Dictionary(JsonConverter.String(property))["properties"];
             Assert.Equal("Module1", ((Dictionary<string, object>)items["Name"])["value"]);
         }
     }

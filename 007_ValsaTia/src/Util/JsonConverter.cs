@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Web.Script.Serialization;
 
-namespace ValsaTia.Utill
+namespace ValsaTia.Util
 {
-    class JsonConver
+    class JsonConverter
     {
         public static T Object<T>(String msg)
         {
