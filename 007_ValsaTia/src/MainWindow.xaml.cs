@@ -16,7 +16,7 @@ namespace ValsaTia
             if (!Cef.IsInitialized)
             {
                 CefSettings settings = new CefSettings();
-                settings.RegisterScheme(new CefCustomScheme { SchemeName = SCHEME_NAME, SchemeHandlerFactory = new IDESchemeHandelerFactory(presentation) });
+                settings.RegisterScheme(new CefCustomScheme { SchemeName = SCHEME_NAME, SchemeHandlerFactory = new IDESchemeHandlerFactory(presentation) });
                 Cef.Initialize(settings);
             }
             Browser = new ChromiumWebBrowser(INDEX_URL);

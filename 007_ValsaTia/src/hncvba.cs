@@ -464,11 +464,11 @@ namespace ValsaTia
         }
     }
 
-    class IDESchemeHandelerFactory : ISchemeHandlerFactory
+    class IDESchemeHandlerFactory : ISchemeHandlerFactory
     {
         private IDEPresentation m_IdePresentation = null;
 
-        public IDESchemeHandelerFactory(IDEPresentation idePresentation)
+        public IDESchemeHandlerFactory(IDEPresentation idePresentation)
         {
             m_IdePresentation = idePresentation;
             var resources = m_IdePresentation.ResourceDictionary;

@@ -6,7 +6,7 @@ using Resources = ValsaTia.Properties.Resources;
 
 namespace Program.Tests.ValsaTia
 {
-    // The files IDESchemeHandelerFactory serves by page path, and the tables initializeIDE reads, as Properties.Resources gives
+    // The files IDESchemeHandlerFactory serves by page path, and the tables initializeIDE reads, as Properties.Resources gives
     // them. The factory itself does not load under Mono: it is built on IDEPresentation, whose window field is a WPF type.
     public class ResourceTablesTests
     {
