@@ -51,8 +51,3 @@ namespace ValsaTia
         }
     }
 }
-
-// The shell integration library's WindowChrome is part of WPF since .NET 4.5 (System.Windows.Shell); the window uses that one.
-namespace Microsoft.Windows.Shell
-{
-}

@@ -17,7 +17,6 @@ using CefSharp;
 using CefSharp.WinForms;
 using ValsaTia.Models.Js;
 using ValsaTia.Util;
-using Microsoft.Windows.Shell;
 using System.Windows.Interop;
 using Message = ValsaTia.Models.Js.Message;
 
