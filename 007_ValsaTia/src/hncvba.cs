@@ -36,7 +36,7 @@ namespace ValsaTia
         private const int VM_UPDATE_MODULE = 19;
         private const int VM_ACTIVATEITEM = 20;
         private const int VM_CHANGE_CONTENTS = 21;
-        private const int VM_SHOW_HIGHLIGHTIEM = 22;
+        private const int VM_SHOW_HIGHLIGHTITEM = 22;
         private const int VM_SET_PROJECT_PROCEDURE = 23;
         private const int VM_SET_LIBRARIES = 100;
         private const int VM_GET_LIBRARY = 101;
@@ -79,13 +79,13 @@ namespace ValsaTia
                 {
                     m_Browser.RegisterAsyncJsObject(JSOBJECT_NAME, this);
                     m_Browser.FrameLoadEnd += Browser_FrameLoadEnd;
-                    m_MainWindow.Closing += M_MainWindow_Closing;
+                    m_MainWindow.Closing += MainWindow_Closing;
                     m_MainWindow.IsVisibleChanged += MainWindow_IsVisibleChanged;
                 }
             }
         }
 
-        private void M_MainWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void MainWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             e.Cancel = true;
             if (m_MainWindow.IsVisible)
@@ -378,7 +378,7 @@ namespace ValsaTia
                 m_MainWindow.Dispatcher.BeginInvoke(DispatcherPriority.SystemIdle, new Action(() =>
                 {
                     m_MainWindow.Activate();
-                    SendMessage(VM_SHOW_HIGHLIGHTIEM, String.Format("\"{0}\"", highlightInfo));
+                    SendMessage(VM_SHOW_HIGHLIGHTITEM, String.Format("\"{0}\"", highlightInfo));
                 }));
             }
         }
