@@ -38,7 +38,7 @@ namespace DrataBex.Agent
                 IPAddress ipAd = IPAddress.Parse(mIPAddress.Substring(1));
 
                 /* Initializes the Listener */
-                mListener = new TcpListener(ipAd, 7779);
+                mListener = new TcpListener(ipAd, Constants.DEFAULT_TCP_PORT);
 
                 /* Start Listeneting at the specified port */
                 mListener.Start();
@@ -52,14 +52,14 @@ namespace DrataBex.Agent
                     mTCPAcceptThread = new Thread(new ThreadStart(TCPAcceptThread));
                     mTCPAcceptThread.Start();
                     /* Update UI With the notify NetworkStatus */
-                    updateUI(ReceiveDataType.StatusNetwork, null, 0);
+                    updateUI(ReceiveDataType.StatusNetwork, null, (int)SocketStatus.Listen);
                     NotifyNetworkStatusAll((int)SocketStatus.Listen);
                     return true;
                 }
                 catch (Exception ex)
                 {
                     Console.WriteLine("\n" + ex.ToString());
-                    updateUI(ReceiveDataType.StatusNetwork, null, -1);
+                    updateUI(ReceiveDataType.StatusNetwork, null, (int)SocketStatus.Error);
                     NotifyNetworkStatusAll((int)SocketStatus.Error);
                 }
                 Disconnect(false);
