@@ -314,8 +314,7 @@ namespace DrataBex.Agent
                                                     nwService.TransmitData(strConnState, Convert.ToString(readSize), "");
                                                 }
                                                 /* Create copy file */
-                                                Random _random = new Random();
-                                                fileName = Utility.getApplicationFolder("SmartInput") + DateTime.Now.ToString("yyyyMMddhhmmss") + _random.Next() + ".bin";
+                                                fileName = Utility.getApplicationFolder("SmartInput") + DateTime.Now.ToString("yyyyMMddhhmmss") + new Random().Next() + ".bin";
                                                 if (fileStream == null)
                                                 {
                                                     fileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write);
@@ -364,8 +363,7 @@ namespace DrataBex.Agent
                                                                                   results[6] + TOKEN;
                                                                     nwService.TransmitData(strConnState, Convert.ToString(Convert.ToInt64(results[5]) + dataLength), "");
                                                                     /* Create copy file */
-                                                                    Random _random = new Random();
-                                                                    fileName = Utility.getApplicationFolder("SmartInput") + DateTime.Now.ToString("yyyyMMddhhmmss") + _random.Next() + ".bin";
+                                                                    fileName = Utility.getApplicationFolder("SmartInput") + DateTime.Now.ToString("yyyyMMddhhmmss") + new Random().Next() + ".bin";
                                                                     if (fileStream == null)
                                                                     {
                                                                         fileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write);
@@ -485,9 +483,7 @@ namespace DrataBex.Agent
                         {
                             DrataBexEventLog.Fatal("ReadData" + ex);
 
-                            String strFunction = function;
-                            String strDocName = presentationName;
-                            NotifyDisconnect(strFunction, strDocName);
+                            NotifyDisconnect(function, presentationName);
 
                             DisconnectAfterFailedRead();
                             break;
@@ -502,9 +498,7 @@ namespace DrataBex.Agent
                 {
                     DrataBexEventLog.Fatal("ReadData" + ex);
 
-                    String strFunction = function;
-                    String strDocName = presentationName;
-                    NotifyDisconnect(strFunction, strDocName);
+                    NotifyDisconnect(function, presentationName);
 
                     DisconnectAfterFailedRead();
                 }

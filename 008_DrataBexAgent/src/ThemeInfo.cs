@@ -20,9 +20,7 @@ namespace DrataBex.Agent
         		if(exeDir != null)
         			return exeDir;
         		
-        		var dir = Assembly.GetExecutingAssembly().Location;
-        		
-        		exeDir = Path.GetDirectoryName(dir);
+        		exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
         		
         		if (string.IsNullOrEmpty(exeDir))
         		{
