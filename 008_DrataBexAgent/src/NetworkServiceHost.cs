@@ -77,23 +77,23 @@ namespace DrataBex.Agent
                 {
                     if (message[0] == "Start")
                     {
-                        string[] f = PipeMessage.Fields(message[1], 2);
-                        mFrame.RegisterChannel(service, f[0], f[1]);
+                        string[] fields = PipeMessage.Fields(message[1], 2);
+                        mFrame.RegisterChannel(service, fields[0], fields[1]);
                     }
                     else if (message[0] == "Send")
                     {
-                        string[] f = PipeMessage.Fields(message[1], 3);
-                        mFrame.WriteData(f[0], f[1], f[2]);
+                        string[] fields = PipeMessage.Fields(message[1], 3);
+                        mFrame.WriteData(fields[0], fields[1], fields[2]);
                     }
                     else if (message[0] == "Request")
                     {
-                        string[] f = PipeMessage.Fields(message[1], 2);
-                        mFrame.RequestFunctionEnableState(f[0], f[1]);
+                        string[] fields = PipeMessage.Fields(message[1], 2);
+                        mFrame.RequestFunctionEnableState(fields[0], fields[1]);
                     }
                     else if (message[0] == "Enable")
                     {
-                        string[] f = PipeMessage.Fields(message[1], 3);
-                        mFrame.SetEnableOfFuction(f[0], f[1], Convert.ToBoolean(f[2]));
+                        string[] fields = PipeMessage.Fields(message[1], 3);
+                        mFrame.SetEnableOfFuction(fields[0], fields[1], Convert.ToBoolean(fields[2]));
                     }
                     else if (message[0] == "Stop")
                     {

@@ -29,16 +29,16 @@ namespace DrataBex.Agent
 
         public bool Init()
         {
-            string mIPAddress = System.Configuration.ConfigurationManager.AppSettings["IPAddress"] ?? Constants.GetIPAddress();
-            if (string.IsNullOrEmpty(mIPAddress) || (!mIPAddress.StartsWith("W") && !mIPAddress.StartsWith("E")))
+            string ipAddress = System.Configuration.ConfigurationManager.AppSettings["IPAddress"] ?? Constants.GetIPAddress();
+            if (string.IsNullOrEmpty(ipAddress) || (!ipAddress.StartsWith("W") && !ipAddress.StartsWith("E")))
                 return false;
 
             try
             {
-                IPAddress ipAd = IPAddress.Parse(mIPAddress.Substring(1));
+                IPAddress listenAddress = IPAddress.Parse(ipAddress.Substring(1));
 
                 /* Initializes the Listener */
-                mListener = new TcpListener(ipAd, Constants.DEFAULT_TCP_PORT);
+                mListener = new TcpListener(listenAddress, Constants.DEFAULT_TCP_PORT);
 
                 /* Start Listeneting at the specified port */
                 mListener.Start();
@@ -122,14 +122,14 @@ namespace DrataBex.Agent
 
         private void ReadData(Socket socket)
         {
-            const String TOKEN = "&%=Z-%&";
-            const String TOKEN2 = "&%=X-%&";
-            const String TOKEN3 = "Drameza&%=Z-%&";
+            const String SEPARATOR = "&%=Z-%&";
+            const String CONTENTS_SEPARATOR = "&%=X-%&";
+            const String PACKET_HEADER = "Drameza&%=Z-%&";
 
-            StringBuilder _stringBuilder = new StringBuilder();
-            String[] token;
-            String[] token3;
-            INetworkService nwService = null;
+            StringBuilder reply = new StringBuilder();
+            String[] separators;
+            String[] packetHeaders;
+            INetworkService channel = null;
             FileStream fileStream = null;
             long fileLength = 0;
             long readSize = 0;
@@ -139,15 +139,15 @@ namespace DrataBex.Agent
             String function = null;
             bool isAlreadyWriteData = false;
             int dataLength = 0;
-            String numData = null;
-            String strConnState = null;
+            String content = null;
+            String progressHeader = null;
             String subPacket = null;
             int typeData = -1;
-            int loop = 0;
+            int packetCount = 0;
             int restOffsetOfPacket = 0;
 
-            token = new String[] { TOKEN };
-            token3 = new String[] { TOKEN3 };
+            separators = new String[] { SEPARATOR };
+            packetHeaders = new String[] { PACKET_HEADER };
 
             if (socket != null)
             {
@@ -163,7 +163,7 @@ namespace DrataBex.Agent
                             totalBytes = socket.Receive(data);
                             String str;
                             String[] results;
-                            String[] results_arr;
+                            String[] packets;
                             if (totalBytes > 0)
                             {
                                 /* Reset the Timer Cnt */
@@ -173,7 +173,7 @@ namespace DrataBex.Agent
 
                                 if (str.StartsWith("Drameza"))
                                 {
-                                    results = str.Split(token, StringSplitOptions.None);
+                                    results = str.Split(separators, StringSplitOptions.None);
                                     dataLength = Convert.ToInt32(results[1]); // 데이터 길이
                                     function = results[2]; // 기능키
                                     presentationName = results[3]; // 문서명
@@ -186,72 +186,72 @@ namespace DrataBex.Agent
                                     fileLength = Convert.ToInt64(results[5]) + dataLength; // 원본파일 + 문서명
                                     readSize = totalBytes;
 
-                                    nwService = FindChannel(function, typeData);
+                                    channel = FindChannel(function, typeData);
                                     bool isResponded = false;
                                     /* 통신 시작 또는 중지 */
                                     if (typeData == NetworkCode.Start)
                                     {
-                                        if (nwService != null)
+                                        if (channel != null)
                                         {
-                                            if (_stringBuilder == null)
+                                            if (reply == null)
                                             {
-                                                _stringBuilder = new StringBuilder();
+                                                reply = new StringBuilder();
                                             }
                                             else
                                             {
-                                                _stringBuilder.Clear();
+                                                reply.Clear();
                                             }
-                                            _stringBuilder.Append(Convert.ToString(NetworkCode.ResponseStartChannel));
-                                            _stringBuilder.Append(TOKEN2);
-                                            _stringBuilder.Append(Win32Api.GetFocusedWindowName());
-                                            _stringBuilder.Append(TOKEN2);
-                                            _stringBuilder.Append(Win32Api.GetActiveWindowTitle());
-                                            _stringBuilder.Append(TOKEN2);
-                                            this.WriteData(function, presentationName, _stringBuilder.ToString());
-                                            nwService.NotifyStatus((int)ConnStatus.ConnStatusOn, function, false);
+                                            reply.Append(Convert.ToString(NetworkCode.ResponseStartChannel));
+                                            reply.Append(CONTENTS_SEPARATOR);
+                                            reply.Append(Win32Api.GetFocusedWindowName());
+                                            reply.Append(CONTENTS_SEPARATOR);
+                                            reply.Append(Win32Api.GetActiveWindowTitle());
+                                            reply.Append(CONTENTS_SEPARATOR);
+                                            this.WriteData(function, presentationName, reply.ToString());
+                                            channel.NotifyStatus((int)ConnStatus.ConnStatusOn, function, false);
 
                                             isResponded = true;
-                                            _stringBuilder.Clear();
+                                            reply.Clear();
                                         }
                                         if (function == "HFK_VC")
                                         {
-                                            NotifyNetworkStatusAllExcludeChannel(nwService, function, (int)SocketSubStatus.HiDisconnected);
+                                            NotifyNetworkStatusAllExcludeChannel(channel, function, (int)SocketSubStatus.HiDisconnected);
                                         }
 
                                         if (!isResponded)
                                         {
-                                            if (_stringBuilder == null)
+                                            if (reply == null)
                                             {
-                                                _stringBuilder = new StringBuilder();
+                                                reply = new StringBuilder();
                                             }
                                             else
                                             {
-                                                _stringBuilder.Clear();
+                                                reply.Clear();
                                             }
-                                            _stringBuilder.Append(Convert.ToString(NetworkCode.ResponseStart));
-                                            _stringBuilder.Append(TOKEN2);
-                                            this.WriteData("", presentationName, _stringBuilder.ToString());
-                                            _stringBuilder.Clear();
+                                            reply.Append(Convert.ToString(NetworkCode.ResponseStart));
+                                            reply.Append(CONTENTS_SEPARATOR);
+                                            this.WriteData("", presentationName, reply.ToString());
+                                            reply.Clear();
                                         }
                                         isAlreadyWriteData = true;
                                     }
                                     else if (typeData == NetworkCode.Stop)
                                     {
-                                        if (nwService != null)
+                                        if (channel != null)
                                         {
-                                            if (_stringBuilder == null)
+                                            if (reply == null)
                                             {
-                                                _stringBuilder = new StringBuilder();
+                                                reply = new StringBuilder();
                                             }
                                             else
                                             {
-                                                _stringBuilder.Clear();
+                                                reply.Clear();
                                             }
-                                            _stringBuilder.Append(Convert.ToString(NetworkCode.ResponseStop));
-                                            _stringBuilder.Append(TOKEN2);
-                                            this.WriteData(function, presentationName, _stringBuilder.ToString());
-                                            nwService.NotifyStatus((int)ConnStatus.ConnStatusOff, function, false);
-                                            _stringBuilder.Clear();
+                                            reply.Append(Convert.ToString(NetworkCode.ResponseStop));
+                                            reply.Append(CONTENTS_SEPARATOR);
+                                            this.WriteData(function, presentationName, reply.ToString());
+                                            channel.NotifyStatus((int)ConnStatus.ConnStatusOff, function, false);
+                                            reply.Clear();
                                         }
                                         if (function == "HFK_VC")
                                         {
@@ -260,13 +260,13 @@ namespace DrataBex.Agent
                                     }
                                     else if (typeData == NetworkCode.Interrupt)
                                     {
-                                        if (nwService != null)
+                                        if (channel != null)
                                         {
-                                            nwService.NotifyStatus((int)ConnStatus.ConnStatusOn, function, false);
+                                            channel.NotifyStatus((int)ConnStatus.ConnStatusOn, function, false);
                                         }
                                         if (function == "HFK_VC")
                                         {
-                                            NotifyNetworkStatusAllExcludeChannel(nwService, function, (int)SocketSubStatus.HiDisconnected);
+                                            NotifyNetworkStatusAllExcludeChannel(channel, function, (int)SocketSubStatus.HiDisconnected);
                                         }
                                         isAlreadyWriteData = true;
                                     }
@@ -280,13 +280,13 @@ namespace DrataBex.Agent
                                     }
                                     else
                                     {
-                                        numData = results[results.Length - 1];
+                                        content = results[results.Length - 1];
 
                                         fileName = "";
 
                                         if (function == "HFK_VC")
                                         {
-                                            isAlreadyWriteData = mFrame.mVCControl.handleMessage(nwService, realDocName, numData, getUrlOfChannel(nwService));
+                                            isAlreadyWriteData = mFrame.mVCControl.handleMessage(channel, realDocName, content, getUrlOfChannel(channel));
 
                                             if (isAlreadyWriteData)
                                             {
@@ -302,16 +302,16 @@ namespace DrataBex.Agent
                                                     fileStream.Close();
                                                     fileStream = null;
                                                 }
-                                                if (nwService != null)
+                                                if (channel != null)
                                                 {
-                                                    strConnState = results[1] + TOKEN +
-                                                                  results[2] + TOKEN +
-                                                                  results[3] + TOKEN +
-                                                                  results[4] + TOKEN +
-                                                                  NetworkCode.ResponseCheck + TOKEN +
-                                                                  results[5] + TOKEN +
-                                                                  results[6] + TOKEN;
-                                                    nwService.TransmitData(strConnState, Convert.ToString(readSize), "");
+                                                    progressHeader = results[1] + SEPARATOR +
+                                                                    results[2] + SEPARATOR +
+                                                                    results[3] + SEPARATOR +
+                                                                    results[4] + SEPARATOR +
+                                                                    NetworkCode.ResponseCheck + SEPARATOR +
+                                                                    results[5] + SEPARATOR +
+                                                                    results[6] + SEPARATOR;
+                                                    channel.TransmitData(progressHeader, Convert.ToString(readSize), "");
                                                 }
                                                 /* Create copy file */
                                                 fileName = Utility.getApplicationFolder("SmartInput") + DateTime.Now.ToString("yyyyMMddhhmmss") + new Random().Next() + ".bin";
@@ -328,16 +328,16 @@ namespace DrataBex.Agent
                                                     fileStream.Close();
                                                     fileStream = null;
                                                 }
-                                                results_arr = str.Split(token3, StringSplitOptions.RemoveEmptyEntries);
-                                                loop = results_arr.Length;
-                                                int count = 0;
+                                                packets = str.Split(packetHeaders, StringSplitOptions.RemoveEmptyEntries);
+                                                packetCount = packets.Length;
+                                                int packetIndex = 0;
                                                 restOffsetOfPacket = 0;
-                                                while (loop > count)
+                                                while (packetCount > packetIndex)
                                                 {
-                                                    subPacket = TOKEN3 + results_arr[count++];
+                                                    subPacket = PACKET_HEADER + packets[packetIndex++];
                                                     if (!String.IsNullOrEmpty(subPacket))
                                                     {
-                                                        results = subPacket.Split(token, StringSplitOptions.None);
+                                                        results = subPacket.Split(separators, StringSplitOptions.None);
                                                         if (results.Length > 6)
                                                         {
                                                             dataLength = Convert.ToInt32(results[1]); // 데이터 길이
@@ -348,20 +348,20 @@ namespace DrataBex.Agent
                                                             startBytes = startEnc.GetBytes(subPacket);
                                                             realDocName = startEnc.GetString(startBytes, 0, dataLength);
 
-                                                            numData = results[results.Length - 1];
+                                                            content = results[results.Length - 1];
 
-                                                            if (nwService != null)
+                                                            if (channel != null)
                                                             {
                                                                 if (typeData == NetworkCode.Restore)
                                                                 {
-                                                                    strConnState = results[1] + TOKEN +
-                                                                                  results[2] + TOKEN +
-                                                                                  results[3] + TOKEN +
-                                                                                  results[4] + TOKEN +
-                                                                                  NetworkCode.ResponseCheck + TOKEN +
-                                                                                  results[5] + TOKEN +
-                                                                                  results[6] + TOKEN;
-                                                                    nwService.TransmitData(strConnState, Convert.ToString(Convert.ToInt64(results[5]) + dataLength), "");
+                                                                    progressHeader = results[1] + SEPARATOR +
+                                                                                    results[2] + SEPARATOR +
+                                                                                    results[3] + SEPARATOR +
+                                                                                    results[4] + SEPARATOR +
+                                                                                    NetworkCode.ResponseCheck + SEPARATOR +
+                                                                                    results[5] + SEPARATOR +
+                                                                                    results[6] + SEPARATOR;
+                                                                    channel.TransmitData(progressHeader, Convert.ToString(Convert.ToInt64(results[5]) + dataLength), "");
                                                                     /* Create copy file */
                                                                     fileName = Utility.getApplicationFolder("SmartInput") + DateTime.Now.ToString("yyyyMMddhhmmss") + new Random().Next() + ".bin";
                                                                     if (fileStream == null)
@@ -373,12 +373,12 @@ namespace DrataBex.Agent
                                                                     fileStream.Close();
                                                                     fileStream = null;
                                                                     if (!isAlreadyWriteData)
-                                                                        nwService.TransmitData(realDocName, numData, fileName);
+                                                                        channel.TransmitData(realDocName, content, fileName);
                                                                 }
                                                                 else
                                                                 {
                                                                     if (!isAlreadyWriteData)
-                                                                        nwService.TransmitData(realDocName, numData, "");
+                                                                        channel.TransmitData(realDocName, content, "");
                                                                 }
                                                             }
                                                         }
@@ -391,16 +391,16 @@ namespace DrataBex.Agent
                                         {
                                             if (typeData == NetworkCode.RestoreComplete)
                                             {
-                                                results_arr = str.Split(token3, StringSplitOptions.RemoveEmptyEntries);
-                                                loop = results_arr.Length;
-                                                int count = 0;
+                                                packets = str.Split(packetHeaders, StringSplitOptions.RemoveEmptyEntries);
+                                                packetCount = packets.Length;
+                                                int packetIndex = 0;
                                                 restOffsetOfPacket = 0;
-                                                while (loop > count)
+                                                while (packetCount > packetIndex)
                                                 {
-                                                    subPacket = TOKEN3 + results_arr[count++];
+                                                    subPacket = PACKET_HEADER + packets[packetIndex++];
                                                     if (!String.IsNullOrEmpty(subPacket))
                                                     {
-                                                        results = subPacket.Split(token, StringSplitOptions.None);
+                                                        results = subPacket.Split(separators, StringSplitOptions.None);
                                                         if (results.Length > 6)
                                                         {
                                                             dataLength = Convert.ToInt32(results[1]); // 데이터 길이
@@ -411,10 +411,10 @@ namespace DrataBex.Agent
                                                             startBytes = startEnc.GetBytes(subPacket);
                                                             realDocName = startEnc.GetString(startBytes, 0, dataLength);
 
-                                                            numData = results[results.Length - 1];
-                                                            if (nwService != null)
+                                                            content = results[results.Length - 1];
+                                                            if (channel != null)
                                                             {
-                                                                nwService.TransmitData(realDocName, numData, fileName);
+                                                                channel.TransmitData(realDocName, content, fileName);
                                                             }
                                                             System.Threading.Thread.Sleep(10);
                                                         }
@@ -428,11 +428,11 @@ namespace DrataBex.Agent
                                 else
                                 {
                                     readSize += totalBytes;
-                                    if (nwService != null && function == "HFK_SI")
+                                    if (channel != null && function == "HFK_SI")
                                     {
-                                        if (strConnState != null)
+                                        if (progressHeader != null)
                                         {
-                                            nwService.TransmitData(strConnState, Convert.ToString(readSize), "");
+                                            channel.TransmitData(progressHeader, Convert.ToString(readSize), "");
                                         }
                                     }
                                     if (fileStream != null)
@@ -467,16 +467,16 @@ namespace DrataBex.Agent
                                     fileStream = null;
                                 }
 
-                                nwService = FindChannel(function, typeData);
-                                if (nwService != null && !isAlreadyWriteData)
+                                channel = FindChannel(function, typeData);
+                                if (channel != null && !isAlreadyWriteData)
                                 {
-                                    nwService.TransmitData(realDocName, numData, fileName);
+                                    channel.TransmitData(realDocName, content, fileName);
                                 }
                                 isAlreadyWriteData = false;
                                 fileName = "";
 
                                 Array.Clear(data, 0, data.Length);
-                                numData = null;
+                                content = null;
                             }
                         }
                         catch (Exception ex)
