@@ -8,7 +8,7 @@ namespace DrataBex.Agent
         [STAThread]
         static void Main()
         {
-            ResourceManager resource = new ResourceManager(new ThemeInfo().GetCulureName());
+            ResourceManager resource = new ResourceManager(new ThemeInfo().GetCultureName());
             Application.Run(new MainFrame(resource));
         }
     }

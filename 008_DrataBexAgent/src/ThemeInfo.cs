@@ -62,7 +62,7 @@ namespace DrataBex.Agent
         #endregion
 
         #region Public Functions
-        public string GetCulureName()
+        public string GetCultureName()
         {
             if (!File.Exists(ThemeInfoPath) && File.Exists(DefaultThemeInfoPath))
             {
