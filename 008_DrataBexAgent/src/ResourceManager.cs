@@ -38,8 +38,7 @@ namespace DrataBex.Agent
         {
             if (cultureName == null)
             {
-                System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.CurrentUICulture;
-                mCultureName = ci.Name;
+                mCultureName = System.Globalization.CultureInfo.CurrentUICulture.Name;
             } else
             {
                 mCultureName = cultureName;
