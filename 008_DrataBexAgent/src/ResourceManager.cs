@@ -18,7 +18,6 @@ namespace DrataBex.Agent
         public  const int ID_TOOLTIP_MENU_APP_OWNER    = ( ID_BASE +   6 ); // 10018
         public  const int ID_TOOLTIP_MENU_APP_NAME     = ( ID_BASE +   7 ); // 10019
         public  const int ID_TOOLTIP_MENU_APP_AUTH_DIALOG_SUMMARY = ( ID_BASE + 8 ); // 10020
-        // C# dict
         Dictionary<int, StringRes> mStringRes = new Dictionary<int, StringRes>()
         {
             { ID_TOOLTIP_SUMMARY,           new StringRes("zenmerio 툴즈 실행에 필요한 Windows 에이전트 {0}",  "Windows agent required to run Drameza Tools {0}")},

@@ -15,7 +15,6 @@ namespace DrataBex.Agent
 {
     public class TCPCommunicator : INetWorkCommunicate
     {
-        // The following code contains field and property definitions...
         private Thread          mTCPAcceptThread;
         private Thread          mTCPConnectedThread;
         private TcpListener     mListener;
