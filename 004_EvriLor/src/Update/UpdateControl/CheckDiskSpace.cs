@@ -79,7 +79,7 @@ namespace EvriLor.Update.UpdateControl
                 return;
             }
 
-            EvriLor.Update.UpdateControl.Filter.IPrdocutItemBase japi = obj as EvriLor.Update.UpdateControl.Filter.IPrdocutItemBase;
+            EvriLor.Update.UpdateControl.Filter.IProductItemBase japi = obj as EvriLor.Update.UpdateControl.Filter.IProductItemBase;
             if ( japi != null )
             {
                 ResearchItem( japi );
@@ -87,7 +87,7 @@ namespace EvriLor.Update.UpdateControl
             }
         }
 
-        private void ResearchItem( EvriLor.Update.UpdateControl.Filter.IPrdocutItemBase item )
+        private void ResearchItem( EvriLor.Update.UpdateControl.Filter.IProductItemBase item )
         {
             if ( item .IsRemoveMark())
             {
@@ -104,7 +104,7 @@ namespace EvriLor.Update.UpdateControl
 
             string path = item.GetInstalledPath();
 
-            if ( ( item.IsNewReleae() ) && ( false == item.IsInstalled() ) )
+            if ( ( item.IsNewRelease() ) && ( false == item.IsInstalled() ) )
             {
                 tempDrive.RequirementSize += tempsize;
                 return;

@@ -720,11 +720,11 @@ namespace EvriLor.Update.UpdateControl
 				// 3. Product 아이템 검사 : Product List에 걸린 작업이 있는지 체크
 				foreach (object productItem in filter.GetProductList())
 				{
-					IPrdocutItemBase base_item = productItem as IPrdocutItemBase;
+					IProductItemBase base_item = productItem as IProductItemBase;
 
 					if ((base_item.IsRemoveMark() == false) &&
 						(base_item.IsInstalled() == true) &&
-						(base_item.IsNewReleae() == false)
+						(base_item.IsNewRelease() == false)
 						)
 					{
 						itemPath = base_item.GetInstalledPath();
@@ -828,11 +828,11 @@ namespace EvriLor.Update.UpdateControl
 				// 3. Product 아이템 검사 : Product List에 걸린 작업이 있는지 체크
 				foreach (object productItem in filter.GetProductList())
 				{
-					IPrdocutItemBase base_item = productItem as IPrdocutItemBase;
+					IProductItemBase base_item = productItem as IProductItemBase;
 
 					if ((base_item.IsRemoveMark() == false) &&
 						(base_item.IsInstalled() == true) &&
-						(base_item.IsNewReleae() == false)
+						(base_item.IsNewRelease() == false)
 						)
 					{
 						itemPath = base_item.GetInstalledPath();

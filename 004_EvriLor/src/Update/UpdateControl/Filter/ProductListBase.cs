@@ -2,7 +2,7 @@ using System.Collections;
 
 namespace EvriLor.Update.UpdateControl.Filter
 {
-    // 업데이트할 구성요소(IPrdocutItemBase) 목록
+    // 업데이트할 구성요소(IProductItemBase) 목록
     public class ProductListBase : ArrayList
     {
     }

@@ -42,7 +42,7 @@ namespace EvriLor.Update.UpdateControl.Filter.Delta
                 DeltaProductItem item = new DeltaProductItem(node, m_product, m_installPath, m_newRelease);
                 if (item.IsLatest())
                     continue;
-                if (item.IsNewReleae() && item.IsRemoveMark())
+                if (item.IsNewRelease() && item.IsRemoveMark())
                     continue;
 
                 if (item.IsSelfUpdate())

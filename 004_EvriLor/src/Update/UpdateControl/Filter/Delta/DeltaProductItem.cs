@@ -11,7 +11,7 @@ namespace EvriLor.Update.UpdateControl.Filter.Delta
     // 제품 XML 의 Main/Product 아래 구성요소 하나.
     // <구성요소 Name NewVersion UpdateInfo Project End="DeltaN" Size Path Show SelfUpdate Remove />
     // 서버의 <구성요소>.cab 에 설치 경로 기준의 파일이 들어 있다.
-    public class DeltaProductItem : IPrdocutItemBase
+    public class DeltaProductItem : IProductItemBase
     {
         private readonly string m_product;
         private readonly string m_component;
@@ -63,7 +63,7 @@ namespace EvriLor.Update.UpdateControl.Filter.Delta
 
         public bool IsRemoveMark() { return m_remove; }
         public bool IsInstalled() { return m_currentVersion != null; }
-        public bool IsNewReleae() { return m_currentVersion == null; }
+        public bool IsNewRelease() { return m_currentVersion == null; }
         public string GetInstalledPath() { return m_installedPath; }
         public long GetDownloadSize() { return m_size; }
 
