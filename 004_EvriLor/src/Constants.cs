@@ -15,8 +15,8 @@ namespace EvriLor
         public const string regTalkafeInstallPath = @"Software\Drameza\Talkafe";
 
         public const string MalangMalangDramezaSpaceUrl = "https://space.drameza.com/";
-        public const string MalangMalngTalretecTTUrl = "https://tt.drameza.com/";
-        public const string MalangMalngPlatfomUrl = "https://malangmalang.drameza.com/";
+        public const string MalangMalangTalretecTTUrl = "https://tt.drameza.com/";
+        public const string MalangMalangPlatfomUrl = "https://malangmalang.drameza.com/";
 
         public static readonly string AppDownloadDir = System.IO.Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Drameza", "HOffice110", "AppDownload");

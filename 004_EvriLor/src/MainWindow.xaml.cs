@@ -716,7 +716,7 @@ namespace EvriLor
                 }
                 if (ShortCutName == TalretecTTName)
                 {
-                    appLink.Arguments = Constants.MalangMalngTalretecTTUrl;
+                    appLink.Arguments = Constants.MalangMalangTalretecTTUrl;
 
                     if (System.IO.Directory.Exists(Constants.AppDownloadDir) == false)
                     {
@@ -745,7 +745,7 @@ namespace EvriLor
                 }
                 if (ShortCutName == MalangMalangPlatformName)
                 {
-                    appLink.Arguments = Constants.MalangMalngPlatfomUrl;
+                    appLink.Arguments = Constants.MalangMalangPlatfomUrl;
                     if (System.IO.Directory.Exists(Constants.AppDownloadDir) == false)
                     {
                         System.IO.Directory.CreateDirectory(Constants.AppDownloadDir);

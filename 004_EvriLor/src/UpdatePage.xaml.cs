@@ -276,7 +276,7 @@ namespace EvriLor
             }
 
             string rootPath = Update.UpdateControl.Util.Path.GetDownloadTempPath();
-            ArrayList oldlist = m_updateServer.GetOldProdcutList();
+            ArrayList oldlist = m_updateServer.GetOldProductList();
             List<UpdateListItem> items = new List<UpdateListItem>();
 
             foreach (string product in oldlist)

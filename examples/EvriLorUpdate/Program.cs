@@ -36,7 +36,7 @@ namespace EvriLor.UpdateExample
                 UpdatePage.Init();
                 Console.WriteLine("protocol: {0}", UpdatePage.GetADUri());
                 Console.WriteLine("front notice: {0}", UpdatePage.m_updateServer.GetInformation().GetFrontNoticeUrl());
-                Console.WriteLine("check: {0}, latest known: {1}", UpdatePage.IsLate(), string.Join(", ", UpdatePage.m_updateServer.GetOldProdcutList().ToArray()));
+                Console.WriteLine("check: {0}, latest known: {1}", UpdatePage.IsLate(), string.Join(", ", UpdatePage.m_updateServer.GetOldProductList().ToArray()));
 
                 List<string> shown = new List<string>();
                 Console.WriteLine("research: {0}", UpdatePage.UpdateCheck(shown));

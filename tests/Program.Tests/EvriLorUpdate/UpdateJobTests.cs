@@ -44,7 +44,7 @@ namespace Program.Tests.EvriLorUpdate
 
             Assert.Equal(UpdateServerResult.OK, UpdatePage.IsLate());
             Assert.False(UpdatePage.m_updateServer.GetIsLatest());
-            Assert.Equal(new[] { "talretecutils_2020;1;6;key6" }, UpdatePage.m_updateServer.GetOldProdcutList().ToArray());
+            Assert.Equal(new[] { "talretecutils_2020;1;6;key6" }, UpdatePage.m_updateServer.GetOldProductList().ToArray());
         }
 
         [Fact]

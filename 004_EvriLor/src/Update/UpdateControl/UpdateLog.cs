@@ -446,7 +446,7 @@ namespace EvriLor.Update.UpdateControl
 			return false;
 		}
 
-		public static void SetUpateProductList(string solution, string product)
+		public static void SetUpdateProductList(string solution, string product)
 		{
 			foreach (_UpdateTarget ut in m_targetList)
 			{
@@ -546,7 +546,7 @@ namespace EvriLor.Update.UpdateControl
 		}
 
 		// updatelog에 기록된 리스트인가?
-		public static bool IsUpateProductList(string solution)
+		public static bool IsUpdateProductList(string solution)
 		{
 			foreach (_UpdateTarget ut in m_targetList)
 			{
@@ -559,7 +559,7 @@ namespace EvriLor.Update.UpdateControl
 		}
 
 		// updatelog에 기록된 리스트에서 특정 상품을 찾는다.
-		public static bool IsUpateProductList(string solution, string product)
+		public static bool IsUpdateProductList(string solution, string product)
 		{
 			foreach (_UpdateTarget ut in m_targetList)
 			{

@@ -176,7 +176,7 @@ namespace EvriLor.Update.UpdateControl
 		#endregion
 
 		#region GetOldProductList
-		public ArrayList GetOldProdcutList()
+		public ArrayList GetOldProductList()
 		{
 			return m_oldproductList;
 		}
@@ -228,7 +228,7 @@ namespace EvriLor.Update.UpdateControl
 		}        
         #endregion
 
-        public string GetencodingKey()
+        public string GetEncodingKey()
         {
             return m_protocol.GetKey();
         }
@@ -1312,7 +1312,7 @@ namespace EvriLor.Update.UpdateControl
 
 		private bool IsAbortedRun()
 		{
-			if (Interrupter.IsRunConditoinOK() == false)
+			if (Interrupter.IsRunConditionOK() == false)
 			{
 				SetRunStateEnd();
 				UpdateLog.WriteLog("[Abort]", "Abort");

@@ -64,7 +64,7 @@ namespace EvriLor.Update.UpdateControl.Core
                             return result;
                         }
                     }
-                    UpdateLog.SetUpateProductList(item.GetProduct(), product.GetProductName());
+                    UpdateLog.SetUpdateProductList(item.GetProduct(), product.GetProductName());
                     UpdateLog.WriteLogResumePoint(true, string.Format("Download {0} {1}", item.GetProduct(), product.GetProductName()), UpdateServerResult.OK);
                     UpdatePage.DownloadProgressValue = ++done * 100.0 / total;
                 }

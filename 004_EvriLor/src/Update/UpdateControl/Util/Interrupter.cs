@@ -31,7 +31,7 @@ namespace EvriLor.Update.UpdateControl.Util
         }
 
         // 멈춰 있으면 풀릴 때까지 기다린 뒤, 중지되지 않았으면 true
-        public static bool IsRunConditoinOK()
+        public static bool IsRunConditionOK()
         {
             s_running.WaitOne();
             return !s_abort;
