@@ -20,7 +20,7 @@ namespace EvriLor
         public static readonly RoutedCommand CopyDirPath = new RoutedCommand();
         public static readonly RoutedCommand OpenDirectory = new RoutedCommand();
 
-        RecentFileCollection col;                 // 최근 파일 정보
+        RecentFileCollection recentFiles;         // 최근 파일 정보
         System.ComponentModel.ICollectionView itemsView; // 아이템 표시 뷰
         ListDisplayMode displayMode;            // 표시 모드
 
@@ -77,13 +77,13 @@ namespace EvriLor
 
         private void LoadData_Impl()
         {
-            this.col = new RecentFileCollection();
-            this.col.Init(true);
-            this.col.OnUpdate += this.col_OnUpdate;
+            this.recentFiles = new RecentFileCollection();
+            this.recentFiles.Init(true);
+            this.recentFiles.OnUpdate += this.recentFiles_OnUpdate;
 
             DateTime currentDate = DateTime.Now;
 
-            foreach (var docItem in this.col.FilesByMonth(currentDate)) // 해당 달의 파일들!
+            foreach (var docItem in this.recentFiles.FilesByMonth(currentDate)) // 해당 달의 파일들!
             {
                 if (File.Exists(docItem.OriginalPath))
                 {
@@ -98,9 +98,9 @@ namespace EvriLor
 
                 // 활동화면 달력에 표시할 날짜는 오늘 날짜로부터 현재 편집 기록들 있는 달까지 가능하도록.
                 DateTime start = DateTime.Today;
-                if (this.col.Dates.Count > 0)
+                if (this.recentFiles.Dates.Count > 0)
                 {
-                    start = Convert.ToDateTime(this.col.Dates.Last());
+                    start = Convert.ToDateTime(this.recentFiles.Dates.Last());
                 }
                 this.activityCalendar.ActivityDateStart = start;
                 this.activityCalendar.ActivityDateEnd = currentDate.AddMonths(1).AddDays(-1);
@@ -217,7 +217,7 @@ namespace EvriLor
                         this.searchDates.Clear();
                         this.searchItems.Clear();
 
-                        var result = this.col.FilesByKeyword((string)o);
+                        var result = this.recentFiles.FilesByKeyword((string)o);
                         var items = new List<DocItemTemplate>();
                         foreach (var e in result)
                         {
@@ -321,7 +321,7 @@ namespace EvriLor
             }
         }
 
-        private void col_OnUpdate(DocItem item, FileSystemEventArgs e)
+        private void recentFiles_OnUpdate(DocItem item, FileSystemEventArgs e)
         {
             App.Current.Dispatcher.Invoke(new Action(() =>
             {
@@ -358,7 +358,7 @@ namespace EvriLor
         {            
             lock (this.loadLock)
             {
-                var list = this.col.FilesByMonth(date);
+                var list = this.recentFiles.FilesByMonth(date);
                 var items = new List<DocItemTemplate>();
 
                 this.dates.Clear();

@@ -145,8 +145,8 @@ namespace EvriLor
                 if (!File.Exists(item.OriginalPath)) return "";
                 FileInfo fileInfo = new FileInfo(item.OriginalPath);
                 long value = fileInfo.Length;
-                long num = 1024;
-                string[] array = new string[]
+                long limit = 1024;
+                string[] units = new string[]
 				{
 					"B",
 					"KB",
@@ -155,21 +155,21 @@ namespace EvriLor
 					"TB",
 					"PB"
 				};
-                string[] array2 = array;
+                string[] array2 = units;
                 for (int i = 0; i < array2.Length; i++)
                 {
                     string label = array2[i];
-                    if (value < num)
+                    if (value < limit)
                     {
                         if (label == "B")
                         {
                             return string.Format("{0}{1}", value, label);
                         }
-                        return string.Format("{0:0.00} {1}", value * 1024.0 / (double)num, label);
+                        return string.Format("{0:0.00} {1}", value * 1024.0 / (double)limit, label);
                     }
                     else
                     {
-                        num *= 1024L;
+                        limit *= 1024L;
                     }
                 }
                 return "";

@@ -57,11 +57,11 @@ namespace EvriLor
         #region Button Image Set
         private void Button_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            BrushConverter MOver_Comm = new BrushConverter();
+            BrushConverter brushConverter = new BrushConverter();
             Button TitleBarButton = (Button)sender;
 
-            TitleBarButton.Background = (Brush)MOver_Comm.ConvertFrom("#FFE9EEFB");
-            TitleBarButton.BorderBrush = (Brush)MOver_Comm.ConvertFrom("#FF90A5DC");
+            TitleBarButton.Background = (Brush)brushConverter.ConvertFrom("#FFE9EEFB");
+            TitleBarButton.BorderBrush = (Brush)brushConverter.ConvertFrom("#FF90A5DC");
 
             var Type = TitleBarButton.Tag.ToString();
 
@@ -76,11 +76,11 @@ namespace EvriLor
 
         private void Button_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            BrushConverter MOver_Comm = new BrushConverter();
+            BrushConverter brushConverter = new BrushConverter();
             Button TitleBarButton = (Button)sender;
 
-            TitleBarButton.Background = (Brush)MOver_Comm.ConvertFrom("#FFFAFAFA");
-            TitleBarButton.BorderBrush = (Brush)MOver_Comm.ConvertFrom("#FFFAFAFA");
+            TitleBarButton.Background = (Brush)brushConverter.ConvertFrom("#FFFAFAFA");
+            TitleBarButton.BorderBrush = (Brush)brushConverter.ConvertFrom("#FFFAFAFA");
 
             var Type = TitleBarButton.Tag.ToString();
 

@@ -79,10 +79,10 @@ namespace EvriLor.Update.UpdateControl
                 return;
             }
 
-            EvriLor.Update.UpdateControl.Filter.IProductItemBase japi = obj as EvriLor.Update.UpdateControl.Filter.IProductItemBase;
-            if ( japi != null )
+            EvriLor.Update.UpdateControl.Filter.IProductItemBase productItem = obj as EvriLor.Update.UpdateControl.Filter.IProductItemBase;
+            if ( productItem != null )
             {
-                ResearchItem( japi );
+                ResearchItem( productItem );
                 return;
             }
         }

@@ -109,10 +109,10 @@ namespace EvriLor.Update.UpdateControl
 
 			try
 			{
-				object obj = null;
-				obj = Enum.Parse(typeof(LogAction), action);
-				if (obj is LogAction) {
-					la = (LogAction)obj;
+				object parsed = null;
+				parsed = Enum.Parse(typeof(LogAction), action);
+				if (parsed is LogAction) {
+					la = (LogAction)parsed;
 				}
 			}
 			catch	// 잘못된 값.
@@ -298,10 +298,10 @@ namespace EvriLor.Update.UpdateControl
 
 			try
 			{
-				object obj = null;
-				obj = Enum.Parse(typeof(LogAction), action);
-				if (obj is LogAction) {
-					la = (LogAction)obj;
+				object parsed = null;
+				parsed = Enum.Parse(typeof(LogAction), action);
+				if (parsed is LogAction) {
+					la = (LogAction)parsed;
 				}
 			}
 			catch	// 잘못된 값.
@@ -327,10 +327,10 @@ namespace EvriLor.Update.UpdateControl
 
 			try
 			{
-				object obj = null;
-				obj = Enum.Parse(typeof(LogAction), action);
-				if (obj is LogAction) {
-					la = (LogAction)obj;
+				object parsed = null;
+				parsed = Enum.Parse(typeof(LogAction), action);
+				if (parsed is LogAction) {
+					la = (LogAction)parsed;
 				}
 			}
 			catch	// 잘못된 값.
@@ -365,11 +365,11 @@ namespace EvriLor.Update.UpdateControl
 
 			try
 			{
-				object obj = null;
-				obj = Enum.Parse(typeof(LogAction), action);
-				if (obj is LogAction)
+				object parsed = null;
+				parsed = Enum.Parse(typeof(LogAction), action);
+				if (parsed is LogAction)
 				{
-					la = (LogAction)obj;
+					la = (LogAction)parsed;
 				}
 			}
 			catch	// 잘못된 값.

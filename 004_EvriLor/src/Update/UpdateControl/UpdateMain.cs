@@ -58,10 +58,10 @@ namespace EvriLor.Update.UpdateControl
 				Event_Notify newHandler;
 				do
 				{
-					oldHandler = this.cq;
+					oldHandler = this.m_notify;
 					newHandler = (Event_Notify)Delegate.Combine(oldHandler, value);
 
-				} while (Interlocked.CompareExchange<Event_Notify>(ref this.cq, newHandler, oldHandler) != oldHandler);
+				} while (Interlocked.CompareExchange<Event_Notify>(ref this.m_notify, newHandler, oldHandler) != oldHandler);
 			}
 			//Remove 메소드로 제거할 수도 있다.
 			remove
@@ -70,18 +70,18 @@ namespace EvriLor.Update.UpdateControl
 				Event_Notify newHandler;
 				do
 				{
-					oldHandler = this.cq;
+					oldHandler = this.m_notify;
 					newHandler = (Event_Notify)Delegate.Remove(oldHandler, value);
 
-				} while (Interlocked.CompareExchange<Event_Notify>(ref this.cq, newHandler, oldHandler) != oldHandler);
+				} while (Interlocked.CompareExchange<Event_Notify>(ref this.m_notify, newHandler, oldHandler) != oldHandler);
 			}
 		}
 		//이벤트를 처리할 핸들러
-		private Event_Notify cq;
+		private Event_Notify m_notify;
 
 		private void UpdateServer_Notify(UpdateControlEventArgs e)
 		{
-            Event_Notify handler = this.cq;
+            Event_Notify handler = this.m_notify;
             if (handler != null)
             {
                 handler.Invoke(e);
@@ -651,18 +651,18 @@ namespace EvriLor.Update.UpdateControl
 						{
                             int tempCount;
                             
-                            int modelusCount = 0;
+                            int moduleCount = 0;
 
                             try
                             {
-                                modelusCount = process.Modules.Count;
+                                moduleCount = process.Modules.Count;
                             }
                             catch
                             {
                                 continue;
                             }
 
-                            for (tempCount = 0; tempCount < modelusCount; tempCount++)
+                            for (tempCount = 0; tempCount < moduleCount; tempCount++)
 							{
 								taskIncludeList.Add(process.Modules[tempCount].FileName);
 							}
@@ -918,18 +918,18 @@ namespace EvriLor.Update.UpdateControl
 				{
 					int tempCount;
 
-					int modelusCount = 0;
+					int moduleCount = 0;
 
 					try
 					{
-						modelusCount = process.Modules.Count;
+						moduleCount = process.Modules.Count;
 					}
 					catch
 					{
 						continue;
 					}
 
-					for (tempCount = 0; tempCount < modelusCount; tempCount++)
+					for (tempCount = 0; tempCount < moduleCount; tempCount++)
 					{
 						IETaskIncludeList.Add(process.Modules[tempCount].FileName);
 					}

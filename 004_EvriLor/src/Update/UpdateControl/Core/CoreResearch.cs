@@ -55,56 +55,56 @@ namespace EvriLor.Update.UpdateControl.Core
                     {
                         if (item.GetUpdateVersion() == "11.0" && item.m_isLatest == false)
                         {
-                            UpdateItem tmp = null;
-                            result = this.MakeUpdateList_Simple(item, ref tmp, protocol);
+                            UpdateItem package = null;
+                            result = this.MakeUpdateList_Simple(item, ref package, protocol);
                             if (result != UpdateServerResult.OK)
                             {
                                 UpdateLog.WriteLog("MakeUpdateList Fail", result);
                                 EventManager.GetInstance().RaiseNotifyEvent(result, UpdateControlEventArgs.States.Error);
                                 return result;
                             }
-                            else if (tmp != null)
+                            else if (package != null)
                             {
-                                UpdateLog.WriteLog("MakePackage Success", tmp.GetName());
-                                if (tmp.m_isLatest == false)
+                                UpdateLog.WriteLog("MakePackage Success", package.GetName());
+                                if (package.m_isLatest == false)
                                 {
                                     if (IsAbortedRun())
                                     {
                                         return UpdateServerResult.Error_UserAbort;
                                     }
                                     FilterInterface filter = null;
-                                    filter = tmp.GetFilter();
+                                    filter = package.GetFilter();
                                     if (filter == null)
                                     {
-                                        filter = this.CreateFilter(this.m_protocol, tmp);
+                                        filter = this.CreateFilter(this.m_protocol, package);
                                         if (filter == null)
                                         {
                                             UpdateLog.WriteLog("DEBUG: in CoreResearch.GetUpdateList(). Cannot create engine", item.GetProduct());
                                             continue;
                                         }
                                     }
-                                    this.m_protocol.SetCDN(tmp.GetCDN());
-                                    this.m_protocol.SetKey(tmp.GetKey());
+                                    this.m_protocol.SetCDN(package.GetCDN());
+                                    this.m_protocol.SetKey(package.GetKey());
                                     result = filter.Prepare(this.m_protocol);
                                     if (result != UpdateServerResult.OK)
                                     {
                                         if (result == UpdateServerResult.OK_Delay)
                                         {
-                                            UpdateLog.WriteLog(string.Format("DEBUG: in CoreResearch.GetUpdateList(). result == UpdateServerResult.OK_Delay", tmp.GetProduct()), result);
+                                            UpdateLog.WriteLog(string.Format("DEBUG: in CoreResearch.GetUpdateList(). result == UpdateServerResult.OK_Delay", package.GetProduct()), result);
                                             this.m_network_fail = true;
                                         }
-                                        UpdateLog.WriteLog(string.Format("Invalid update product ({0})", tmp.GetProduct()), result);
+                                        UpdateLog.WriteLog(string.Format("Invalid update product ({0})", package.GetProduct()), result);
                                     }
                                     else
                                     {
                                         if (filter.GetProductList().Count == 0)
                                         {
-                                            UpdateLog.WriteLog(string.Format("No update product ({0})", tmp.GetProduct()), filter.GetProductList().Count);
+                                            UpdateLog.WriteLog(string.Format("No update product ({0})", package.GetProduct()), filter.GetProductList().Count);
                                         }
                                         else
                                         {
-                                            PackageList.Add(tmp);
-                                            UpdateLog.WriteLog("Add update list", tmp.GetProduct());
+                                            PackageList.Add(package);
+                                            UpdateLog.WriteLog("Add update list", package.GetProduct());
 
                                             if (filter.GetSelfUpdate())
                                             {
@@ -113,8 +113,8 @@ namespace EvriLor.Update.UpdateControl.Core
                                                 PackageList.Clear();
                                                 UpdateLog.WriteLog("Clear update list", result);
 
-                                                PackageList.Add(tmp);
-                                                UpdateLog.WriteLog(string.Format("Add SelfUpdate product ({0})", tmp.GetProduct()), filter.GetProductList().Count);
+                                                PackageList.Add(package);
+                                                UpdateLog.WriteLog(string.Format("Add SelfUpdate product ({0})", package.GetProduct()), filter.GetProductList().Count);
                                                 if (filter.GetOnlySelfUpdate())
                                                 {
                                                     result = UpdateServerResult.OK_OnlySelfUpdate;
