@@ -153,8 +153,8 @@ namespace EvriLor
         private void searchIcon_HoverEnd(object sender, EventArgs e)
         {
             var bc = new BrushConverter();
-            this.searchIconBorder.Background = (Brush)Brushes.Transparent;
-            this.searchIconBorder.BorderBrush = (Brush)Brushes.Transparent;
+            this.searchIconBorder.Background = Brushes.Transparent;
+            this.searchIconBorder.BorderBrush = Brushes.Transparent;
         }
 
         private void delIcon_Click(object sender, EventArgs e)

@@ -165,7 +165,7 @@ namespace EvriLor
                         {
                             return string.Format("{0}{1}", value, label);
                         }
-                        return string.Format("{0:0.00} {1}", value * 1024.0 / (double)limit, label);
+                        return string.Format("{0:0.00} {1}", value * 1024.0 / limit, label);
                     }
                     else
                     {

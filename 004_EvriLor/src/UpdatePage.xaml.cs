@@ -240,7 +240,7 @@ namespace EvriLor
             ArrayList arrayList = m_updateServer.GetUpdateList();
             foreach (UpdateItem item in arrayList)
             {
-                Update.UpdateControl.Filter.ProductListBase fileProductListBase = (Update.UpdateControl.Filter.ProductListBase)item.GetFilter().GetProductList();
+                Update.UpdateControl.Filter.ProductListBase fileProductListBase = item.GetFilter().GetProductList();
 
                 if (fileProductListBase.Count != 0)
                 {
@@ -347,10 +347,10 @@ namespace EvriLor
                     }
                 }));
 
-                int updateStep = (int)UpdateStepEnum.UpdateInit;
-                UpdateStepSave = (UpdateStepEnum)updateStep;
-                CurrentUpdateStep = (UpdateStepEnum)updateStep;
-                UpdateStep = (UpdateStepEnum)updateStep;
+                UpdateStepEnum updateStep = UpdateStepEnum.UpdateInit;
+                UpdateStepSave = updateStep;
+                CurrentUpdateStep = updateStep;
+                UpdateStep = updateStep;
                 Application.Current.Dispatcher.Invoke((Action)(() => MainWindow.MainCloseButton.IsEnabled = true));
                 resetEvent.Set();
             }
@@ -469,9 +469,9 @@ namespace EvriLor
                         Update_Button.Tag = UpdatePage.UpdateStepEnum.UpdateCheckReady.ToString();   // 업데이트 검사 상태    
                     }));
 
-                    int updateStep = (int)UpdateStepEnum.UpdateCheckReady;
-                    CurrentUpdateStep = (UpdateStepEnum)updateStep;
-                    UpdateStepSave = (UpdateStepEnum)updateStep;
+                    UpdateStepEnum updateStep = UpdateStepEnum.UpdateCheckReady;
+                    CurrentUpdateStep = updateStep;
+                    UpdateStepSave = updateStep;
                     Application.Current.Dispatcher.Invoke((Action)(() => MainWindow.MainCloseButton.IsEnabled = true));
 
                     // 해당코드블럭 스코프가 중첩되어 조건분리
@@ -540,10 +540,10 @@ namespace EvriLor
 
                 //rollback_check 나 rollback_stop는 업데이트가없을 수 없으니, IsOccurUpdate를 체크할필요가 없음
 
-                int updateStep = (int)UpdateStepEnum.Rollback;
-                UpdateStepSave = (UpdateStepEnum)updateStep;
-                CurrentUpdateStep = (UpdateStepEnum)updateStep;
-                UpdateStep = (UpdateStepEnum)updateStep;
+                UpdateStepEnum updateStep = UpdateStepEnum.Rollback;
+                UpdateStepSave = updateStep;
+                CurrentUpdateStep = updateStep;
+                UpdateStep = updateStep;
                 Application.Current.Dispatcher.Invoke((Action)(() => MainWindow.MainCloseButton.IsEnabled = false));
                 resetEvent.Set();
             }
@@ -597,9 +597,9 @@ namespace EvriLor
                     }));
 
 
-                    int updateStep = (int)UpdateStepEnum.UpdateCheckReady;
-                    CurrentUpdateStep = (UpdateStepEnum)updateStep;
-                    UpdateStepSave = (UpdateStepEnum)updateStep;
+                    UpdateStepEnum updateStep = UpdateStepEnum.UpdateCheckReady;
+                    CurrentUpdateStep = updateStep;
+                    UpdateStepSave = updateStep;
 
                     Application.Current.Dispatcher.Invoke((Action)(() => MainWindow.MainCloseButton.IsEnabled = true));
                 }
@@ -613,9 +613,9 @@ namespace EvriLor
         {
             resetEvent.WaitOne();
             UpdateLog.WriteLog(true, "DEBUG: Entering UpdatePage.Thread_UpdateCheck()");
-            int updateStep = (int)UpdateStepEnum.UpdateCheck;
-            UpdateStepSave = (UpdateStepEnum)updateStep;
-            CurrentUpdateStep = (UpdateStepEnum)updateStep;
+            UpdateStepEnum updateStep = UpdateStepEnum.UpdateCheck;
+            UpdateStepSave = updateStep;
+            CurrentUpdateStep = updateStep;
             Application.Current.Dispatcher.Invoke((Action)(() => MainWindow.MainCloseButton.IsEnabled = true));
 
             Application.Current.Dispatcher.Invoke((Action)(() =>
@@ -662,9 +662,9 @@ namespace EvriLor
                     Updat_Button_Content.Text = Properties.Resources.UpdatePage_UpdateButton_Check;
                     Update_Button.Tag = UpdatePage.UpdateStepEnum.UpdateCheckReady.ToString();   // 업데이트 재검사 상태 
 
-                    updateStep = (int)UpdateStepEnum.None;
-                    UpdateStepSave = (UpdateStepEnum)updateStep;
-                    CurrentUpdateStep = (UpdateStepEnum)updateStep;
+                    updateStep = UpdateStepEnum.None;
+                    UpdateStepSave = updateStep;
+                    CurrentUpdateStep = updateStep;
                     MainWindow.MainCloseButton.IsEnabled = true;
 
                 }));
@@ -707,9 +707,9 @@ namespace EvriLor
                         Updat_Button_Content.Text = Properties.Resources.UpdatePage_UpdateButton_Check;
                         Update_Button.Tag = UpdatePage.UpdateStepEnum.UpdateCheckReady;
 
-                        updateStep = (int)UpdateStepEnum.None;
-                        UpdateStepSave = (UpdateStepEnum)updateStep;
-                        CurrentUpdateStep = (UpdateStepEnum)updateStep;
+                        updateStep = UpdateStepEnum.None;
+                        UpdateStepSave = updateStep;
+                        CurrentUpdateStep = updateStep;
                         MainWindow.MainCloseButton.IsEnabled = true;
                     }));
                 }
@@ -730,9 +730,9 @@ namespace EvriLor
                     Updat_Button_Content.Text = Properties.Resources.UpdatePage_UpdateButton_Check;
                     Update_Button.Tag = UpdatePage.UpdateStepEnum.UpdateCheckReady;
 
-                    updateStep = (int)UpdateStepEnum.None;
-                    UpdateStepSave = (UpdateStepEnum)updateStep;
-                    CurrentUpdateStep = (UpdateStepEnum)updateStep;
+                    updateStep = UpdateStepEnum.None;
+                    UpdateStepSave = updateStep;
+                    CurrentUpdateStep = updateStep;
                     MainWindow.MainCloseButton.IsEnabled = true;
                 }));
             }
@@ -786,9 +786,9 @@ namespace EvriLor
             {
                 case UpdateServerResult.OK:
                     {
-                        int updateStep = (int)UpdateStepEnum.Done;
-                        UpdateStepSave = (UpdateStepEnum)updateStep;
-                        CurrentUpdateStep = (UpdateStepEnum)updateStep;
+                        UpdateStepEnum updateStep = UpdateStepEnum.Done;
+                        UpdateStepSave = updateStep;
+                        CurrentUpdateStep = updateStep;
                         Application.Current.Dispatcher.Invoke((Action)(() => MainWindow.MainCloseButton.IsEnabled = true));
                         m_runType = RunType.None;
 
@@ -817,9 +817,9 @@ namespace EvriLor
                     }
                 case UpdateServerResult.Error_UserAbort:
                     {
-                        int updateStep = (int)UpdateStepEnum.Rollback;
-                        UpdateStepSave = (UpdateStepEnum)updateStep;
-                        CurrentUpdateStep = (UpdateStepEnum)updateStep;
+                        UpdateStepEnum updateStep = UpdateStepEnum.Rollback;
+                        UpdateStepSave = updateStep;
+                        CurrentUpdateStep = updateStep;
                         Application.Current.Dispatcher.Invoke((Action)(() => MainWindow.MainCloseButton.IsEnabled = false));
 
                         Application.Current.Dispatcher.Invoke((System.Action)(() =>
@@ -837,9 +837,9 @@ namespace EvriLor
                     }
                 default:
                     {
-                        int updateStep = (int)UpdateStepEnum.Rollback;
-                        UpdateStepSave = (UpdateStepEnum)updateStep;
-                        CurrentUpdateStep = (UpdateStepEnum)updateStep;
+                        UpdateStepEnum updateStep = UpdateStepEnum.Rollback;
+                        UpdateStepSave = updateStep;
+                        CurrentUpdateStep = updateStep;
                         Application.Current.Dispatcher.Invoke((Action)(() => MainWindow.MainCloseButton.IsEnabled = false));
 
 
@@ -894,9 +894,9 @@ namespace EvriLor
                             IsAlreadyAbortCheck = false;
                             m_updateServer.Clear();
 
-                            int updateStep = (int)UpdateStepEnum.Done;
-                            UpdateStepSave = (UpdateStepEnum)updateStep;
-                            CurrentUpdateStep = (UpdateStepEnum)updateStep;
+                            UpdateStepEnum updateStep = UpdateStepEnum.Done;
+                            UpdateStepSave = updateStep;
+                            CurrentUpdateStep = updateStep;
                             Application.Current.Dispatcher.Invoke((Action)(() => MainWindow.MainCloseButton.IsEnabled = true));
                             m_runType = RunType.None;
                             TalretecUpdateProcess(false);
@@ -1036,20 +1036,20 @@ namespace EvriLor
                 case "DoUpdateReady":
                     {
                         Update_Button.Tag = "None";   // 클릭 막기 설정
-                        int updateStep = (int)UpdateStepEnum.DoUpdate;
-                        UpdateStepSave = (UpdateStepEnum)updateStep;
-                        CurrentUpdateStep = (UpdateStepEnum)updateStep;
-                        UpdateStep = (UpdateStepEnum)updateStep;
+                        UpdateStepEnum updateStep = UpdateStepEnum.DoUpdate;
+                        UpdateStepSave = updateStep;
+                        CurrentUpdateStep = updateStep;
+                        UpdateStep = updateStep;
                         Application.Current.Dispatcher.Invoke((Action)(() => MainWindow.MainCloseButton.IsEnabled = false));
                         break;
                     }
                 case "UpdateCheckReady":
                     {
                         Update_Button.Tag = UpdatePage.UpdateStepEnum.None.ToString();   // 클릭 막기 설정
-                        int updateStep = (int)UpdateStepEnum.UpdateCheck;
-                        UpdateStepSave = (UpdateStepEnum)updateStep;
-                        CurrentUpdateStep = (UpdateStepEnum)updateStep;
-                        UpdateStep = (UpdateStepEnum)updateStep;
+                        UpdateStepEnum updateStep = UpdateStepEnum.UpdateCheck;
+                        UpdateStepSave = updateStep;
+                        CurrentUpdateStep = updateStep;
+                        UpdateStep = updateStep;
                         Application.Current.Dispatcher.Invoke((Action)(() => MainWindow.MainCloseButton.IsEnabled = true));
                         break;
                     }
@@ -1062,10 +1062,10 @@ namespace EvriLor
                 case "UpdateInit":
                     {
                         Update_Button.Tag = "None";   // 클릭 막기 설정
-                        int updateStep = (int)UpdateStepEnum.UpdateInit;
-                        UpdateStepSave = (UpdateStepEnum)updateStep;
-                        CurrentUpdateStep = (UpdateStepEnum)updateStep;
-                        UpdateStep = (UpdateStepEnum)updateStep;
+                        UpdateStepEnum updateStep = UpdateStepEnum.UpdateInit;
+                        UpdateStepSave = updateStep;
+                        CurrentUpdateStep = updateStep;
+                        UpdateStep = updateStep;
                         break;
                     }
                 default:
