@@ -238,8 +238,7 @@ namespace EvriLor
             DisplayDateStart = monthFirstDay.AddDays(-1 * (int)(monthFirstDay.DayOfWeek));
             DisplayDateEnd = monthLastDay.AddDays(7 - (int)(monthLastDay.DayOfWeek));
 
-            int ddate_year = ddate.Year;
-            this.monthLabel.Text = ddate_year.ToString() + ". " + ddate.Month.ToString();
+            this.monthLabel.Text = ddate.Year.ToString() + ". " + ddate.Month.ToString();
             for (int i = 0; i < 42; i++)
             {
                 Border border = dayButtons[i];

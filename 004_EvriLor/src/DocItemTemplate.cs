@@ -155,10 +155,9 @@ namespace EvriLor
 					"TB",
 					"PB"
 				};
-                string[] array2 = units;
-                for (int i = 0; i < array2.Length; i++)
+                for (int i = 0; i < units.Length; i++)
                 {
-                    string label = array2[i];
+                    string label = units[i];
                     if (value < limit)
                     {
                         if (label == "B")

@@ -68,8 +68,7 @@ namespace EvriLor
             switch (Type)
             {
                 case "Close":
-                    System.Drawing.Bitmap HoverButton = Properties.Resources.titlebutton_close_Hover;
-                    ButtonImageChange(HoverButton, "Close");
+                    ButtonImageChange(Properties.Resources.titlebutton_close_Hover, "Close");
                     break;
             }
         }
@@ -87,8 +86,7 @@ namespace EvriLor
             switch (Type)
             {
                 case "Close":
-                    System.Drawing.Bitmap HoverButton = Properties.Resources.titlebutton_close;
-                    ButtonImageChange(HoverButton, "Close");
+                    ButtonImageChange(Properties.Resources.titlebutton_close, "Close");
                     break;
             }
         }

@@ -342,21 +342,18 @@ namespace EvriLor
             {
                 case "Close":
                     {
-                        System.Drawing.Bitmap bmp = Properties.Resources.titlebutton_close_Hover;
-                        ButtonImageChange(bmp, "Close");
+                        ButtonImageChange(Properties.Resources.titlebutton_close_Hover, "Close");
                     }
                     break;
 
                 case "Minimized":
                     {
-                        System.Drawing.Bitmap bmp = Properties.Resources.titlebutton_min_Hover;
-                        ButtonImageChange(bmp, "Minimized");
+                        ButtonImageChange(Properties.Resources.titlebutton_min_Hover, "Minimized");
                     }
                     break;
                 case "Information":
                     {
-                        System.Drawing.Bitmap bmp = Properties.Resources.titlebutton_help_Hover;
-                        ButtonImageChange(bmp, "Information");
+                        ButtonImageChange(Properties.Resources.titlebutton_help_Hover, "Information");
                     }
                     break;
             }
@@ -372,21 +369,18 @@ namespace EvriLor
             {
                 case "Close":
                     {
-                        System.Drawing.Bitmap bmp = Properties.Resources.titlebutton_close;
-                        ButtonImageChange(bmp, "Close");
+                        ButtonImageChange(Properties.Resources.titlebutton_close, "Close");
                     }
                     break;
 
                 case "Minimized":
                     {
-                        System.Drawing.Bitmap bmp = Properties.Resources.titlebutton_min;
-                        ButtonImageChange(bmp, "Minimized");
+                        ButtonImageChange(Properties.Resources.titlebutton_min, "Minimized");
                     }
                     break;
                 case "Information":
                     {
-                        System.Drawing.Bitmap bmp = Properties.Resources.titlebutton_help;
-                        ButtonImageChange(bmp, "Information");
+                        ButtonImageChange(Properties.Resources.titlebutton_help, "Information");
                     }
                     break;
             }

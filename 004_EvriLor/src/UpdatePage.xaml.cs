@@ -59,8 +59,7 @@ namespace EvriLor
         {
             set
             {
-                UpdateStepEnum phase = value;
-                SetPhase(phase);
+                SetPhase(value);
             }
         }
         public static UpdatePage.UpdateStepEnum UpdateStepSave = UpdateStepEnum.None;
@@ -78,8 +77,7 @@ namespace EvriLor
         {
             set
             {
-                string name = value;
-                SetCheckImage(name);
+                SetCheckImage(value);
             }
         }
 

@@ -109,8 +109,7 @@ namespace EvriLor.Update.UpdateControl
 
 			try
 			{
-				object parsed = null;
-				parsed = Enum.Parse(typeof(LogAction), action);
+				object parsed = Enum.Parse(typeof(LogAction), action);
 				if (parsed is LogAction) {
 					la = (LogAction)parsed;
 				}
@@ -298,8 +297,7 @@ namespace EvriLor.Update.UpdateControl
 
 			try
 			{
-				object parsed = null;
-				parsed = Enum.Parse(typeof(LogAction), action);
+				object parsed = Enum.Parse(typeof(LogAction), action);
 				if (parsed is LogAction) {
 					la = (LogAction)parsed;
 				}
@@ -327,8 +325,7 @@ namespace EvriLor.Update.UpdateControl
 
 			try
 			{
-				object parsed = null;
-				parsed = Enum.Parse(typeof(LogAction), action);
+				object parsed = Enum.Parse(typeof(LogAction), action);
 				if (parsed is LogAction) {
 					la = (LogAction)parsed;
 				}
@@ -365,8 +362,7 @@ namespace EvriLor.Update.UpdateControl
 
 			try
 			{
-				object parsed = null;
-				parsed = Enum.Parse(typeof(LogAction), action);
+				object parsed = Enum.Parse(typeof(LogAction), action);
 				if (parsed is LogAction)
 				{
 					la = (LogAction)parsed;
@@ -395,8 +391,7 @@ namespace EvriLor.Update.UpdateControl
 			RegistryConfig.OpenUpdateHKLM(ref hkey, "_Dev");
 			if (hkey != null && File.Exists(s_this.m_logFile))
 			{
-				object path = null;
-				path = hkey.GetValue("Log");
+				object path = hkey.GetValue("Log");
 				if (path != null)
 				{
 					DateTime dt = DateTime.Now;

@@ -866,8 +866,7 @@ namespace EvriLor.Update.UpdateControl
                 {
                     if (item["ExecutablePath"] != null)
                     {
-                        string exePath = item["ExecutablePath"].ToString();
-                        return exePath;
+                        return item["ExecutablePath"].ToString();
                     }
                 }
             }
@@ -1474,8 +1473,7 @@ namespace EvriLor.Update.UpdateControl
 		public bool IsAbnormalStopped()
 		{
 			//비정상 종료
-			bool stopped = m_rollback.RecoverRecFile();
-			return stopped;
+			return m_rollback.RecoverRecFile();
 		}
 		#endregion
 

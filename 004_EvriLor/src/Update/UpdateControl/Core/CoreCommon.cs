@@ -103,9 +103,8 @@ namespace EvriLor.Update.UpdateControl.Core
                 return null;
             }
 
-            string k = protocol.GetKey();
             UpdateLog.WriteLog(true, "DEBUG: Process CoreCommon.CreateFilter() addXml " + path, UpdateServerResult.OK);
-            XmlManager.addXml(path, k);
+            XmlManager.addXml(path, protocol.GetKey());
       
             FilterInterface filter = null;
             
@@ -114,8 +113,7 @@ namespace EvriLor.Update.UpdateControl.Core
             int downVerNum = int.Parse(downVersion);
             if( downVerNum == 110 )
             {
-               EvriLor.Update.UpdateControl.Filter.Delta.ConfigFilterDelta delta = new EvriLor.Update.UpdateControl.Filter.Delta.ConfigFilterDelta(folder, path, item.GetProduct(), item.IsNewRelease()  );
-               filter= delta ;
+               filter = new EvriLor.Update.UpdateControl.Filter.Delta.ConfigFilterDelta(folder, path, item.GetProduct(), item.IsNewRelease()  );
             }
 
             item.SetFilter( filter );

@@ -72,8 +72,7 @@ namespace EvriLor.Update.UpdateControl.Core
                                     {
                                         return UpdateServerResult.Error_UserAbort;
                                     }
-                                    FilterInterface filter = null;
-                                    filter = package.GetFilter();
+                                    FilterInterface filter = package.GetFilter();
                                     if (filter == null)
                                     {
                                         filter = this.CreateFilter(this.m_protocol, package);
