@@ -284,23 +284,23 @@ namespace EvriLor
                 string ver = product.Split(';')[1];
                 string patchver = product.Split(';')[2];
                 string instver = ver + ";" + patchver;
-                string stepver = product.Split(';')[3];
+                string encodingKey = product.Split(';')[3];
                 string cabFullpath = rootPath + "\\" + name + "\\" + name + ".cab";
 
                 if (File.Exists(cabFullpath))
                 {
-                    string blockTitle = null, blockmiddle = null, clarifySWver = null;
+                    string previewPackage = null, previewProductName = null, previewVersion = null;
                     ArrayList updateItemArray = new ArrayList();
 
-                    if (stepver != string.Empty)
+                    if (encodingKey != string.Empty)
                     {
-                        m_updateServer.UpdateListInfo(cabFullpath, stepver, ref blockTitle, ref blockmiddle, ref clarifySWver);
-                        if (clarifySWver == instver && blockTitle != string.Empty && blockmiddle != string.Empty)
+                        m_updateServer.UpdateListInfo(cabFullpath, encodingKey, ref previewPackage, ref previewProductName, ref previewVersion);
+                        if (previewVersion == instver && previewPackage != string.Empty && previewProductName != string.Empty)
                         {
-                            m_updateServer.UpdateListInfo(cabFullpath, stepver, blockmiddle, ref updateItemArray);
+                            m_updateServer.UpdateListInfo(cabFullpath, encodingKey, previewProductName, ref updateItemArray);
                             if (updateItemArray.Count != 0)
                             {
-                                items.Add(new UpdateListItem { Product = blockTitle});
+                                items.Add(new UpdateListItem { Product = previewPackage});
 
                                 foreach (string item in updateItemArray)
                                 {

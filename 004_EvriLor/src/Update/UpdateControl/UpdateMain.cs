@@ -239,12 +239,12 @@ namespace EvriLor.Update.UpdateControl
             previewPackage = XmlManager.getAttribute("Main/VersionInfo", "Name", cabPath);
             previewProductName = XmlManager.getAttribute("Main/VersionInfo", "Package", cabPath);
 
-            string m_Current_Project = XmlManager.getAttribute("Main/VersionInfo", "Project", cabPath);
+            string project = XmlManager.getAttribute("Main/VersionInfo", "Project", cabPath);
 
-            string m_Current_Delta = XmlManager.getAttribute("Main/VersionInfo", "Delta", cabPath);
+            string delta = XmlManager.getAttribute("Main/VersionInfo", "Delta", cabPath);
 
 
-            previewVersion = m_Current_Project + ";" + m_Current_Delta;
+            previewVersion = project + ";" + delta;
         }
 
         public void UpdateListInfo(string cabPath, string encodingKey, string productName, ref ArrayList previewProduct)
@@ -265,19 +265,19 @@ namespace EvriLor.Update.UpdateControl
                 string newVersion = XmlManager.getAttribute(xmlNode, "Project") + ";" + XmlManager.getAttribute(xmlNode, "End").Replace("Delta", "");
 
                 string currentVersion = null;
-                string m_Current_Project = null;
-                string m_Current_Delta = null;
+                string currentProject = null;
+                string currentDelta = null;
                 string Key = Constants.HKLM_UPDATE_6432NODE + @"\" + productName + @"\" + xmlNode.Name;
 
                 string Key_32 = Constants.HKLM_UPDATE + @"\" + productName + @"\" + xmlNode.Name;
 
-                if (RegGetString(Registry.LocalMachine, Key, "Project", ref m_Current_Project) && RegGetString(Registry.LocalMachine, Key, "Delta", ref m_Current_Delta))
+                if (RegGetString(Registry.LocalMachine, Key, "Project", ref currentProject) && RegGetString(Registry.LocalMachine, Key, "Delta", ref currentDelta))
                 {
-                    currentVersion = m_Current_Project + ";" + m_Current_Delta;
+                    currentVersion = currentProject + ";" + currentDelta;
                 }
-                else if (RegGetString(Registry.LocalMachine, Key_32, "Project", ref m_Current_Project) && RegGetString(Registry.LocalMachine, Key_32, "Delta", ref m_Current_Delta))
+                else if (RegGetString(Registry.LocalMachine, Key_32, "Project", ref currentProject) && RegGetString(Registry.LocalMachine, Key_32, "Delta", ref currentDelta))
                 {
-                    currentVersion = m_Current_Project + ";" + m_Current_Delta;
+                    currentVersion = currentProject + ";" + currentDelta;
                 }
 
                 if (newVersion == currentVersion)
