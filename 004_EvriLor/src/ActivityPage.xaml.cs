@@ -152,7 +152,6 @@ namespace EvriLor
 
         private void searchIcon_HoverEnd(object sender, EventArgs e)
         {
-            var bc = new BrushConverter();
             this.searchIconBorder.Background = Brushes.Transparent;
             this.searchIconBorder.BorderBrush = Brushes.Transparent;
         }

@@ -49,8 +49,6 @@ namespace EvriLor
         {
             get
             {
-                ImageSource img = null;
-                if (img != null) return img;
                 return IconUtil.GetShellIcon(item.OriginalPath);
             }
         }
@@ -59,8 +57,6 @@ namespace EvriLor
         {
             get
             {
-                ImageSource img = null;
-                if (img != null) return img;
                 return IconUtil.GetShellLargeIcon(item.OriginalPath);
             }
         }

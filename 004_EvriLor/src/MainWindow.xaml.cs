@@ -43,7 +43,6 @@ namespace EvriLor
             this.Visibility = IsDebug;
             //App 이 이미 실행 중인지를 확인
             System.Diagnostics.Process[] p = System.Diagnostics.Process.GetProcesses(); // 시스템에서 실행중인 모든 응용 프로그램을 배열로 반환
-            System.Diagnostics.Process pp = System.Diagnostics.Process.GetCurrentProcess();
             bool firstInstance = true;
             foreach (System.Diagnostics.Process it in p) //p프로세스 배열에 it를 foreach문으로 
             {
@@ -191,7 +190,6 @@ namespace EvriLor
                     SharedMemory.WriteMemory("Latest:" + MainWindow.Menu_UpdateText.Tag);
                     do
                     {
-                        Flag = null;
                         Flag = SharedMemory.ReadMemory();
                     }
                     while (Flag != "");
@@ -250,7 +248,6 @@ namespace EvriLor
                          SharedMemory.WriteMemory("Latest:" + MainWindow.Menu_UpdateText.Tag);
                          do
                          {
-                             Flag = null;
                              Flag = SharedMemory.ReadMemory();
                          }
                          while (Flag != "");
@@ -578,7 +575,6 @@ namespace EvriLor
                 }
 
                 System.Diagnostics.Process[] p = System.Diagnostics.Process.GetProcesses();
-                System.Diagnostics.Process pp = System.Diagnostics.Process.GetCurrentProcess();
                 bool firstInstance = false;
                 foreach (System.Diagnostics.Process it in p)
                 {
@@ -668,7 +664,7 @@ namespace EvriLor
             }
             MakeFilePath = MakeFolderPath + "\\" + ShortCutName + ".lnk";
 
-            WshShellAPI.IWshShortcut appLink = (WshShellAPI.IWshShortcut)shellAPI.CreateShortcut(MakeFilePath); ;
+            WshShellAPI.IWshShortcut appLink = (WshShellAPI.IWshShortcut)shellAPI.CreateShortcut(MakeFilePath);
             appLink.Description = ToolTip;
             appLink.TargetPath = ExecutePath;
             {

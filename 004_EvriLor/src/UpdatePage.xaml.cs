@@ -962,9 +962,9 @@ namespace EvriLor
 
         public static void SetCheckImage(string name)
         {
-            ItemCollection SetCheckItem = UpdateListBox.Items; ;
+            ItemCollection items = UpdateListBox.Items;
 
-            foreach (UpdateListItem item in SetCheckItem)
+            foreach (UpdateListItem item in items)
             {
                 if (item.m_Name == name)
                 {
@@ -975,9 +975,9 @@ namespace EvriLor
 
         public static void SetUnCheckImage()
         {
-            ItemCollection SetCheckItem = UpdateListBox.Items; ;
+            ItemCollection items = UpdateListBox.Items;
 
-            foreach (UpdateListItem item in SetCheckItem)
+            foreach (UpdateListItem item in items)
             {
                 if (item.Complete == 1.0)
                 {
