@@ -196,15 +196,15 @@ namespace SmartInput.View
         {
             
             ResourceDictionary resource = new ResourceDictionary();
-            if (type == 0)
+            if (type == Consts.VIEW_LARGEICON)
             {
                 resource.Source = new Uri("/SmartInput;component/View/resource/BigIconResource.xaml", UriKind.RelativeOrAbsolute);
             }
-            else if (type == 1)
+            else if (type == Consts.VIEW_SIDEBYSIDE)
             {
                 resource.Source = new Uri("/SmartInput;component/View/resource/SideBySideResource.xaml", UriKind.RelativeOrAbsolute);
             }
-            else if (type == 2)
+            else if (type == Consts.VIEW_DETAILS)
             {
                 resource.Source = new Uri("/SmartInput;component/View/resource/DetailViewResource.xaml", UriKind.RelativeOrAbsolute);
                 HeaderName = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_HeaderName", false);
@@ -576,7 +576,7 @@ namespace SmartInput.View
                 inputData.tooltip3 = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_FileWriteTime", false) + dateTime.ToString();
             }
 
-            if (this.listType == 2)
+            if (this.listType == Consts.VIEW_DETAILS)
             {
                 inputData.Size_detail = (int)(fi.Length / 1024) + 1;
                 if (Utility.isRecordType(fi.Extension))
