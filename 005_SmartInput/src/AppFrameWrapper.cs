@@ -201,7 +201,7 @@ namespace SmartInput
         //HNetStatusCommunicateHandler Bluetooth통신로직을 지원하는 기존 규격...(서버 상태 확인용 콜백함수)
         private void HNetStatusCommunicateHandler(object sender, int status, string functionKey)
         {
-            if (status == 4)
+            if (status == DrataBex.Host.Contract.Constants.CONNECT_STATUS_AGENT_EXIT)
             {
                 Application.Current.Shutdown();
             }
