@@ -130,7 +130,7 @@ namespace SmartInput
                     this.description = this.description.Trim(' ');
                     // Replacing the whole CRLF pair first turns "a\r\nb" into "a b" rather than "a
                     // b"; the two lines after it catch any lone \n or \r.
-                    this.description = this.description.Replace(Environment.NewLine.ToString(), " ");
+                    this.description = this.description.Replace(Environment.NewLine, " ");
                     this.description = this.description.Replace('\n', ' ');
                     this.description = this.description.Replace('\r', ' ');
 

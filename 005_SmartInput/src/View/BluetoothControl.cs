@@ -205,7 +205,7 @@ namespace SmartInput.View
                         txtFile = txtFile.Trim('\t');
                         txtFile = txtFile.Trim(' ');
                         txtFile = txtFile.Replace("\"", "");
-                        txtFile = txtFile.Replace(Environment.NewLine.ToString(), " ").Replace('\n',' ').Replace('\r', ' ');
+                        txtFile = txtFile.Replace(Environment.NewLine, " ").Replace('\n',' ').Replace('\r', ' ');
                         file = txtFile + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt";
                         rfile = Path.ChangeExtension(savePath, "txt");
                     }

@@ -324,7 +324,7 @@ namespace SmartInput.View
                 }
                 if (listViewItem != null)
                 {
-                    rightClickTextBox = UITools.FindVisualChild<TextBox>(listViewItem) as TextBox;
+                    rightClickTextBox = UITools.FindVisualChild<TextBox>(listViewItem);
                     rightClickTextBox.AcceptsReturn = false;
                     this.Dispatcher.BeginInvoke(new Action(() => Keyboard.Focus(rightClickTextBox)), DispatcherPriority.Render);
                     rightClickTextBox.Select(0, rightClickItem.Description.Length - rightClickItem.extension.Length);
@@ -362,7 +362,7 @@ namespace SmartInput.View
             {
                 App.Instance.SmartInputFrame.IsHitTestWindowChrome = true;
                 rightClickItem.IsInEditMode = false;
-                if (rightClickTextBox != null && !rightClickTextBox.Text.ToString().Equals(rightClickItem.Description))
+                if (rightClickTextBox != null && !rightClickTextBox.Text.Equals(rightClickItem.Description))
                 {
                     String originExtension = Path.GetExtension(rightClickItem.localPath);
                     String changedFilePath = ConfigData.GetSavePath() + string.Join("_", rightClickTextBox.Text.Split(Path.GetInvalidFileNameChars()));

@@ -318,19 +318,19 @@ namespace SmartInput.View
             if (SmartInput.App.Instance.FrameEngine == null)
                 return;
 
-            CopyBtn.ToolTip = (object)App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_Copy", false);
+            CopyBtn.ToolTip = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_Copy", false);
             CopyBtn.Click += CopyBtn_Commanding;
             CopyBtn.Image = App.Instance.FrameEngine.ControlEngine.ImageManager.GetImage("sm_copy.png", ImageCategory.DEFAULT).Source;
             CopyBtn.Text = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_Copy", false);
             CopyBtn.IsEnabled = false;
 
-            DeleteBtn.ToolTip = (object)App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_Delete", false);
+            DeleteBtn.ToolTip = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_Delete", false);
             DeleteBtn.Click += DeleteBtn_Commanding;
             DeleteBtn.Image = App.Instance.FrameEngine.ControlEngine.ImageManager.GetImage("dlg_offset_default.png", ImageCategory.DEFAULT).Source;
             DeleteBtn.Text = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_Delete", false);
             DeleteBtn.IsEnabled = false;
 
-            SettingBtn.ToolTip = (object)App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_Setting", false);
+            SettingBtn.ToolTip = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_Setting", false);
             SettingBtn.Click += SettingBtn_Commanding;
             SettingBtn.Image = App.Instance.FrameEngine.ControlEngine.ImageManager.GetImage("sm_configdlg.png", ImageCategory.DEFAULT).Source;
             SettingBtn.Text = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_Setting", false);
@@ -343,20 +343,20 @@ namespace SmartInput.View
             Disconnect.Commanding += Disconnect_Commanding;
             Disconnect.IsEnabled = false;
 
-            BigIconBtn.ToolTip = (object)App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_BigIcon", false);
+            BigIconBtn.ToolTip = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_BigIcon", false);
             BigIconBtn.Click += BigIconBtn_Commanding;
             BigIconBtn.Image = App.Instance.FrameEngine.ControlEngine.ImageManager.GetImage("view_icon_bic.png", ImageCategory.DEFAULT).Source;
 
-            ListIconBtn.ToolTip = (object)App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_ListIcon", false);
+            ListIconBtn.ToolTip = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_ListIcon", false);
             ListIconBtn.Click += ListIconBtn_Commanding;
             ListIconBtn.Image = App.Instance.FrameEngine.ControlEngine.ImageManager.GetImage("view_icon_side.png", ImageCategory.DEFAULT).Source;
 
-            DetailIconBtn.ToolTip = (object)App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_DetailIcon", false);
+            DetailIconBtn.ToolTip = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_DetailIcon", false);
             DetailIconBtn.Click += DetailIconBtn_Commanding;
             DetailIconBtn.Image = App.Instance.FrameEngine.ControlEngine.ImageManager.GetImage("view_icon_detail.png", ImageCategory.DEFAULT).Source;
 
             title.Text = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_AppName", false);
-            NotifyAppExecute.Content = (object)App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_NOTI_AppExecute", false);
+            NotifyAppExecute.Content = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_NOTI_AppExecute", false);
         }
         private void CopyBtn_Commanding(object sender, EventArgs e)
         {

@@ -101,16 +101,16 @@ namespace SmartInput.View
             transferTitle.Content = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_TRANSFER_TITLE", false);
 
             connectDevice = this.GetTemplateChild("connectDevice") as Label;
-            connectDevice.Content = (object)App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_ConnectDevice", false);
+            connectDevice.Content = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_ConnectDevice", false);
 
             receiveFile = this.GetTemplateChild("receiveFile") as Label;
-            receiveFile.Content = (object)App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_ReceiveFile", false);
+            receiveFile.Content = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_ReceiveFile", false);
 
             estimatedTime = this.GetTemplateChild("estimatedTime") as Label;
-            estimatedTime.Content = (object)App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_EstimatedTime", false);
+            estimatedTime.Content = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_EstimatedTime", false);
 
             fileName = this.GetTemplateChild("fileName") as Label;
-            fileName.Content = (object)App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_FileName", false);
+            fileName.Content = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_FileName", false);
 
             receiveFileCount = this.GetTemplateChild("receiveFileCount") as Label;
             totalFile = this.GetTemplateChild("totalFile") as Label;
