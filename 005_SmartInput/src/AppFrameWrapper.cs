@@ -168,8 +168,7 @@ namespace SmartInput
             ////// Bluetooth 통신 과정있음...
             App.Instance.FrameEngine.SetDrataBexmunicateHandler(HNetDataCommunicateHandler, HNetStatusCommunicateHandler);
 
-            string jsonParam = "-F HFK_SI -B";
-            App.Instance.FrameEngine.StartHNetHostServiceManual(jsonParam);
+            App.Instance.FrameEngine.StartHNetHostServiceManual("-F HFK_SI -B");
 
             if (App.Instance.HNetworkServerMessanger == null)
                 App.Instance.initHNetworkService();

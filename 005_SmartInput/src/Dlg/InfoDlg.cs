@@ -78,9 +78,7 @@ namespace SmartInput.Dlg
                 {
                     // The icon's handle is read here, so the icon is disposed only after this
                     // conversion.
-                    BitmapSource tempIcon = Imaging.CreateBitmapSourceFromHIcon(icon.Handle, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
- 
-                    logo.Image = new Hnc.Controls.Image(this.Engine, tempIcon);
+                    logo.Image = new Hnc.Controls.Image(this.Engine, Imaging.CreateBitmapSourceFromHIcon(icon.Handle, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions()));
 
                     icon.Dispose();
                 }

@@ -121,7 +121,6 @@ namespace SmartInput.View
 
             splitHeader = header.Split(splitEnd, StringSplitOptions.None);
 
-            string res = "";
             int io = Convert.ToInt32(splitHeader[4]);
             string result = null;
             string file = null;
@@ -232,8 +231,7 @@ namespace SmartInput.View
                         result = dest;
 
                         // notify receive complete to the Phone
-                        res = System.Convert.ToString(io) + TOKEN;
-                        SendData(res);
+                        SendData(System.Convert.ToString(io) + TOKEN);
                     }
 
                     receiveFile++;
@@ -259,9 +257,7 @@ namespace SmartInput.View
                 case Consts.SI_MSG_LISTCOUNT:
                     receiveTotalFile = Convert.ToInt32(splitData[0]);
                     totalBytes = Convert.ToInt64(splitData[1]);
-                    res = System.Convert.ToString(Consts.SI_MSG_LISTCOUNT) + TOKEN;
-
-                    SendData(res);
+                    SendData(System.Convert.ToString(Consts.SI_MSG_LISTCOUNT) + TOKEN);
                     break;
 
                 case Consts.SI_MSG_DEVICENAME:
@@ -297,8 +293,7 @@ namespace SmartInput.View
         {
             updateConnectInfo(STATUS_DISCONNECT);
 
-            string res = System.Convert.ToString(Consts.COMMON_MSG_STATUS_DISCONNECT) + TOKEN;
-            SendData(res);
+            SendData(System.Convert.ToString(Consts.COMMON_MSG_STATUS_DISCONNECT) + TOKEN);
 
             updateConnectInfo(STATUS_WAIT);
         }
@@ -306,21 +301,18 @@ namespace SmartInput.View
         private delegate void ShowMessage();
         private void showSaveMsg()
         {
-            ShowMessage deleGate = new ShowMessage(showCompleteMsg);
-            main.Dispatcher.Invoke(deleGate);
+            main.Dispatcher.Invoke(new ShowMessage(showCompleteMsg));
         }
 
         private void showCompleteMsg()
         {
-            string title = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_SaveComplete");
-            Hnc.Controls.MessageBox.Show(App.Instance.FrameEngine.ControlEngine, title, App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_AppName"), Hnc.Controls.MessageBox.ButtonStyle.OK, Hnc.Controls.MessageBox.IconStyle.information);
+            Hnc.Controls.MessageBox.Show(App.Instance.FrameEngine.ControlEngine, App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_SaveComplete"), App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_AppName"), Hnc.Controls.MessageBox.ButtonStyle.OK, Hnc.Controls.MessageBox.IconStyle.information);
         }
 
         private delegate void AddItem(string file);
         private void addItemUpdate(string file)
         {
-            AddItem deleGate = new AddItem(addItem);
-            main.Dispatcher.Invoke(deleGate, file);
+            main.Dispatcher.Invoke(new AddItem(addItem), file);
         }
 
         private void addItem(string file)
@@ -353,8 +345,7 @@ namespace SmartInput.View
         private delegate void ShowMsg(int status);
         private void updateConnectInfo(int status)
         {
-            ShowMsg deleGate = new ShowMsg(showMsg);
-            main.Dispatcher.Invoke(deleGate, status);
+            main.Dispatcher.Invoke(new ShowMsg(showMsg), status);
         }
 
         private void showMsg(int status)
@@ -363,23 +354,20 @@ namespace SmartInput.View
             {
                 case STATUS_DISCONNECT:
                     main.ConnectInfo.Content = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_Disconnected");
-                    Color inactiveColor1 = (Color)(ColorConverter.ConvertFromString("#5a5a5a"));
-                    main.ConnectInfo.Foreground = new SolidColorBrush(inactiveColor1);
+                    main.ConnectInfo.Foreground = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#5a5a5a"));
                     updateDisconnect();
                     break;
 
                 case STATUS_WAIT:
                 case STATUS_CONNECT:
                     main.ConnectInfo.Content = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_Wait");
-                    Color inactiveColor0 = (Color)(ColorConverter.ConvertFromString("#09915c"));
-                    main.ConnectInfo.Foreground = new SolidColorBrush(inactiveColor0);
+                    main.ConnectInfo.Foreground = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#09915c"));
                     updateDisconnect();
                     break;
 
                 case STATUS_NONE:
                     main.ConnectInfo.Content = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_None");
-                    Color inactiveColor2 = (Color)(ColorConverter.ConvertFromString("#ff0000"));
-                    main.ConnectInfo.Foreground = new SolidColorBrush(inactiveColor2);
+                    main.ConnectInfo.Foreground = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#ff0000"));
                     updateDisconnect();
                     break;
 
@@ -391,8 +379,7 @@ namespace SmartInput.View
         private delegate void ShowDeviceMsg(string name);
         private void updateDeviceInfo(string name)
         {
-            ShowDeviceMsg deleGate = new ShowDeviceMsg(showDeviceMsg);
-            main.Dispatcher.Invoke(deleGate, name);
+            main.Dispatcher.Invoke(new ShowDeviceMsg(showDeviceMsg), name);
         }
 
         private void showDeviceMsg(string name)
@@ -400,8 +387,7 @@ namespace SmartInput.View
             if (name != null)
             {
                 main.ConnectInfo.Content = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_Connected");
-                Color inactiveColor1 = (Color)(ColorConverter.ConvertFromString("#4c73d5"));
-                main.ConnectInfo.Foreground = new SolidColorBrush(inactiveColor1);
+                main.ConnectInfo.Foreground = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#4c73d5"));
 
                 updateDisconnectBtn(true);
                 main.ConnectDeviceName.Content = name;
@@ -415,8 +401,7 @@ namespace SmartInput.View
         private delegate void UpdateBtn(bool isEnable);
         private void updateDisconnectBtn(bool isEnable)
         {
-            UpdateBtn deleGate = new UpdateBtn(_updateBtn);
-            main.Dispatcher.Invoke(deleGate, isEnable);
+            main.Dispatcher.Invoke(new UpdateBtn(_updateBtn), isEnable);
         }
 
         private void _updateBtn(bool isEnable)

@@ -572,8 +572,7 @@ namespace SmartInput.View
 
                 inputData.tooltip1 = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_FileType", false) + fi.Extension;
                 inputData.tooltip2 = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_FileSize", false) + Utility.getFileSizeFormat(fi.Length / 1000 + 1);
-                DateTime dateTime = fi.LastWriteTime;
-                inputData.tooltip3 = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_FileWriteTime", false) + dateTime.ToString();
+                inputData.tooltip3 = App.Instance.FrameEngine.ControlEngine.StringManager.GetString("IDS_FileWriteTime", false) + fi.LastWriteTime.ToString();
             }
 
             if (this.listType == Consts.VIEW_DETAILS)
@@ -605,8 +604,7 @@ namespace SmartInput.View
                 }
                 else
                 {
-                    Utility.FileToImageIconConverter ficc = new Utility.FileToImageIconConverter(path);
-                    inputData.thumb = ficc.Icon;
+                    inputData.thumb = new Utility.FileToImageIconConverter(path).Icon;
                 }
             }
             else
