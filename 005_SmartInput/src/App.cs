@@ -271,21 +271,21 @@ namespace SmartInput
         #endregion
 
         #region HNetService 호출
-        public BluetoothControl HNetworkServerMessanger { get; private set; }
+        public BluetoothControl HNetworkServerMessenger { get; private set; }
 
 
         public void initHNetworkService()
         {
-            if (HNetworkServerMessanger == null)
-                HNetworkServerMessanger = new BluetoothControl(mainFrame);
+            if (HNetworkServerMessenger == null)
+                HNetworkServerMessenger = new BluetoothControl(mainFrame);
         }
 
         public void disposeHNetworkService()
         {
-            if (HNetworkServerMessanger != null)
+            if (HNetworkServerMessenger != null)
             {
-                HNetworkServerMessanger.Dispose();
-                HNetworkServerMessanger = null;
+                HNetworkServerMessenger.Dispose();
+                HNetworkServerMessenger = null;
             }
         }
         #endregion

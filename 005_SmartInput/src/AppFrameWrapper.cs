@@ -170,9 +170,9 @@ namespace SmartInput
 
             App.Instance.FrameEngine.StartHNetHostServiceManual("-F HFK_SI -B");
 
-            if (App.Instance.HNetworkServerMessanger == null)
+            if (App.Instance.HNetworkServerMessenger == null)
                 App.Instance.initHNetworkService();
-            App.Instance.HNetworkServerMessanger.SetHNetHostSenderHandler(HNetHostSender);
+            App.Instance.HNetworkServerMessenger.SetHNetHostSenderHandler(HNetHostSender);
         }
 
         private void ExitDrataBexService()
@@ -193,8 +193,8 @@ namespace SmartInput
         //HNetDataCommunicateHandler Bluetooth통신로직을 지원하는 기존 규격...
         private void HNetDataCommunicateHandler(object sender, string header, string data, string savePath)
         {
-            if (App.Instance.HNetworkServerMessanger != null)
-                App.Instance.HNetworkServerMessanger.ReceiveMessage(header, data, savePath);
+            if (App.Instance.HNetworkServerMessenger != null)
+                App.Instance.HNetworkServerMessenger.ReceiveMessage(header, data, savePath);
         }
 
         //HNetStatusCommunicateHandler Bluetooth통신로직을 지원하는 기존 규격...(서버 상태 확인용 콜백함수)
@@ -206,8 +206,8 @@ namespace SmartInput
             }
             else
             {
-                if (App.Instance.HNetworkServerMessanger != null)
-                    App.Instance.HNetworkServerMessanger.ReceiveStatus(status);
+                if (App.Instance.HNetworkServerMessenger != null)
+                    App.Instance.HNetworkServerMessenger.ReceiveStatus(status);
             }
         }
 

@@ -133,7 +133,7 @@ namespace SmartInput.View
 
         }
 
-        public void FrameActiviated(int type)
+        public void FrameActivated(int type)
         {
             InitList(type);
         }

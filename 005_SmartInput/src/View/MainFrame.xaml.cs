@@ -161,7 +161,7 @@ namespace SmartInput.View
 
             userControl.Children.Add(explorerView);
 
-            explorerView.FrameActiviated(Consts.VIEW_LARGEICON);
+            explorerView.FrameActivated(Consts.VIEW_LARGEICON);
         }
 
         private void InitNotification()
@@ -393,17 +393,17 @@ namespace SmartInput.View
 
         private void BigIconBtn_Commanding(object sender, EventArgs e)
         {
-            explorerView.FrameActiviated(Consts.VIEW_LARGEICON);
+            explorerView.FrameActivated(Consts.VIEW_LARGEICON);
         }
 
         private void ListIconBtn_Commanding(object sender, EventArgs e)
         {
-            explorerView.FrameActiviated(Consts.VIEW_SIDEBYSIDE);
+            explorerView.FrameActivated(Consts.VIEW_SIDEBYSIDE);
         }
 
         private void DetailIconBtn_Commanding(object sender, EventArgs e)
         {
-            explorerView.FrameActiviated(Consts.VIEW_DETAILS);
+            explorerView.FrameActivated(Consts.VIEW_DETAILS);
         }
 
         private void Config_Commanding(object sender, EventArgs e)
@@ -423,7 +423,7 @@ namespace SmartInput.View
                 return;
             }
 
-            SmartInput.App.Instance.HNetworkServerMessanger.Disconnect();
+            SmartInput.App.Instance.HNetworkServerMessenger.Disconnect();
         }
         
 
