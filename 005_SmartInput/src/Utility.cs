@@ -102,17 +102,17 @@ namespace SmartInput
 
         public static string getNextFileName(string name)
 		{
-			string extend = System.IO.Path.GetExtension(name);
+			string extension = System.IO.Path.GetExtension(name);
 			int i = 0;
 			while(File.Exists(name))
 			{
 				if(i == 0)
 				{
-					name = name.Substring(0, name.Length - extend.Length) + "(" + (++i) + ")" + extend;
+					name = name.Substring(0, name.Length - extension.Length) + "(" + (++i) + ")" + extension;
 				}
 				else
 				{
-					name = name.Substring(0, name.Length - ("(" + i + ")" + extend).Length) + "(" + (++i) + ")" + extend;
+					name = name.Substring(0, name.Length - ("(" + i + ")" + extension).Length) + "(" + (++i) + ")" + extension;
 				}
 			}
 
@@ -128,79 +128,79 @@ namespace SmartInput
 
 			string[] unit = {"KB", "MB", "GB"};
 
-			int jishu = (int)(Math.Log10(size) / Math.Log10(1024));
-			return (size/ (Math.Pow(1024,jishu))).ToString("#,##0.#") + unit[jishu];
+			int exponent = (int)(Math.Log10(size) / Math.Log10(1024));
+			return (size/ (Math.Pow(1024,exponent))).ToString("#,##0.#") + unit[exponent];
 		}
 		//////////////////////////////////////////////////////////////////////////
 		// 확장자에 따라 파일을 구별한다.
-		public static bool isImageType( string extend ) 
+		public static bool isImageType( string extension ) 
 		{
-			if( extend.ToLower().Equals( ".jpg" ) || extend.ToLower().Equals( ".png" ) ||
-				extend.ToLower().Equals( ".gif" ) || extend.ToLower().Equals( ".bmp" ) ||
-				extend.ToLower().Equals( ".tiff" ) ) return true;
+			if( extension.ToLower().Equals( ".jpg" ) || extension.ToLower().Equals( ".png" ) ||
+				extension.ToLower().Equals( ".gif" ) || extension.ToLower().Equals( ".bmp" ) ||
+				extension.ToLower().Equals( ".tiff" ) ) return true;
 
 			return false;
 		}
 	
-		public static bool isRecordType( string extend ) 
+		public static bool isRecordType( string extension ) 
 		{
-			if( extend.ToLower().Equals( ".m4a" ) || extend.ToLower().Equals( ".mp3" ) || 
-				extend.ToLower().Equals( ".ogg" ) || extend.ToLower().Equals( ".3gp" ) ) return true;
+			if( extension.ToLower().Equals( ".m4a" ) || extension.ToLower().Equals( ".mp3" ) || 
+				extension.ToLower().Equals( ".ogg" ) || extension.ToLower().Equals( ".3gp" ) ) return true;
 
 			return false;
 		}
 	
-		public static bool isVideoType( string extend ) 
+		public static bool isVideoType( string extension ) 
 		{
-			if( extend.ToLower().Equals( ".mov" ) || extend.ToLower().Equals( ".mp4" ) || extend.ToLower().Equals( ".wmv" )) return true;
+			if( extension.ToLower().Equals( ".mov" ) || extension.ToLower().Equals( ".mp4" ) || extension.ToLower().Equals( ".wmv" )) return true;
 
 			return false;
 		}
 	
-		public static bool isHwpType( string extend ) 
+		public static bool isHwpType( string extension ) 
 		{
-			if( extend.ToLower().Equals( ".hwp" )) return true;
+			if( extension.ToLower().Equals( ".hwp" )) return true;
 
 			return false;
 		}
 	
-		public static bool isHshowType( string extend ) 
+		public static bool isHshowType( string extension ) 
 		{
-			if( extend.ToLower().Equals( ".show" )) return true;
+			if( extension.ToLower().Equals( ".show" )) return true;
 
 			return false;
 		}
 
-		public static bool isHcellType( string extend ) 
+		public static bool isHcellType( string extension ) 
 		{
-			if( extend.ToLower().Equals( ".cell" )) return true;
+			if( extension.ToLower().Equals( ".cell" )) return true;
 
 			return false;
 		}
 
-		public static bool isHwordType( string extend ) 
+		public static bool isHwordType( string extension ) 
 		{
-			if( extend.ToLower().Equals( ".docx" )) return true;
+			if( extension.ToLower().Equals( ".docx" )) return true;
 
 			return false;
 		}
 	
-		public static bool istxtType( string extend ) 
+		public static bool istxtType( string extension ) 
 		{
-			if( extend.ToLower().Equals( ".txt" )) return true;
+			if( extension.ToLower().Equals( ".txt" )) return true;
 
 			return false;
 		}
 
 		public static void setClipboardData(string path)
 		{
-			string extend = System.IO.Path.GetExtension(path);
+			string extension = System.IO.Path.GetExtension(path);
 
 			System.Windows.Forms.DataObject dataPack = new System.Windows.Forms.DataObject();
             List<String> fileList = new List<String>();
 			if(File.Exists(path))
 			{
-				if(extend.Equals(".txt"))
+				if(extension.Equals(".txt"))
 				{
 					string text = File.ReadAllText(path, Encoding.UTF8);
 					dataPack.SetData(System.Windows.Forms.DataFormats.Text, text);
@@ -215,7 +215,7 @@ namespace SmartInput
                     }
                 }
 				// image
-				else if(isImageType(extend))
+				else if(isImageType(extension))
 				{
 					WDraw.Image image = WDraw.Image.FromFile(path, true);
 					dataPack.SetData(System.Windows.Forms.DataFormats.Bitmap, image);

@@ -20,14 +20,14 @@ namespace SmartInput.View
         public event DrataBexSendToHost HNetHostSender;
 
         private MainFrame main;
-        private string pastType;
+        private string lastPastedExtension;
         private string deviceName;
         private int receiveTotalFile = 1;
         private int receiveFile = 0;
         private long receiveBytes = 0;
 
         private System.Windows.Forms.Timer timer;
-        private long prevSendBytes = 0;
+        private long prevReceiveBytes = 0;
         private const int INTERVAL = 1000;
         private const string TOKEN = "&%=X-%&";
         private const string END = "&%=Z-%&";
@@ -39,7 +39,7 @@ namespace SmartInput.View
         private long count = 1;
         private string estimatedTime = null;
 
-        private long tempBytes = 0;
+        private long completedFilesBytes = 0;
         long speedAvg = 0;
         private ReceiveProgressDlg receiveDlg;
 
@@ -97,8 +97,8 @@ namespace SmartInput.View
         {
             if (receiveBytes > 0)
             {
-                long length = receiveBytes - prevSendBytes;
-                prevSendBytes = receiveBytes;
+                long length = receiveBytes - prevReceiveBytes;
+                prevReceiveBytes = receiveBytes;
                 speedAvg = ((speedAvg * (count - 1)) + length) / count;
                 if (length > 0 && totalBytes > receiveBytes)
                 {
@@ -135,7 +135,7 @@ namespace SmartInput.View
             {
                 //receive display first
                 case Consts.SI_MSG_RECEIVE_DATA:
-                    int extend = Convert.ToInt32(splitHeader[3]);
+                    int receiveType = Convert.ToInt32(splitHeader[3]);
                     long byteNum = Convert.ToInt64(splitHeader[5]);
                     file = splitHeader[6];
 
@@ -145,7 +145,7 @@ namespace SmartInput.View
 
                         if (receiveDlg == null)
                         {
-                            string fileName = extend.Equals(Consts.SI_MSG_TEXT) ? "txt File" : Path.GetFileName(file);
+                            string fileName = receiveType.Equals(Consts.SI_MSG_TEXT) ? "txt File" : Path.GetFileName(file);
 
                             receiveDlg = new ReceiveProgressDlg(receiveTotalFile == 1 ? byteNum : receiveTotalFile, deviceName, fileName);
                             receiveDlg.Topmost = true;
@@ -155,7 +155,7 @@ namespace SmartInput.View
 
                         if (receiveDlg != null)
                         {
-                            if (extend.Equals(Consts.SI_MSG_TEXT))
+                            if (receiveType.Equals(Consts.SI_MSG_TEXT))
                             {
                                 receiveDlg.UpdateFileName("txt File");
                             }
@@ -164,7 +164,7 @@ namespace SmartInput.View
                                 receiveDlg.UpdateFileName(Path.GetFileName(file));
                             }
 
-                            receiveBytes = Convert.ToInt64(data) + tempBytes;
+                            receiveBytes = Convert.ToInt64(data) + completedFilesBytes;
 
                             if (receiveTotalFile == 1)
                             {
@@ -235,7 +235,7 @@ namespace SmartInput.View
                     }
 
                     receiveFile++;
-                    tempBytes += Convert.ToInt64(splitHeader[5]);
+                    completedFilesBytes += Convert.ToInt64(splitHeader[5]);
                     if(receiveTotalFile > 1)
                     {
                         receiveDlg.UpdateProgress(receiveFile, false, estimatedTime);
@@ -274,8 +274,8 @@ namespace SmartInput.View
 
         public void closeReceiveDlg()
         {
-            prevSendBytes = 0;
-            tempBytes = 0;
+            prevReceiveBytes = 0;
+            completedFilesBytes = 0;
             speedAvg = 0;
             count = 1;
             timer.Stop();
@@ -320,17 +320,17 @@ namespace SmartInput.View
             if(Utility.IsOfficeApp())
             {
                 Utility.setClipboardData(file);
-                String extend = Path.GetExtension(file);
-                if (pastType != null && !extend.Equals( ".txt" ) && pastType.Equals( ".txt"))
+                String extension = Path.GetExtension(file);
+                if (lastPastedExtension != null && !extension.Equals( ".txt" ) && lastPastedExtension.Equals( ".txt"))
                 {
                     System.Windows.Forms.SendKeys.SendWait("\r");
                 }
                 System.Windows.Forms.SendKeys.SendWait("^v");
-                if (!extend.Equals(".txt"))
+                if (!extension.Equals(".txt"))
                 {
                     System.Windows.Forms.SendKeys.SendWait("\r");
                 }
-                pastType = extend;
+                lastPastedExtension = extension;
             }
         }
         
@@ -401,10 +401,10 @@ namespace SmartInput.View
         private delegate void UpdateBtn(bool isEnable);
         private void updateDisconnectBtn(bool isEnable)
         {
-            main.Dispatcher.Invoke(new UpdateBtn(_updateBtn), isEnable);
+            main.Dispatcher.Invoke(new UpdateBtn(enableDisconnectBtn), isEnable);
         }
 
-        private void _updateBtn(bool isEnable)
+        private void enableDisconnectBtn(bool isEnable)
         {
             main.Disconnect.IsEnabled = isEnable;
         }

@@ -474,10 +474,10 @@ namespace SmartInput.View
                 }
 
                 String bindingText = string.Empty;
-                Binding b = _sortColumn.Column.DisplayMemberBinding as Binding;
-                if (b != null)
+                Binding columnBinding = _sortColumn.Column.DisplayMemberBinding as Binding;
+                if (columnBinding != null)
                 {
-                    bindingText = b.Path.Path;
+                    bindingText = columnBinding.Path.Path;
                 }
                 else
                 {
@@ -487,10 +487,10 @@ namespace SmartInput.View
                         TextBlock nameTextBlock = UITools.FindVisualChild<TextBlock>(item);
                         if (nameTextBlock != null)
                         {
-                            Binding bb = BindingOperations.GetBinding(nameTextBlock, TextBlock.TextProperty);
-                            if (bb != null)
+                            Binding textBinding = BindingOperations.GetBinding(nameTextBlock, TextBlock.TextProperty);
+                            if (textBinding != null)
                             {
-                                bindingText = bb.Path.Path;
+                                bindingText = textBinding.Path.Path;
                             }
                         }
                     }
