@@ -40,14 +40,14 @@ namespace SmartInput
             return null;
         }
 
-        public static void SetWindowPos(double[] set)
+        public static void SetWindowPos(double[] pos)
         {
             var rsKey = Registry.CurrentUser.OpenSubKey(registryKey, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl);
             if (rsKey == null)
             {
                 rsKey = Registry.CurrentUser.CreateSubKey(registryKey);
             }
-            var bytes = set.SelectMany((value) => BitConverter.GetBytes(value)).ToArray();
+            var bytes = pos.SelectMany((value) => BitConverter.GetBytes(value)).ToArray();
             rsKey.SetValue(windowPos, bytes);
             rsKey.Close();
         }
@@ -59,16 +59,16 @@ namespace SmartInput
 
             if (rsKey != null)
             {
-                object obj = rsKey.GetValue(KEYNAME_SAVEPATH, null);
+                object storedPath = rsKey.GetValue(KEYNAME_SAVEPATH, null);
                 string path = null;
 
-                if (obj == null)
+                if (storedPath == null)
                 {
                     path = SetSavePath(Utility.getDefaultFolder());
                 }
                 else
                 {
-                    path = (obj as string).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                    path = (storedPath as string).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                 }
 
                 if (!Directory.Exists(path))
@@ -81,7 +81,7 @@ namespace SmartInput
             return Utility.getDefaultFolder();
         }
 
-        public static string SetSavePath(string set)
+        public static string SetSavePath(string path)
         {
             var rsKey = Registry.CurrentUser.OpenSubKey(registryKey, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl);
             if (rsKey == null)
@@ -89,13 +89,13 @@ namespace SmartInput
                 rsKey = Registry.CurrentUser.CreateSubKey(registryKey);
             }
 
-            if (!string.IsNullOrEmpty(set))
+            if (!string.IsNullOrEmpty(path))
             {
-                rsKey.SetValue(KEYNAME_SAVEPATH, set);
+                rsKey.SetValue(KEYNAME_SAVEPATH, path);
             }
             rsKey.Close();
 
-            return set;
+            return path;
         }
 
         // 저장 완료 알림 정보
@@ -105,10 +105,10 @@ namespace SmartInput
 
             if (rsKey != null)
             {
-                var obj = rsKey.GetValue(saveNotification);
-                if (obj != null)
+                var value = rsKey.GetValue(saveNotification);
+                if (value != null)
                 {
-                    return Convert.ToBoolean(obj);
+                    return Convert.ToBoolean(value);
                 }
             }
             return SaveNotificationDefaultValue;
@@ -119,14 +119,14 @@ namespace SmartInput
             return SaveNotificationDefaultValue;
         }
 
-        public static void SetSaveNotification(bool set)
+        public static void SetSaveNotification(bool value)
         {
             var rsKey = Registry.CurrentUser.OpenSubKey(settingKey, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl);
             if (rsKey == null)
             {
                 rsKey = Registry.CurrentUser.CreateSubKey(settingKey);
             }
-            rsKey.SetValue(saveNotification, set);
+            rsKey.SetValue(saveNotification, value);
             rsKey.Close();
         }
 
@@ -137,10 +137,10 @@ namespace SmartInput
 
             if (rsKey != null)
             {
-                var obj = rsKey.GetValue(startWithTrayIcon);
-                if (obj != null)
+                var value = rsKey.GetValue(startWithTrayIcon);
+                if (value != null)
                 {
-                    return Convert.ToBoolean(obj);
+                    return Convert.ToBoolean(value);
                 }
             }
             return StartWithTrayIconDefaultValue;
@@ -151,14 +151,14 @@ namespace SmartInput
             return StartWithTrayIconDefaultValue;
         }
 
-        public static void SetStartWithTrayIcon(bool set)
+        public static void SetStartWithTrayIcon(bool value)
         {
             var rsKey = Registry.CurrentUser.OpenSubKey(settingKey, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl);
             if (rsKey == null)
             {
                 rsKey = Registry.CurrentUser.CreateSubKey(settingKey);
             }
-            rsKey.SetValue(startWithTrayIcon, set);
+            rsKey.SetValue(startWithTrayIcon, value);
             rsKey.Close();
         }
 
@@ -169,10 +169,10 @@ namespace SmartInput
 
             if (rsKey != null)
             {
-                var obj = rsKey.GetValue(exitWhenClose);
-                if (obj != null)
+                var value = rsKey.GetValue(exitWhenClose);
+                if (value != null)
                 {
-                    return Convert.ToBoolean(obj);
+                    return Convert.ToBoolean(value);
                 }
             }
             return ExitWhenCloseDefaultValue;
@@ -183,14 +183,14 @@ namespace SmartInput
             return ExitWhenCloseDefaultValue;
         }
 
-        public static void SetExitWhenClose(bool set)
+        public static void SetExitWhenClose(bool value)
         {
             var rsKey = Registry.CurrentUser.OpenSubKey(settingKey, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl);
             if (rsKey == null)
             {
                 rsKey = Registry.CurrentUser.CreateSubKey(settingKey);
             }
-            rsKey.SetValue(exitWhenClose, set);
+            rsKey.SetValue(exitWhenClose, value);
             rsKey.Close();
         }
     }

@@ -31,17 +31,17 @@ namespace SmartInput.View
         private Label estimatedTimeValue;
         private Label fileName;
         private Label fileNameValue;
-        private String name;
+        private String connectedDeviceName;
         private long totalSize;
-        private String mFileName;
+        private String initialFileName;
 
         private bool disposed = false;
 
         public ReceiveProgressDlg(long totalSize, String deviceName, String fileName)
         {
             this.totalSize = totalSize;
-            this.name = deviceName;
-            this.mFileName = fileName;
+            this.connectedDeviceName = deviceName;
+            this.initialFileName = fileName;
 
             Left = Screen.PrimaryScreen.Bounds.Width - 385;
             Top = Screen.PrimaryScreen.Bounds.Height - 218;
@@ -127,12 +127,12 @@ namespace SmartInput.View
             progressPercent.Content = "0%";
 
             deviceName = this.GetTemplateChild("deviceName") as Label;
-            deviceName.Content = name;
+            deviceName.Content = connectedDeviceName;
 
             estimatedTimeValue = this.GetTemplateChild("estimatedTimeValue") as Label;
 
             fileNameValue = this.GetTemplateChild("fileNameValue") as Label;
-            fileNameValue.Content = this.mFileName;
+            fileNameValue.Content = this.initialFileName;
         }
 
         public void UpdateProgress(long value, bool isOneFile, String estimatedTime)
