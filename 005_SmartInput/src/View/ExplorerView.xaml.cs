@@ -373,7 +373,6 @@ namespace SmartInput.View
                     {
                         rightClickTextBox.Text = rightClickItem.Description;
                         rightClickItem.Description = Path.GetFileName(rightClickItem.localPath);
-                        rightClickItem.localPath = rightClickItem.localPath;
                         return;
                     }
 
@@ -385,7 +384,6 @@ namespace SmartInput.View
                         {
                             rightClickTextBox.Text = rightClickItem.Description;
                             rightClickItem.Description = Path.GetFileName(rightClickItem.localPath);
-                            rightClickItem.localPath = rightClickItem.localPath;
                             return;
                         }
                     }
