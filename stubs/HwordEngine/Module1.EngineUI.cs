@@ -34,17 +34,17 @@ unsafe partial class Module1
         return true;
     }
 
-    internal static bool IsUiScrolledToEnd(CHwordUIHelper* h, int actionId) => h->CheckedAction != 0 && h->CheckedAction == actionId;
-    internal static int ScrollUiBy(CHwordUIHelper* h, int group, int item) => InGallery(h, group, item) ? GalleryValue(h, group, item) : -1;
-    internal static void ScrollUiTo(CHwordUIHelper* h, int group, int item) { if (InGallery(h, group, item)) h->CheckedAction = GalleryValue(h, group, item); }
-    internal static int SetUiSelectionRange(CHwordUIHelper* h, int ctrl, int group) => group >= 0 && group < h->GroupCount ? h->ItemsPerGroup : 0;
-    internal static int SetUiCursorPosition(CHwordUIHelper* h, int ctrl, int group)
+    internal static bool IsCheckedAction(CHwordUIHelper* h, int actionId) => h->CheckedAction != 0 && h->CheckedAction == actionId;
+    internal static int GetGeometryShapeType(CHwordUIHelper* h, int group, int item) => InGallery(h, group, item) ? GalleryValue(h, group, item) : -1;
+    internal static void RunInsertShapeAction(CHwordUIHelper* h, int group, int item) { if (InGallery(h, group, item)) h->CheckedAction = GalleryValue(h, group, item); }
+    internal static int GetItemCount(CHwordUIHelper* h, int ctrl, int group) => group >= 0 && group < h->GroupCount ? h->ItemsPerGroup : 0;
+    internal static int GetSelectedItemIndex(CHwordUIHelper* h, int ctrl, int group)
     {
         int i = FindSelection(h, ctrl);
         return i >= 0 && h->Selections[i * 3 + 1] == group ? h->Selections[i * 3 + 2] : -1;
     }
 
-    internal static bool ApplyUiLayoutParameter(CHwordUIHelper* h, int ctrl, int group, int item, IHncParameterSet* set)
+    internal static bool GetItemSet(CHwordUIHelper* h, int ctrl, int group, int item, IHncParameterSet* set)
     {
         if (set == null || !InGallery(h, group, item)) return false;
         var items = (HncParameterSet)GCHandle.FromIntPtr((IntPtr)set).Target;
@@ -55,10 +55,10 @@ unsafe partial class Module1
         return true;
     }
 
-    internal static bool IsUiRectVisible(CHwordUIHelper* h, int ctrl, int group, int item) => SelectGalleryItem(h, ctrl, group, item);
+    internal static bool ApplyItem(CHwordUIHelper* h, int ctrl, int group, int item) => SelectGalleryItem(h, ctrl, group, item);
 
     // inserts a table of rows x cols (at most 500 x 63)
-    internal static bool IsUiPointInside(CHwordUIHelper* h, int rows, int cols)
+    internal static bool TableCreateRowCol(CHwordUIHelper* h, int rows, int cols)
     {
         if (rows < 1 || cols < 1 || rows > 500 || cols > 63) return false;
         h->TableRows = rows;
@@ -66,47 +66,47 @@ unsafe partial class Module1
         return true;
     }
 
-    internal static void SetUiParameterEnabled(CHwordUIHelper* h, CHncParameterSet* set, bool isPen)
+    internal static void SetRecentBrush(CHwordUIHelper* h, CHncParameterSet* set, bool isPen)
     {
         int type = HncParameterSet.FromNative((IntPtr)set).GetInt(ParamBrushType);
         if (isPen) h->RecentPenType = type; else h->RecentBrushType = type;
     }
 
-    internal static int GetUiAlpha(CHwordUIHelper* h) => h->DashStyle;
-    internal static int GetUiZOrder(CHwordUIHelper* h) => h->Thickness;
-    internal static int GetUiDpi(CHwordUIHelper* h) => h->Arrow;
-    internal static int GetUiTheme(CHwordUIHelper* h) => h->ChartDashStyle;
-    internal static int GetUiStyle(CHwordUIHelper* h) => h->ChartThickness;
-    internal static int GetUiFlags(CHwordUIHelper* h) => h->ChartArrow;
-    internal static int GetUiTimeout(CHwordUIHelper* h) => h->ShapeGlow;
-    internal static int GetUiRetryCount(CHwordUIHelper* h) => h->ShapeReflection;
-    internal static int GetUiLastError(CHwordUIHelper* h) => h->ShapeSoftEdge;
-    internal static int GetUiDirtyFlag(CHwordUIHelper* h) => h->ShapeBevel;
-    internal static int GetUiLayout(CHwordUIHelper* h) => h->ChartShapeGlow;
-    internal static int GetUiMode(CHwordUIHelper* h) => h->ChartShapeSoftEdge;
-    internal static int SetUiModified(CHwordUIHelper* h, bool isPen) => isPen ? h->RecentPenType : h->RecentBrushType;
-    internal static int GetUiModelVersion(CHwordUIHelper* h) => h->RecentPenType;
-    internal static int GetUiTotalCount(CHwordUIHelper* h) => h->ShapeFillType;
-    internal static int GetUiVisibleCount(CHwordUIHelper* h) => h->ShapeFillAlpha;
-    internal static int GetUiCurrentPage(CHwordUIHelper* h) => h->ShapeLineFillType;
-    internal static int GetUiPageCount(CHwordUIHelper* h) => h->ShapeLineAlpha;
-    internal static int GetUiItemCount(CHwordUIHelper* h) => h->TextFillType;
-    internal static float GetUiScale(CHwordUIHelper* h) => h->FontSize;
-    internal static int GetUiSize(CHwordUIHelper* h) => h->Underline;
-    internal static int GetUiPosition(CHwordUIHelper* h) => h->Language;
-    internal static bool IsUiReadOnly(CHwordUIHelper* h) => h->InnerShadow != 0;
-    internal static int GetUiSelectionCount(CHwordUIHelper* h) => h->ChartSeriesCount;
-    internal static int GetUiCommandCount(CHwordUIHelper* h) => h->ChartCategoryCount;
-    internal static bool IsUiFocused(CHwordUIHelper* h) => h->ChartBrushEnabled != 0;
-    internal static int GetUiState(CHwordUIHelper* h) => h->ChartTextDirection;
-    internal static bool IsUiVisible(CHwordUIHelper* h) => h->Chart3D != 0;
-    internal static bool IsUiEnabled(CHwordUIHelper* h) => h->ChartDataEnabled != 0;
-    internal static bool IsUiBusy(CHwordUIHelper* h) => h->Chart3DPenEnabled != 0;
-    internal static bool IsUiHelperReady(CHwordUIHelper* h) => h->TrendlineErrData != 0;
-    internal static int GetUiItemState(CHwordUIHelper* h, int type) => type == 0 ? h->TableStyleIndex : -1;
+    internal static int GetDashStyleIndex(CHwordUIHelper* h) => h->DashStyle;
+    internal static int GetThicknessIndex(CHwordUIHelper* h) => h->Thickness;
+    internal static int GetArrowInfoIndex(CHwordUIHelper* h) => h->Arrow;
+    internal static int GetChartDashStyleIndex(CHwordUIHelper* h) => h->ChartDashStyle;
+    internal static int GetChartThicknessIndex(CHwordUIHelper* h) => h->ChartThickness;
+    internal static int GetChartArrowInfoIndex(CHwordUIHelper* h) => h->ChartArrow;
+    internal static int GetShapeGlowIndex(CHwordUIHelper* h) => h->ShapeGlow;
+    internal static int GetShapeReflectionIndex(CHwordUIHelper* h) => h->ShapeReflection;
+    internal static int GetShapeSoftEdgeIndex(CHwordUIHelper* h) => h->ShapeSoftEdge;
+    internal static int GetShapeBevelIndex(CHwordUIHelper* h) => h->ShapeBevel;
+    internal static int GetChartShapeGlowIndex(CHwordUIHelper* h) => h->ChartShapeGlow;
+    internal static int GetChartShapeSoftEdgeIndex(CHwordUIHelper* h) => h->ChartShapeSoftEdge;
+    internal static int GetChartBrushType(CHwordUIHelper* h, bool isPen) => isPen ? h->RecentPenType : h->RecentBrushType;
+    internal static int GetChartPenBrushType(CHwordUIHelper* h) => h->RecentPenType;
+    internal static int GetShapeFillTypeIndex(CHwordUIHelper* h) => h->ShapeFillType;
+    internal static int GetShapeFillAlphaValue(CHwordUIHelper* h) => h->ShapeFillAlpha;
+    internal static int GetShapeLineFillTypeIndex(CHwordUIHelper* h) => h->ShapeLineFillType;
+    internal static int GetShapeLineAlphaValue(CHwordUIHelper* h) => h->ShapeLineAlpha;
+    internal static int GetTextFillTypeIndex(CHwordUIHelper* h) => h->TextFillType;
+    internal static float GetCurrentFontSize(CHwordUIHelper* h) => h->FontSize;
+    internal static int GetCurrentUnderlineIndex(CHwordUIHelper* h) => h->Underline;
+    internal static int GetCurrentLanguageCode(CHwordUIHelper* h) => h->Language;
+    internal static bool ContainsInnerShadow(CHwordUIHelper* h) => h->InnerShadow != 0;
+    internal static int GetChartSeriesCount(CHwordUIHelper* h) => h->ChartSeriesCount;
+    internal static int GetChartCategoryCount(CHwordUIHelper* h) => h->ChartCategoryCount;
+    internal static bool IsEnableChartBrush(CHwordUIHelper* h) => h->ChartBrushEnabled != 0;
+    internal static int GetChartTextDirection(CHwordUIHelper* h) => h->ChartTextDirection;
+    internal static bool Is3DChart(CHwordUIHelper* h) => h->Chart3D != 0;
+    internal static bool IsChartDataEnable(CHwordUIHelper* h) => h->ChartDataEnabled != 0;
+    internal static bool Is3DChartPenEnable(CHwordUIHelper* h) => h->Chart3DPenEnabled != 0;
+    internal static bool GetTrendlineErrData(CHwordUIHelper* h) => h->TrendlineErrData != 0;
+    internal static int GetCurTableStyleIndex(CHwordUIHelper* h, int type) => type == 0 ? h->TableStyleIndex : -1;
 
     // selection of a gallery as (group, item), allocated for the caller to delete
-    internal static HwordAppModule.NativeIntPair* GetUiItem(CHwordUIHelper* h, int ctrl)
+    internal static HwordAppModule.NativeIntPair* GetSelectionIndex(CHwordUIHelper* h, int ctrl)
     {
         int i = FindSelection(h, ctrl);
         if (i < 0) return null;
@@ -117,22 +117,22 @@ unsafe partial class Module1
     }
 
     // math presets: value and count of a gallery group
-    internal static int SetUiItemRange(CHwordUIHelper* h, int ctrl, int group, int item) => InGallery(h, group, item) ? GalleryValue(h, group, item) : 0;
-    internal static int GetUiItemValue(CHwordUIHelper* h, int ctrl, int group) => SetUiSelectionRange(h, ctrl, group);
+    internal static int GetMathPresetValue(CHwordUIHelper* h, int ctrl, int group, int item) => InGallery(h, group, item) ? GalleryValue(h, group, item) : 0;
+    internal static int GetMathPresetItemCount(CHwordUIHelper* h, int ctrl, int group) => GetItemCount(h, ctrl, group);
 
     // theme libraries 0..3: load, preset count of a loaded library, current index
-    internal static bool IsUiItemChecked(CHwordUIHelper* h, int type)
+    internal static bool LoadThemeLibrary(CHwordUIHelper* h, int type)
     {
         if (type < 0 || type > 3) return false;
         h->ThemesLoaded |= 1 << type;
         return true;
     }
 
-    internal static int SetUiItemValue(CHwordUIHelper* h, int ctrl, int group) => (h->ThemesLoaded & (1 << (group & 3))) != 0 && group >= 0 && group < 4 ? h->ItemsPerGroup : 0;
-    internal static int SetUiItemState(CHwordUIHelper* h, int type) => (h->ThemesLoaded & (1 << (type & 3))) != 0 ? h->ThemeIndex : -1;
+    internal static int GetThemePresetItemCount(CHwordUIHelper* h, int ctrl, int group) => (h->ThemesLoaded & (1 << (group & 3))) != 0 && group >= 0 && group < 4 ? h->ItemsPerGroup : 0;
+    internal static int GetCurThemeLibraryIndex(CHwordUIHelper* h, int type) => (h->ThemesLoaded & (1 << (type & 3))) != 0 ? h->ThemeIndex : -1;
 
     // print settings to (save != 0) or from the set
-    internal static void ApplyUiParameter(CHwordUIHelper* h, CHncParameterSet* set, int save)
+    internal static void SerializePrintSettingData(CHwordUIHelper* h, CHncParameterSet* set, int save)
     {
         var items = HncParameterSet.FromNative((IntPtr)set);
         if (save != 0)

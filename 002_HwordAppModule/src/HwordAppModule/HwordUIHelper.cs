@@ -59,14 +59,14 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return nativeHelper != null && Module1.IsUiScrolledToEnd(nativeHelper, actionId);
+            return nativeHelper != null && Module1.IsCheckedAction(nativeHelper, actionId);
         }
 
         unsafe public int GetGeometryShapeType(int groupIndex, int itemIndex)
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.ScrollUiBy(nativeHelper, groupIndex, itemIndex) : -1;
+            return (nativeHelper != null) ? Module1.GetGeometryShapeType(nativeHelper, groupIndex, itemIndex) : -1;
         }
 
         unsafe public void RunInsertShapeAction(int groupIndex, int itemIndex)
@@ -75,7 +75,7 @@ namespace HwordAppModule
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
             if (nativeHelper != null)
             {
-                Module1.ScrollUiTo(nativeHelper, groupIndex, itemIndex);
+                Module1.RunInsertShapeAction(nativeHelper, groupIndex, itemIndex);
             }
             return;
         }
@@ -84,14 +84,14 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.SetUiSelectionRange(nativeHelper, ctrlId, groupIndex) : -1;
+            return (nativeHelper != null) ? Module1.GetItemCount(nativeHelper, ctrlId, groupIndex) : -1;
         }
 
         unsafe public int GetSelectedItemIndex(int ctrlId, int groupIndex)
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.SetUiCursorPosition(nativeHelper, ctrlId, groupIndex) : -1;
+            return (nativeHelper != null) ? Module1.GetSelectedItemIndex(nativeHelper, ctrlId, groupIndex) : -1;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -108,7 +108,7 @@ namespace HwordAppModule
                 return false;
             }
             IHncParameterSet* nativeSet = *(IHncParameterSet**)set.GetNative();
-            return Module1.ApplyUiLayoutParameter(nativeHelper, ctrlId, groupIndex, itemIndex, nativeSet);
+            return Module1.GetItemSet(nativeHelper, ctrlId, groupIndex, itemIndex, nativeSet);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -116,7 +116,7 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return nativeHelper != null && Module1.IsUiRectVisible(nativeHelper, ctrlId, groupIndex, itemIndex);
+            return nativeHelper != null && Module1.ApplyItem(nativeHelper, ctrlId, groupIndex, itemIndex);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -124,7 +124,7 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return nativeHelper != null && Module1.IsUiPointInside(nativeHelper, rows, cols);
+            return nativeHelper != null && Module1.TableCreateRowCol(nativeHelper, rows, cols);
         }
 
         unsafe public void SetRecentBrush(HncParameterSet set, [MarshalAs(UnmanagedType.U1)] bool isPen)
@@ -138,7 +138,7 @@ namespace HwordAppModule
                     CHncParameterSet* nativeSet = (CHncParameterSet*)set.GetNative();
                     if (nativeSet != null)
                     {
-                        Module1.SetUiParameterEnabled(nativeHelper, nativeSet, isPen);
+                        Module1.SetRecentBrush(nativeHelper, nativeSet, isPen);
                     }
                 }
             }
@@ -149,98 +149,98 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiAlpha(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetDashStyleIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetThicknessIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiZOrder(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetThicknessIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetArrowInfoIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiDpi(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetArrowInfoIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetChartDashStyleIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiTheme(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetChartDashStyleIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetChartThicknessIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiStyle(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetChartThicknessIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetChartArrowInfoIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiFlags(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetChartArrowInfoIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetShapeGlowIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiTimeout(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetShapeGlowIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetShapeReflectionIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiRetryCount(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetShapeReflectionIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetShapeSoftEdgeIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiLastError(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetShapeSoftEdgeIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetShapeBevelIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiDirtyFlag(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetShapeBevelIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetChartShapeGlowIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiLayout(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetChartShapeGlowIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetChartShapeSoftEdgeIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiMode(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetChartShapeSoftEdgeIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetChartBrushType([MarshalAs(UnmanagedType.U1)] bool isPen)
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.SetUiModified(nativeHelper, isPen) : -1;
+            return (nativeHelper != null) ? Module1.GetChartBrushType(nativeHelper, isPen) : -1;
         }
 
         unsafe public int GetChartPenBrushType()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiModelVersion(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetChartPenBrushType(nativeHelper) : -1;
         }
 
         unsafe public KeyValuePair<int, int> GetSelctionIndex(int ctrlId)
@@ -251,7 +251,7 @@ namespace HwordAppModule
             {
                 return new KeyValuePair<int, int>(-1, -1);
             }
-            NativeIntPair* selectionIndex = Module1.GetUiItem(nativeHelper, ctrlId);
+            NativeIntPair* selectionIndex = Module1.GetSelectionIndex(nativeHelper, ctrlId);
             if (selectionIndex != null)
             {
                 int first = *(int*)selectionIndex;
@@ -266,35 +266,35 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiTotalCount(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetShapeFillTypeIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetShapeFillAlphaValue()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiVisibleCount(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetShapeFillAlphaValue(nativeHelper) : -1;
         }
 
         unsafe public int GetShapeLineFillTypeIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiCurrentPage(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetShapeLineFillTypeIndex(nativeHelper) : -1;
         }
 
         unsafe public int GetShapeLineAlphaValue()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiPageCount(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetShapeLineAlphaValue(nativeHelper) : -1;
         }
 
         unsafe public int GetTextFillTypeIndex()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiItemCount(nativeHelper) : -1;
+            return (nativeHelper != null) ? Module1.GetTextFillTypeIndex(nativeHelper) : -1;
         }
 
         unsafe public float GetCurrentFontSize()
@@ -305,7 +305,7 @@ namespace HwordAppModule
             {
                 return 0f;
             }
-            float currentFontSize = Module1.GetUiScale(nativeHelper);
+            float currentFontSize = Module1.GetCurrentFontSize(nativeHelper);
             return currentFontSize;
         }
 
@@ -313,14 +313,14 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiSize(nativeHelper) : 0;
+            return (nativeHelper != null) ? Module1.GetCurrentUnderlineIndex(nativeHelper) : 0;
         }
 
         unsafe public int GetCurrentLanguageCode()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiPosition(nativeHelper) : 0;
+            return (nativeHelper != null) ? Module1.GetCurrentLanguageCode(nativeHelper) : 0;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -328,21 +328,21 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return nativeHelper != null && Module1.IsUiReadOnly(nativeHelper);
+            return nativeHelper != null && Module1.ContainsInnerShadow(nativeHelper);
         }
 
         unsafe public int GetMathPresetValue(int ctrlId, int groupIndex, int itemIndex)
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.SetUiItemRange(nativeHelper, ctrlId, groupIndex, itemIndex) : 0;
+            return (nativeHelper != null) ? Module1.GetMathPresetValue(nativeHelper, ctrlId, groupIndex, itemIndex) : 0;
         }
 
         unsafe public int GetMathPresetItemCount(int ctrlId, int groupIndex)
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiItemValue(nativeHelper, ctrlId, groupIndex) : 0;
+            return (nativeHelper != null) ? Module1.GetMathPresetItemCount(nativeHelper, ctrlId, groupIndex) : 0;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -350,28 +350,28 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return nativeHelper != null && Module1.IsUiItemChecked(nativeHelper, type);
+            return nativeHelper != null && Module1.LoadThemeLibrary(nativeHelper, type);
         }
 
         unsafe public int GetThemePresetItemCount(int ctrlId, int groupIndex)
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.SetUiItemValue(nativeHelper, ctrlId, groupIndex) : 0;
+            return (nativeHelper != null) ? Module1.GetThemePresetItemCount(nativeHelper, ctrlId, groupIndex) : 0;
         }
 
         unsafe public int GetCurThemeLibraryIndex(int type)
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.SetUiItemState(nativeHelper, type) : 0;
+            return (nativeHelper != null) ? Module1.GetCurThemeLibraryIndex(nativeHelper, type) : 0;
         }
 
         unsafe public int GetCurTableStyleIndex(int type)
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiItemState(nativeHelper, type) : -1;
+            return (nativeHelper != null) ? Module1.GetCurTableStyleIndex(nativeHelper, type) : -1;
         }
 
         unsafe public void SerializePrintSettingData(HncParameterSet set, [MarshalAs(UnmanagedType.U1)] bool save)
@@ -383,7 +383,7 @@ namespace HwordAppModule
                 if (nativeHelper != null && (object)set != null)
                 {
                     CHncParameterSet* nativeSet = (CHncParameterSet*)set.GetNative();
-                    Module1.ApplyUiParameter(nativeHelper, nativeSet, save ? 1 : 0);
+                    Module1.SerializePrintSettingData(nativeHelper, nativeSet, save ? 1 : 0);
                 }
             }
             return;
@@ -393,14 +393,14 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiSelectionCount(nativeHelper) : 0;
+            return (nativeHelper != null) ? Module1.GetChartSeriesCount(nativeHelper) : 0;
         }
 
         unsafe public int GetChartCategoryCount()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiCommandCount(nativeHelper) : 0;
+            return (nativeHelper != null) ? Module1.GetChartCategoryCount(nativeHelper) : 0;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -408,14 +408,14 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return nativeHelper != null && Module1.IsUiFocused(nativeHelper);
+            return nativeHelper != null && Module1.IsEnableChartBrush(nativeHelper);
         }
 
         unsafe public int GetChartTextDirection()
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return (nativeHelper != null) ? Module1.GetUiState(nativeHelper) : 0;
+            return (nativeHelper != null) ? Module1.GetChartTextDirection(nativeHelper) : 0;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -423,7 +423,7 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return nativeHelper != null && Module1.IsUiVisible(nativeHelper);
+            return nativeHelper != null && Module1.Is3DChart(nativeHelper);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -431,7 +431,7 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return nativeHelper != null && Module1.IsUiEnabled(nativeHelper);
+            return nativeHelper != null && Module1.IsChartDataEnable(nativeHelper);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -439,7 +439,7 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return nativeHelper != null && Module1.IsUiBusy(nativeHelper);
+            return nativeHelper != null && Module1.Is3DChartPenEnable(nativeHelper);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -447,7 +447,7 @@ namespace HwordAppModule
         {
             CHwordFrame* nativeFrame = this.m_Frame.GetNativeFrame();
             CHwordUIHelper* nativeHelper = (nativeFrame != null) ? Module1.GetUiHelper(nativeFrame) : null;
-            return nativeHelper != null && Module1.IsUiHelperReady(nativeHelper);
+            return nativeHelper != null && Module1.GetTrendlineErrData(nativeHelper);
         }
 
         unsafe private CHwordUIHelper* GetNative()
