@@ -189,12 +189,12 @@ unsafe partial class Module1
         t->HistoryCount++;
     }
 
-    internal static void CommitTranslation(CHwordTranslateManager* t) { t->State = 1; t->Progress = 0; }
-    internal static void SetTranslationTimeout(CHwordTranslateManager* t, int language) => t->DocumentLanguage = language;
-    internal static void SetTranslationPriority(CHwordTranslateManager* t, int language) => t->TranslateLanguage = language;
+    internal static void OnTranslateLanguageStart(CHwordTranslateManager* t) { t->State = 1; t->Progress = 0; }
+    internal static void SetDocumentLanguageCode(CHwordTranslateManager* t, int language) => t->DocumentLanguage = language;
+    internal static void SetTranslateLanguageCode(CHwordTranslateManager* t, int language) => t->TranslateLanguage = language;
     internal static void ResetTranslationState(CHwordTranslateManager* t) => t->RemainAmount = t->TotalAmount - t->ChargedAmount;
-    internal static int GetTranslationCount(CHwordTranslateManager* t) => t->LastError;
-    internal static void FlushTranslationQueue(CHwordTranslateManager* t) { t->LastCommand = t->ReservedAction; t->ReservedAction = 0; }
+    internal static int GetLastError(CHwordTranslateManager* t) => t->LastError;
+    internal static void OnTranslateAction(CHwordTranslateManager* t) { t->LastCommand = t->ReservedAction; t->ReservedAction = 0; }
 
     // translates every item when the remaining amount covers them
     internal static void ReloadTranslationOptions(CHwordTranslateManager* t)
@@ -208,7 +208,7 @@ unsafe partial class Module1
         t->LastError = 0;
     }
 
-    internal static void ClearTranslationFlags(CHwordTranslateManager* t)
+    internal static void OnTranslateReset(CHwordTranslateManager* t)
     {
         for (int i = 0; i < t->ItemCount; i++) t->Items[i * 3 + 2] = 0;
         t->State = 0;
@@ -217,7 +217,7 @@ unsafe partial class Module1
         t->HistoryCount = 0;
     }
 
-    internal static int SetTranslationFlag(CHwordTranslateManager* t, int service, bool showErrorMessage)
+    internal static int IsServiceInfoFlags(CHwordTranslateManager* t, int service, bool showErrorMessage)
     {
         if ((t->ServiceFlags & (1 << service)) != 0) return 1;
         if (showErrorMessage) t->LastError = 2;
@@ -225,44 +225,44 @@ unsafe partial class Module1
     }
 
     // account, capacity, expert, pay and help pages
-    internal static void CancelTranslation(CHwordTranslateManager* t) => t->LastCommand = 1;
+    internal static void OnAccountSetting(CHwordTranslateManager* t) => t->LastCommand = 1;
     internal static void ResumeTranslation(CHwordTranslateManager* t) { t->LastCommand = 2; ResetTranslationState(t); }
-    internal static void PauseTranslation(CHwordTranslateManager* t) => t->LastCommand = 3;
-    internal static void StopTranslation(CHwordTranslateManager* t) => t->LastCommand = 4;
-    internal static void StartTranslation(CHwordTranslateManager* t) => t->LastCommand = 5;
-    internal static void SetTranslationEnabled(CHwordTranslateManager* t, bool show) => t->TooltipShown = show ? 1 : 0;
-    internal static void SetTranslationLimit(CHwordTranslateManager* t, int story, int id) { t->SelectedStory = story; t->SelectedItem = id; }
+    internal static void OnExpertTranslation(CHwordTranslateManager* t) => t->LastCommand = 3;
+    internal static void OnPayNowTranslation(CHwordTranslateManager* t) => t->LastCommand = 4;
+    internal static void OnTranslateHelp(CHwordTranslateManager* t) => t->LastCommand = 5;
+    internal static void OnTranslateShowTooltip(CHwordTranslateManager* t, bool show) => t->TooltipShown = show ? 1 : 0;
+    internal static void SelectTranslationItem(CHwordTranslateManager* t, int story, int id) { t->SelectedStory = story; t->SelectedItem = id; }
     internal static void SetTranslationValidData(CHwordTranslateManager* t, int story, bool valid)
         => t->ValidStories = valid ? t->ValidStories | (1 << story) : t->ValidStories & ~(1 << story);
 
-    internal static void DisableTranslationFeature(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 1);
-    internal static void EnableTranslationFeature(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 2);
-    internal static void SetTranslationOption(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 3);
-    internal static void SetTranslationMode(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 4);
-    internal static void SetTranslationSource(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 5);
-    internal static void SetTranslationTarget(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 6);
-    internal static void SetTranslationRange(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 7);
-    internal static void ClearTranslationCache(CHwordTranslateManager* t) => ApplyAllTranslation(t, 1);
-    internal static void SaveTranslationDictionary(CHwordTranslateManager* t) => ApplyAllTranslation(t, 4);
-    internal static void LoadTranslationDictionary(CHwordTranslateManager* t) => ApplyAllTranslation(t, 5);
-    internal static void ResetTranslation(CHwordTranslateManager* t) => ApplyAllTranslation(t, 7);
+    internal static void OnApplyOverwrite(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 1);
+    internal static void OnApplyPreText(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 2);
+    internal static void OnApplyPostText(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 3);
+    internal static void OnApplyPreParagraph(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 4);
+    internal static void OnApplyPostParagraph(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 5);
+    internal static void OnApplyCopy(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 6);
+    internal static void OnApplyAsComment(CHwordTranslateManager* t, int story, int id) => ApplyTranslation(t, story, id, 7);
+    internal static void OnAllApplyOverwrite(CHwordTranslateManager* t) => ApplyAllTranslation(t, 1);
+    internal static void OnAllApplyPreParagraph(CHwordTranslateManager* t) => ApplyAllTranslation(t, 4);
+    internal static void OnAllApplyPostParagraph(CHwordTranslateManager* t) => ApplyAllTranslation(t, 5);
+    internal static void OnAllApplyAsComment(CHwordTranslateManager* t) => ApplyAllTranslation(t, 7);
 
-    internal static bool HasTranslationCache(CHwordTranslateManager* t)
+    internal static bool IsOnlyHaveMainTextTranslationItems(CHwordTranslateManager* t)
     {
         for (int i = 0; i < t->ItemCount; i++)
             if (t->Items[i * 3] != 0) return false;
         return t->ItemCount > 0;
     }
 
-    internal static bool IsLanguageSupported(CHwordTranslateManager* t, int storyType)
+    internal static bool CanTranslation(CHwordTranslateManager* t, int storyType)
     {
         for (int i = 0; i < t->ItemCount; i++)
             if (t->Items[i * 3] == storyType && (t->ValidStories & (1 << storyType)) != 0) return true;
         return false;
     }
 
-    internal static bool IsTranslationReady(CHwordTranslateManager* t) => t->HistoryCount > 0;
-    internal static void InitializeTranslation(CHwordTranslateManager* t) { if (t->HistoryCount > 0) t->HistoryCount--; }
+    internal static bool IsPreviousHistory(CHwordTranslateManager* t) => t->HistoryCount > 0;
+    internal static void OnPreviousHistory(CHwordTranslateManager* t) { if (t->HistoryCount > 0) t->HistoryCount--; }
 
     // spelling: a run over the frame's misspelled words
     internal static CHwordSpellingHelper* AttachSpellingHelper(CHwordSpellingHelper* s, CHwordFrame* frame)

@@ -69,17 +69,17 @@ namespace HwordAppModule
 
         unsafe public void OnTranslateLanguageStart()
         {
-            Module1.CommitTranslation(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            Module1.OnTranslateLanguageStart(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         unsafe public void SetDocumentLanguageCode(int currentLanguage)
         {
-            Module1.SetTranslationTimeout(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), currentLanguage);
+            Module1.SetDocumentLanguageCode(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), currentLanguage);
         }
 
         unsafe public void SetTranslateLanguageCode(int currentLanguage)
         {
-            Module1.SetTranslationPriority(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), currentLanguage);
+            Module1.SetTranslateLanguageCode(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), currentLanguage);
         }
 
         unsafe public void UpdateTranslateRemainAmount()
@@ -109,7 +109,7 @@ namespace HwordAppModule
 
         unsafe public int GetLastError()
         {
-            return Module1.GetTranslationCount(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            return Module1.GetLastError(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         unsafe public double GetProgressValue()
@@ -124,7 +124,7 @@ namespace HwordAppModule
 
         unsafe public void OnTranslateAction()
         {
-            Module1.FlushTranslationQueue(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            Module1.OnTranslateAction(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         unsafe public void OnTranslateStart()
@@ -138,18 +138,18 @@ namespace HwordAppModule
 
         unsafe public void OnTranslateReset()
         {
-            Module1.ClearTranslationFlags(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            Module1.OnTranslateReset(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         unsafe public bool IsServiceInfoFlags(int service, [MarshalAs(UnmanagedType.U1)] bool showErrorMessage)
         {
-            return Module1.SetTranslationFlag(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), service, showErrorMessage) == 1;
+            return Module1.IsServiceInfoFlags(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), service, showErrorMessage) == 1;
         }
 
         unsafe public void OnAccountSetting()
         {
-            Module1.CancelTranslation(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            Module1.OnAccountSetting(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         unsafe public void OnRefreshTranslationCapacity()
@@ -159,27 +159,27 @@ namespace HwordAppModule
 
         unsafe public void OnExpertTranslation()
         {
-            Module1.PauseTranslation(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            Module1.OnExpertTranslation(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         unsafe public void OnPayNowTranslation()
         {
-            Module1.StopTranslation(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            Module1.OnPayNowTranslation(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         unsafe public void OnTranslateHelp()
         {
-            Module1.StartTranslation(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            Module1.OnTranslateHelp(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         unsafe public void OnTranslateShowTooltip([MarshalAs(UnmanagedType.U1)] bool show)
         {
-            Module1.SetTranslationEnabled(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), show);
+            Module1.OnTranslateShowTooltip(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), show);
         }
 
         unsafe public void SelectTranslationItem(int nStoryType, int nItemID)
         {
-            Module1.SetTranslationLimit(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
+            Module1.SelectTranslationItem(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
         }
 
         unsafe public void SetValidData(int nStoryType, [MarshalAs(UnmanagedType.U1)] bool vaild)
@@ -194,80 +194,80 @@ namespace HwordAppModule
 
         unsafe public void OnApplyOverwrite(int nStoryType, int nItemID)
         {
-            Module1.DisableTranslationFeature(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
+            Module1.OnApplyOverwrite(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
         }
 
         unsafe public void OnApplyPreText(int nStoryType, int nItemID)
         {
-            Module1.EnableTranslationFeature(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
+            Module1.OnApplyPreText(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
         }
 
         unsafe public void OnApplyPostText(int nStoryType, int nItemID)
         {
-            Module1.SetTranslationOption(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
+            Module1.OnApplyPostText(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
         }
 
         unsafe public void OnApplyPreParagraph(int nStoryType, int nItemID)
         {
-            Module1.SetTranslationMode(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
+            Module1.OnApplyPreParagraph(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
         }
 
         unsafe public void OnApplyPostParagraph(int nStoryType, int nItemID)
         {
-            Module1.SetTranslationSource(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
+            Module1.OnApplyPostParagraph(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
         }
 
         unsafe public void OnApplyCopy(int nStoryType, int nItemID)
         {
-            Module1.SetTranslationTarget(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
+            Module1.OnApplyCopy(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
         }
 
         unsafe public void OnApplyAsComment(int nStoryType, int nItemID)
         {
-            Module1.SetTranslationRange(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
+            Module1.OnApplyAsComment(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nStoryType, nItemID);
         }
 
         unsafe public void OnAllApplyOverwrite()
         {
-            Module1.ClearTranslationCache(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            Module1.OnAllApplyOverwrite(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         unsafe public void OnAllApplyPreParagraph()
         {
-            Module1.SaveTranslationDictionary(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            Module1.OnAllApplyPreParagraph(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         unsafe public void OnAllApplyPostParagraph()
         {
-            Module1.LoadTranslationDictionary(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            Module1.OnAllApplyPostParagraph(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         unsafe public void OnAllApplyAsComment()
         {
-            Module1.ResetTranslation(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            Module1.OnAllApplyAsComment(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         unsafe public bool IsOnlyHaveMainTextTranslationItems()
         {
-            return Module1.HasTranslationCache(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            return Module1.IsOnlyHaveMainTextTranslationItems(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         unsafe public bool CanTranslation(int nType)
         {
-            return Module1.IsLanguageSupported(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nType);
+            return Module1.CanTranslation(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()), nType);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         unsafe public bool IsPreviousHistory()
         {
-            return Module1.IsTranslationReady(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            return Module1.IsPreviousHistory(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         unsafe public void OnPreviousHistory()
         {
-            Module1.InitializeTranslation(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
+            Module1.OnPreviousHistory(Module1.GetTranslationManager(this.m_Frame.GetNativeFrame()));
         }
 
         unsafe private CHwordTranslateManager* GetNative()
