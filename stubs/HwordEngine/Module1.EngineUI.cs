@@ -280,12 +280,12 @@ unsafe partial class Module1
     }
 
     // destructor: what is left unchecked stays with the document
-    internal static void IgnoreSpellingWord(CHwordSpellingHelper* s) { if (s->Frame != 0) ((CHwordFrame*)s->Frame)->SpellingErrors = s->ErrorCount; }
-    internal static void ApplySpellingFix(CHwordSpellingHelper* s) => NextSpellingError(s);
-    internal static void ClearSpellingWords(CHwordSpellingHelper* s) { if (s->ErrorCount > 0) s->SkippedAll++; NextSpellingError(s); }
-    internal static void SetSpellingLanguage(CHwordSpellingHelper* s, int state) => s->State = state;
+    internal static void DestroySpellingHelper(CHwordSpellingHelper* s) { if (s->Frame != 0) ((CHwordFrame*)s->Frame)->SpellingErrors = s->ErrorCount; }
+    internal static void OnSkip(CHwordSpellingHelper* s) => NextSpellingError(s);
+    internal static void OnSkipAll(CHwordSpellingHelper* s) { if (s->ErrorCount > 0) s->SkippedAll++; NextSpellingError(s); }
+    internal static void SetCurState(CHwordSpellingHelper* s, int state) => s->State = state;
 
-    internal static bool IsSpellingEnabled(CHwordSpellingHelper* s)
+    internal static bool OnInsertDic(CHwordSpellingHelper* s)
     {
         if (s->ErrorCount == 0) return false;
         s->DictionaryWords++;
@@ -293,11 +293,11 @@ unsafe partial class Module1
         return true;
     }
 
-    internal static int GetSpellingLanguage(CHwordSpellingHelper* s) => s->Suggestions;
-    internal static int GetSpellingErrorCount(CHwordSpellingHelper* s) => s->ErrorDepth;
+    internal static int GetSuggestionCount(CHwordSpellingHelper* s) => s->Suggestions;
+    internal static int GetErrorDepthType(CHwordSpellingHelper* s) => s->ErrorDepth;
     internal static void ResetSpellingHelper(CHwordSpellingHelper* s) { s->State = 0; s->CurrentState = 0; }
     internal static int GetSpellingCount(CHwordSpellingHelper* s) => s->ErrorCount;
-    internal static int GetSpellingState(CHwordSpellingHelper* s) => s->Position;
+    internal static int GetHelpInfo(CHwordSpellingHelper* s) => s->Position;
 
     internal static void InitializeSpellingHelper(CHwordSpellingHelper* s)
     {

@@ -41,7 +41,7 @@ namespace HwordAppModule
             if (m_Impl != null)
             {
                 pHelper = m_Impl;
-                Module1.IgnoreSpellingWord(pHelper);
+                Module1.DestroySpellingHelper(pHelper);
                 Module1.delete((void*)pHelper);
                 this.m_Impl = (CHwordSpellingHelper*)0;
             }
@@ -52,7 +52,7 @@ namespace HwordAppModule
             CHwordSpellingHelper* m_Impl = this.m_Impl;
             if (m_Impl != null)
             {
-                Module1.ApplySpellingFix(m_Impl);
+                Module1.OnSkip(m_Impl);
                 return true;
             }
             return false;
@@ -62,7 +62,7 @@ namespace HwordAppModule
         {
             if (m_Impl != null)
             {
-                Module1.ClearSpellingWords(m_Impl);
+                Module1.OnSkipAll(m_Impl);
                 return true;
             }
             return false;
@@ -81,7 +81,7 @@ namespace HwordAppModule
         {
             if (m_Impl != null)
             {
-                Module1.SetSpellingLanguage(m_Impl, state);
+                Module1.SetCurState(m_Impl, state);
             }
         }
 
@@ -95,7 +95,7 @@ namespace HwordAppModule
 
         public unsafe bool OnInsertDic()
         {
-            if (m_Impl != null && (*((int*)((byte*)m_Impl + 0x44)) == 2) && Module1.IsSpellingEnabled(m_Impl))
+            if (m_Impl != null && (*((int*)((byte*)m_Impl + 0x44)) == 2) && Module1.OnInsertDic(m_Impl))
             {
                 return true;
             }
@@ -106,7 +106,7 @@ namespace HwordAppModule
         {
             if (m_Impl != null)
             {
-                return Module1.GetSpellingLanguage(m_Impl);
+                return Module1.GetSuggestionCount(m_Impl);
             }
             return -1;
         }
@@ -115,7 +115,7 @@ namespace HwordAppModule
         {
             if (m_Impl != null)
             {
-                return Module1.GetSpellingErrorCount(m_Impl);
+                return Module1.GetErrorDepthType(m_Impl);
             }
             return -1;
         }
@@ -141,7 +141,7 @@ namespace HwordAppModule
         {
             if (m_Impl != null)
             {
-                return Module1.GetSpellingState(m_Impl);
+                return Module1.GetHelpInfo(m_Impl);
             }
             return -1;
         }
