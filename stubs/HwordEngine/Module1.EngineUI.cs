@@ -148,7 +148,7 @@ unsafe partial class Module1
     }
 
     // owner-drawn images: true when the item has to be drawn (first time since Clean)
-    internal static bool IsUiImageLoaded(CHwordUIImageManager* m, uint action, int group, int item, uint ctrl)
+    internal static bool IsResetOwnerDraw(CHwordUIImageManager* m, uint action, int group, int item, uint ctrl)
     {
         long key = ((long)action << 48) | ((long)(ctrl & 0xFFFF) << 32) | ((long)(group & 0xFFFF) << 16) | (long)(item & 0xFFFF);
         for (int i = 0; i < m->Count; i++)
@@ -310,10 +310,10 @@ unsafe partial class Module1
     }
 
     // template managers: constructors, loading the download folder into the path vector at 5032, destructor
-    internal static CFileTemplateMgr* GetFileTemplateMgr(CFileTemplateMgr* self) => self;
-    internal static CDrawTemplateMgr* GetDrawTemplateMgr(CDrawTemplateMgr* self) => self;
+    internal static CFileTemplateMgr* ConstructFileTemplateMgr(CFileTemplateMgr* self) => self;
+    internal static CDrawTemplateMgr* ConstructDrawTemplateMgr(CDrawTemplateMgr* self) => self;
 
-    internal static int GetTemplateCount(CHwordCommonTemplateMgr* self)
+    internal static int LoadDownloadContents(CHwordCommonTemplateMgr* self)
     {
         var paths = (std.WideBufferVector*)((byte*)self + 5032);
         ClearWideBuffer(paths);
@@ -332,10 +332,10 @@ unsafe partial class Module1
         return 1;
     }
 
-    internal static void ReloadTemplates(CHwordCommonTemplateMgr* self) => ClearWideBuffer((std.WideBufferVector*)((byte*)self + 5032));
+    internal static void DestroyTemplateMgr(CHwordCommonTemplateMgr* self) => ClearWideBuffer((std.WideBufferVector*)((byte*)self + 5032));
 
     // frame widget events: gallery select (applied unless previewed), list change, spin change
-    internal static int SetFrameRegion(CHwordFrame* frame, uint ctrl, int group, int item, int preview)
+    internal static int OnGroupItemSelected(CHwordFrame* frame, uint ctrl, int group, int item, int preview)
     {
         var h = GetUiHelper(frame);
         if (!InGallery(h, group, item)) return 0;
@@ -347,7 +347,7 @@ unsafe partial class Module1
         return 1;
     }
 
-    internal static int GetFrameMetric(CHwordFrame* frame, int ctrl, int item)
+    internal static int OnListChange(CHwordFrame* frame, int ctrl, int item)
     {
         if (item < 0) return 0;
         frame->ListCtrl = ctrl;
@@ -355,7 +355,7 @@ unsafe partial class Module1
         return 1;
     }
 
-    internal static bool SetFrameZoom(CHwordFrame* frame, int ctrl, double value)
+    internal static bool OnSpinChange(CHwordFrame* frame, int ctrl, double value)
     {
         if (double.IsNaN(value) || double.IsInfinity(value)) return false;
         frame->WidgetCtrl = ctrl;

@@ -9,7 +9,7 @@ namespace HwordAppModule
                 CDrawTemplateMgr* pNative = (CDrawTemplateMgr*)Module1.AllocateNativeMemory((uint)sizeof(CDrawTemplateMgr));
                 try
                 {
-                    m_Native = (null != pNative) ? Module1.GetDrawTemplateMgr(pNative) : null;
+                    m_Native = (null != pNative) ? Module1.ConstructDrawTemplateMgr(pNative) : null;
                 }
                 catch
                 {

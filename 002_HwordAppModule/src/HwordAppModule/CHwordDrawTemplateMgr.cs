@@ -20,7 +20,7 @@ namespace HwordAppModule
             {
                 CDrawTemplateMgr* kt;
                 kt = k;
-                Module1.ReloadTemplates((CHwordCommonTemplateMgr*)kt);
+                Module1.DestroyTemplateMgr((CHwordCommonTemplateMgr*)kt);
                 Module1.delete(kt);
                 m_Native = null;
             }
@@ -39,7 +39,7 @@ namespace HwordAppModule
         }
         unsafe public bool LoadDownloadContents()
         {
-            return Module1.GetTemplateCount((CHwordCommonTemplateMgr*)GetNative()) == 1;
+            return Module1.LoadDownloadContents((CHwordCommonTemplateMgr*)GetNative()) == 1;
         }
         public void Dispose()
         {

@@ -7,7 +7,7 @@ namespace HwordAppModule
             CFileTemplateMgr* k = m_Native;
             if (null != k)
             {
-                Module1.ReloadTemplates((CHwordCommonTemplateMgr*)k);
+                Module1.DestroyTemplateMgr((CHwordCommonTemplateMgr*)k);
                 Module1.delete(k);
                 m_Native = null;
             }

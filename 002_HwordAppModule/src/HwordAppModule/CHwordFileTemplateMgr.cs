@@ -27,7 +27,7 @@ namespace HwordAppModule
 	    }
 	    unsafe public bool LoadDownloadContents()
 	    {
-            return Module1.GetTemplateCount((CHwordCommonTemplateMgr*)GetNative()) == 1;
+            return Module1.LoadDownloadContents((CHwordCommonTemplateMgr*)GetNative()) == 1;
 	    }
 	    unsafe public int GetItemCount()
 	    {
@@ -44,7 +44,7 @@ namespace HwordAppModule
                 {
                     if(null != pNative)
                     {
-                        m_Native = Module1.GetFileTemplateMgr(pNative);
+                        m_Native = Module1.ConstructFileTemplateMgr(pNative);
                     }
                     else
                     {

@@ -8,7 +8,7 @@ namespace HwordAppModule
         private unsafe CLabelTemplateMgr* m_Native;
         public unsafe CHwordLabelTemplateMgr() { m_Native = (CLabelTemplateMgr*)0; }
         ~CHwordLabelTemplateMgr() { Dispose(false); }
-        private unsafe void ReleaseNative() { CLabelTemplateMgr* pMgr; CLabelTemplateMgr* native = m_Native; if (native != null) { pMgr = native; Module1.ReloadTemplates((CHwordCommonTemplateMgr*)pMgr); Module1.delete((void*)pMgr); m_Native = (CLabelTemplateMgr*)0; } }
+        private unsafe void ReleaseNative() { CLabelTemplateMgr* pMgr; CLabelTemplateMgr* native = m_Native; if (native != null) { pMgr = native; Module1.DestroyTemplateMgr((CHwordCommonTemplateMgr*)pMgr); Module1.delete((void*)pMgr); m_Native = (CLabelTemplateMgr*)0; } }
 
         protected virtual void Dispose(bool disposing)
         {

@@ -55,7 +55,7 @@ namespace HwordAppModule
         unsafe public bool IsResetOwnerDraw(int ActionID, int groupIndex, int itemIndex, int ctrlID)
         {
             CHwordUIImageManager* nativeImageManager = Module1.GetUiImageManager(this.m_Frame.GetNativeFrame());
-            return nativeImageManager != null && Module1.IsUiImageLoaded(nativeImageManager, (uint)ActionID, groupIndex, itemIndex, (uint)ctrlID);
+            return nativeImageManager != null && Module1.IsResetOwnerDraw(nativeImageManager, (uint)ActionID, groupIndex, itemIndex, (uint)ctrlID);
         }
 
         unsafe public int GetPresetItemCount(int presetType)
