@@ -165,7 +165,7 @@ internal static CHwordFrame* GetActiveFrame(HwordAppModule.HwordAppSiteProxy* se
 	return null;
 }
 
-internal static int GetFrameCount2(HwordAppModule.HwordAppSiteProxy* self)
+internal static int GetFrameCount(HwordAppModule.HwordAppSiteProxy* self)
 {
 	var site = (NativeHandle*)((byte*)self + 4);
 	if (GetSiteTarget(site) != null)
@@ -173,7 +173,7 @@ internal static int GetFrameCount2(HwordAppModule.HwordAppSiteProxy* self)
 	return 0;
 }
 
-internal static CHwordFrame* GetFrameByIndex2(HwordAppModule.HwordAppSiteProxy* self, int index)
+internal static CHwordFrame* GetFrameByIndex(HwordAppModule.HwordAppSiteProxy* self, int index)
 {
 	var site = (NativeHandle*)((byte*)self + 4);
 	if (GetSiteTarget(site) != null)
@@ -208,7 +208,7 @@ internal static unsafe void EndAgentCall(HwordAppModule.HwordAppSiteProxy* self,
 		GetSiteInstance(site).EndAgent(text);
 }
 
-internal static unsafe void RunActor2(HwordAppModule.HwordAppSiteProxy* self, ushort* actorName)
+internal static unsafe void RunActor(HwordAppModule.HwordAppSiteProxy* self, ushort* actorName)
 {
 	var text = TalretecBaseModule.MarshalUtil.ToNetString(actorName);
 	var site = (NativeHandle*)((byte*)self + 4);
@@ -425,7 +425,7 @@ internal static unsafe void NotifyDocumentModified(HwordAppModule.HwordFrameSite
 		ResolveFrameSiteTarget(site).OnDocumentModified();
 }
 
-internal static unsafe void OpenBrailleDocument2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe void OpenBrailleDocument(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -451,7 +451,7 @@ internal static unsafe bool OpenDocumentFile(HwordAppModule.HwordFrameSiteProxy*
 }
 
 [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-internal static unsafe bool CloseDocument2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe bool CloseDocument(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -459,7 +459,7 @@ internal static unsafe bool CloseDocument2(HwordAppModule.HwordFrameSiteProxy* s
 	return false;
 }
 
-internal static unsafe void CloseFrame3(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe void CloseFrame(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -484,7 +484,7 @@ internal static unsafe bool SaveDocumentAs(HwordAppModule.HwordFrameSiteProxy* s
 	return false;
 }
 
-internal static unsafe HWND__* GetWindowHandle2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe HWND__* GetWindowHandle(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -492,7 +492,7 @@ internal static unsafe HWND__* GetWindowHandle2(HwordAppModule.HwordFrameSitePro
 	return null;
 }
 
-internal static unsafe void SetViewSplit2(HwordAppModule.HwordFrameSiteProxy* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bSplit)
+internal static unsafe void SetViewSplit(HwordAppModule.HwordFrameSiteProxy* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bSplit)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -500,7 +500,7 @@ internal static unsafe void SetViewSplit2(HwordAppModule.HwordFrameSiteProxy* se
 }
 
 [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-internal static unsafe bool GetViewSplit2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe bool GetViewSplit(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -508,14 +508,14 @@ internal static unsafe bool GetViewSplit2(HwordAppModule.HwordFrameSiteProxy* se
 	return false;
 }
 
-internal static unsafe void SetSplitVerticalPercentage2(HwordAppModule.HwordFrameSiteProxy* self, int percentage)
+internal static unsafe void SetSplitVerticalPercentage(HwordAppModule.HwordFrameSiteProxy* self, int percentage)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
 		ResolveFrameSiteTarget(site).SetSplitVerticalPercentage(percentage);
 }
 
-internal static unsafe double GetSplitVerticalPercentage2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe double GetSplitVerticalPercentage(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -523,21 +523,21 @@ internal static unsafe double GetSplitVerticalPercentage2(HwordAppModule.HwordFr
 	return (double)0;
 }
 
-internal static unsafe void SetCaption2(HwordAppModule.HwordFrameSiteProxy* self, ushort* caption)
+internal static unsafe void SetCaption(HwordAppModule.HwordFrameSiteProxy* self, ushort* caption)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
 		ResolveFrameSiteTarget(site).SetCaption(TalretecBaseModule.MarshalUtil.ToNetString(caption));
 }
 
-internal static unsafe void SetWindowState2(HwordAppModule.HwordFrameSiteProxy* self, int nState)
+internal static unsafe void SetWindowState(HwordAppModule.HwordFrameSiteProxy* self, int nState)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
 		ResolveFrameSiteTarget(site).SetWindowState(nState);
 }
 
-internal static unsafe int GetWindowState2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe int GetWindowState(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -545,7 +545,7 @@ internal static unsafe int GetWindowState2(HwordAppModule.HwordFrameSiteProxy* s
 	return 0;
 }
 
-internal static unsafe void SetDisplayRuler2(HwordAppModule.HwordFrameSiteProxy* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bHorz, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bDisplay)
+internal static unsafe void SetDisplayRuler(HwordAppModule.HwordFrameSiteProxy* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bHorz, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bDisplay)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -553,7 +553,7 @@ internal static unsafe void SetDisplayRuler2(HwordAppModule.HwordFrameSiteProxy*
 }
 
 [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-internal static unsafe bool GetDisplayRuler2(HwordAppModule.HwordFrameSiteProxy* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bHorz)
+internal static unsafe bool GetDisplayRuler(HwordAppModule.HwordFrameSiteProxy* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bHorz)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -561,7 +561,7 @@ internal static unsafe bool GetDisplayRuler2(HwordAppModule.HwordFrameSiteProxy*
 	return false;
 }
 
-internal static unsafe void SetDisplayScrollbar2(HwordAppModule.HwordFrameSiteProxy* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bHorz, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bDisplay)
+internal static unsafe void SetDisplayScrollbar(HwordAppModule.HwordFrameSiteProxy* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bHorz, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bDisplay)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -569,7 +569,7 @@ internal static unsafe void SetDisplayScrollbar2(HwordAppModule.HwordFrameSitePr
 }
 
 [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-internal static unsafe bool GetDisplayScrollbar2(HwordAppModule.HwordFrameSiteProxy* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bHorz)
+internal static unsafe bool GetDisplayScrollbar(HwordAppModule.HwordFrameSiteProxy* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bHorz)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -577,7 +577,7 @@ internal static unsafe bool GetDisplayScrollbar2(HwordAppModule.HwordFrameSitePr
 	return false;
 }
 
-internal static unsafe IHwordFrameViewSite* GetFrameViewSite2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe IHwordFrameViewSite* GetFrameViewSite(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -585,7 +585,7 @@ internal static unsafe IHwordFrameViewSite* GetFrameViewSite2(HwordAppModule.Hwo
 	return null;
 }
 
-internal static unsafe IHwordAppViewSite* GetActiveAppViewSite2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe IHwordAppViewSite* GetActiveAppViewSite(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -593,21 +593,21 @@ internal static unsafe IHwordAppViewSite* GetActiveAppViewSite2(HwordAppModule.H
 	return null;
 }
 
-internal static unsafe void StartPreviewFrameMode2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe void StartPreviewFrameMode(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
 		ResolveFrameSiteTarget(site).StartPreviewFrameMode();
 }
 
-internal static unsafe void EndPreviewFrameMode2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe void EndPreviewFrameMode(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
 		ResolveFrameSiteTarget(site).EndPreviewFrameMode();
 }
 
-internal static unsafe void StartOleInplaceMode2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe void StartOleInplaceMode(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -615,7 +615,7 @@ internal static unsafe void StartOleInplaceMode2(HwordAppModule.HwordFrameSitePr
 }
 
 [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-internal static unsafe bool IsOleInplaceMode2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe bool IsOleInplaceMode(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -623,7 +623,7 @@ internal static unsafe bool IsOleInplaceMode2(HwordAppModule.HwordFrameSiteProxy
 	return false;
 }
 
-internal static unsafe void EndOleInplaceMode2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe void EndOleInplaceMode(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -631,7 +631,7 @@ internal static unsafe void EndOleInplaceMode2(HwordAppModule.HwordFrameSiteProx
 }
 
 [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-internal static unsafe bool IsOleServerMode2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe bool IsOleServerMode(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -639,35 +639,35 @@ internal static unsafe bool IsOleServerMode2(HwordAppModule.HwordFrameSiteProxy*
 	return false;
 }
 
-internal static unsafe void SetMainView2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe void SetMainView(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
 		ResolveFrameSiteTarget(site).SetMainView();
 }
 
-internal static unsafe void ShowFrame3(HwordAppModule.HwordFrameSiteProxy* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool isShow)
+internal static unsafe void ShowFrame(HwordAppModule.HwordFrameSiteProxy* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool isShow)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
 		ResolveFrameSiteTarget(site).ShowFrame(isShow);
 }
 
-internal static unsafe void ToggleToolArea2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe void ToggleToolArea(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
 		ResolveFrameSiteTarget(site).ToggleToolArea();
 }
 
-internal static unsafe void OnCoreEvent2(HwordAppModule.HwordFrameSiteProxy* self, int coreEvent)
+internal static unsafe void OnCoreEvent(HwordAppModule.HwordFrameSiteProxy* self, int coreEvent)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
 		ResolveFrameSiteTarget(site).OnCoreEvent(coreEvent);
 }
 
-internal static unsafe void ShowTrackChangeWS2(HwordAppModule.HwordFrameSiteProxy* self)
+internal static unsafe void ShowTrackChangeWS(HwordAppModule.HwordFrameSiteProxy* self)
 {
 	var site = (NativeCoreStruct*)((byte*)self + 4);
 	if (ResolveFrameSite(site) != null)
@@ -703,7 +703,7 @@ internal static unsafe void EndFrameAgent(HwordAppModule.HwordFrameSiteProxy* se
 }
 
 [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-internal static unsafe bool OpenFile2(HwordAppModule.HwordFrameSiteProxy* self, ushort* filePath)
+internal static unsafe bool OpenFile(HwordAppModule.HwordFrameSiteProxy* self, ushort* filePath)
 {
 	var path = TalretecBaseModule.MarshalUtil.ToNetString(filePath);
 	var site = (NativeCoreStruct*)((byte*)self + 4);

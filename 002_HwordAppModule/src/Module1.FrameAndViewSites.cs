@@ -11,7 +11,7 @@ using TalretecBaseModule;
 using System.Reflection.Emit;
 internal partial class Module1
 {	  
-	internal static unsafe int GetFrameLastError2(HwordFrameSiteProxy* r)
+	internal static unsafe int GetFrameLastError(HwordFrameSiteProxy* r)
 	{
 		HwordFrameSiteProxy* p_1 = (HwordFrameSiteProxy*)((byte*)r + 4);
 		if( Module1.ResolveFrameSite((NativeCoreStruct*)p_1) != null )
@@ -21,7 +21,7 @@ internal partial class Module1
 		return 0;
 	}
 	
-	internal static unsafe void SetFrameLastError2(HwordFrameSiteProxy* r, int error)
+	internal static unsafe void SetFrameLastError(HwordFrameSiteProxy* r, int error)
 	{
 		HwordFrameSiteProxy* p_1 = (HwordFrameSiteProxy*)((byte*)r + 4);
 		if( Module1.ResolveFrameSite((NativeCoreStruct*)p_1) != null )
@@ -31,7 +31,7 @@ internal partial class Module1
 	}
 	
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsFloatingWorkspace2(HwordFrameSiteProxy* r, int x, int y)
+	internal static unsafe bool IsFloatingWorkspace(HwordFrameSiteProxy* r, int x, int y)
 	{
 		HwordFrameSiteProxy* p_1 = (HwordFrameSiteProxy*)((byte*)r + 4);
 		if( Module1.ResolveFrameSite((NativeCoreStruct*)p_1) != null )
@@ -58,7 +58,7 @@ internal partial class Module1
 		return (IHwordFrame*)0;
 	}
 	
-	internal static unsafe int GetFrameNumber2(HwordFrameSiteProxy* r)
+	internal static unsafe int GetFrameNumber(HwordFrameSiteProxy* r)
 	{
 		HwordFrameSiteProxy* p_1 = (HwordFrameSiteProxy*)((byte*)r + 4);
 		if( Module1.ResolveFrameSite((NativeCoreStruct*)p_1) != null )
@@ -68,7 +68,7 @@ internal partial class Module1
 		return -1;
 	}
 	
-	internal static unsafe IHwordFrame* GetNextFrame2(HwordFrameSiteProxy* r)
+	internal static unsafe IHwordFrame* GetNextFrame(HwordFrameSiteProxy* r)
 	{
 		CHwordFrame* h_1;
 		HwordFrameProxy h_2;
@@ -90,7 +90,7 @@ internal partial class Module1
 		return (IHwordFrame*)0;
 	}
 	
-	internal static unsafe IHwordFrame* GetPreFrame2(HwordFrameSiteProxy* r)
+	internal static unsafe IHwordFrame* GetPreFrame(HwordFrameSiteProxy* r)
 	{
 		CHwordFrame* h_1;
 		HwordFrameProxy h_2;
@@ -122,7 +122,7 @@ internal partial class Module1
 		}
 	}
 	
-	internal static unsafe void ActivateFrame3(HwordFrameSiteProxy* r)
+	internal static unsafe void ActivateFrame(HwordFrameSiteProxy* r)
 	{
 		HwordFrameSiteProxy* p_1 = (HwordFrameSiteProxy*)((byte*)r + 4);
 		if( Module1.ResolveFrameSite((NativeCoreStruct*)p_1) != null )
@@ -176,12 +176,12 @@ internal partial class Module1
 		*(int*)r = 0;
 	}
 	
-	internal static unsafe int GetViewCount2(HwordFrameViewSiteProxy* r)
+	internal static unsafe int GetViewCount(HwordFrameViewSiteProxy* r)
 	{
 		return Module1.ResolveFrameViewSite((NativeValue*)((byte*)r + 4)).GetViewCount();
 	}
 	
-	internal static unsafe IHwordAppViewSite* SplitHorizon2(HwordFrameViewSiteProxy* r, int height)
+	internal static unsafe IHwordAppViewSite* SplitHorizon(HwordFrameViewSiteProxy* r, int height)
 	{
 		HwordAppViewProxy h_1 = Module1.ResolveFrameViewSite((NativeValue*)((byte*)r + 4)).SplitHorizon(height);
 		if( h_1 == null )
@@ -655,7 +655,7 @@ internal partial class Module1
 		}
 	}
 	
-	internal static unsafe IHwordView* GetNativeView2(HwordViewSiteProxy* r)
+	internal static unsafe IHwordView* GetNativeView(HwordViewSiteProxy* r)
 	{
 		return ((HwordViewProxy)Module1.ResolveView((NativeHandle2*)((byte*)r + 8))).GetNativeView();
 	}
@@ -728,7 +728,7 @@ internal partial class Module1
 		*(int*)r = 0;
 	}
 	
-	internal static unsafe void CloseSmartTag2(HwordSmartTagManagerSiteProxy* r, HWND__* hwnd, [MarshalAs(UnmanagedType.U1)] bool allClose)
+	internal static unsafe void CloseSmartTag(HwordSmartTagManagerSiteProxy* r, HWND__* hwnd, [MarshalAs(UnmanagedType.U1)] bool allClose)
 	{
 		IntPtr p_3 = new IntPtr((void*)hwnd);
 		Module1.ResolveSmartTagManagerSite((NativeSmartTagState*)((byte*)r + 4)).CloseSmartTag(p_3, allClose);

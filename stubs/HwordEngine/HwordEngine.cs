@@ -52,14 +52,14 @@ public static unsafe class HwordEngine
 
     public static bool OpenFile(CHwordFrame* frame, string path)
     {
-        fixed (char* p = path) return Module1.OpenFile2(Site(frame), (ushort*)p);
+        fixed (char* p = path) return Module1.OpenFile(Site(frame), (ushort*)p);
     }
 
-    public static IHwordFrame* NextFrame(CHwordFrame* frame) => Module1.GetNextFrame2(Site(frame));
-    public static IHwordFrame* PreviousFrame(CHwordFrame* frame) => Module1.GetPreFrame2(Site(frame));
-    public static HwordAppViewSiteProxy* ActiveAppViewSite(CHwordFrame* frame) => (HwordAppViewSiteProxy*)Module1.GetActiveAppViewSite2(Site(frame));
-    public static HwordFrameViewSiteProxy* FrameViewSite(CHwordFrame* frame) => (HwordFrameViewSiteProxy*)Module1.GetFrameViewSite2(Site(frame));
-    public static int ViewCount(HwordFrameViewSiteProxy* site) => Module1.GetViewCount2(site);
+    public static IHwordFrame* NextFrame(CHwordFrame* frame) => Module1.GetNextFrame(Site(frame));
+    public static IHwordFrame* PreviousFrame(CHwordFrame* frame) => Module1.GetPreFrame(Site(frame));
+    public static HwordAppViewSiteProxy* ActiveAppViewSite(CHwordFrame* frame) => (HwordAppViewSiteProxy*)Module1.GetActiveAppViewSite(Site(frame));
+    public static HwordFrameViewSiteProxy* FrameViewSite(CHwordFrame* frame) => (HwordFrameViewSiteProxy*)Module1.GetFrameViewSite(Site(frame));
+    public static int ViewCount(HwordFrameViewSiteProxy* site) => Module1.GetViewCount(site);
 
     // app view site
     public static tagSCROLLINFO GetScrollInfo(HwordAppViewSiteProxy* site, int bar)
@@ -84,16 +84,16 @@ public static unsafe class HwordEngine
 
     public static void SetScrollInfo(HwordViewSiteProxy* site, int bar, tagSCROLLINFO info) => Module1.SetViewScrollInfo(site, bar, &info, true);
     public static bool IsFullScreen(HwordViewSiteProxy* site) => Module1.IsViewFullScreen(site);
-    public static IHwordView* View(HwordViewSiteProxy* site) => Module1.GetNativeView2(site);
+    public static IHwordView* View(HwordViewSiteProxy* site) => Module1.GetNativeView(site);
 
     // application site
     static HwordAppSiteProxy* AppSite => (HwordAppSiteProxy*)App->AppSite;
     public static CHwordFrame* ActiveFrame() => AppSite != null ? Module1.GetActiveFrame(AppSite) : null;
-    public static int FrameCount() => AppSite != null ? Module1.GetFrameCount2(AppSite) : 0;
+    public static int FrameCount() => AppSite != null ? Module1.GetFrameCount(AppSite) : 0;
 
     // smart tags
     static HwordSmartTagManagerSiteProxy* SmartTagSite => (HwordSmartTagManagerSiteProxy*)App->SmartTagSite;
-    public static void CloseSmartTag(IntPtr hwnd, bool allClose) => Module1.CloseSmartTag2(SmartTagSite, (HWND__*)hwnd, allClose);
+    public static void CloseSmartTag(IntPtr hwnd, bool allClose) => Module1.CloseSmartTag(SmartTagSite, (HWND__*)hwnd, allClose);
     public static bool UpdateSmartTagPos(IntPtr hwnd, bool reCalc) => Module1.UpdateSmartTagPosition(SmartTagSite, (HWND__*)hwnd, reCalc);
 
     // the state the engine keeps per frame
