@@ -134,45 +134,36 @@ internal partial class Module1
 	[DebuggerStepThrough, SecurityCritical]
 	internal static unsafe NativeCoreStruct* SetFrameSiteTarget(NativeCoreStruct* r, IHwordFrameSiteProxy t)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		h_2.Target = (IHwordFrameSiteProxy)t;
+		GCHandle handle = (GCHandle)new IntPtr( *(int*)r );
+		handle.Target = t;
 		return r;
 	}
 	
 	[SecuritySafeCritical]
 	internal static unsafe IHwordFrameSiteProxy ResolveFrameSite(NativeCoreStruct* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		return (IHwordFrameSiteProxy)((IHwordFrameSiteProxy)h_2.Target);
+		return (IHwordFrameSiteProxy)((GCHandle)new IntPtr( *(int*)r )).Target;
 	}
 	
 	[SecuritySafeCritical]
 	internal static unsafe IHwordFrameSiteProxy ResolveFrameSiteTarget(NativeCoreStruct* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		return (IHwordFrameSiteProxy)((IHwordFrameSiteProxy)h_2.Target);
+		return (IHwordFrameSiteProxy)((GCHandle)new IntPtr( *(int*)r )).Target;
 	}
 	
 	
 	[SpecialName]
 	internal static unsafe NativeValue* CopyFrameViewSiteHandle(NativeValue* t, NativeValue* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		IntPtr p_3 = (IntPtr)GCHandle.Alloc((object)h_2.Target);
-		*(int*)t = (int)p_3.ToPointer();
+		GCHandle sourceHandle = (GCHandle)new IntPtr( *(int*)r );
+		*(int*)t = (int)((IntPtr)GCHandle.Alloc(sourceHandle.Target)).ToPointer();
 		return t;
 	}
 	
 	[DebuggerStepThrough, SecurityCritical]
 	internal static unsafe void FreeFrameViewSiteHandle(NativeValue* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		h_2.Free();
+		((GCHandle)new IntPtr( *(int*)r )).Free();
 		*(int*)r = 0;
 	}
 	
@@ -194,18 +185,15 @@ internal partial class Module1
 	[SecurityCritical, DebuggerStepThrough]
 	internal static unsafe NativeValue* SetFrameViewSiteTarget(NativeValue* r, IHwordFrameViewSiteProxy t)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		h_2.Target = (IHwordFrameViewSiteProxy)t;
+		GCHandle handle = (GCHandle)new IntPtr( *(int*)r );
+		handle.Target = t;
 		return r;
 	}
 	
 	[SecuritySafeCritical]
 	internal static unsafe IHwordFrameViewSiteProxy ResolveFrameViewSite(NativeValue* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		return (IHwordFrameViewSiteProxy)((IHwordFrameViewSiteProxy)h_2.Target);
+		return (IHwordFrameViewSiteProxy)((GCHandle)new IntPtr( *(int*)r )).Target;
 	}
 	
 	internal static unsafe void ReleaseWideBuffer(std.WideBufferVector* r)
@@ -315,38 +303,30 @@ internal partial class Module1
 	[SpecialName]
 	internal static unsafe NativeBuffer* CopyViewSiteHandle(NativeBuffer* t, NativeBuffer* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		IntPtr p_3 = (IntPtr)GCHandle.Alloc((object)h_2.Target);
-		*(int*)t = (int)p_3.ToPointer();
+		GCHandle sourceHandle = (GCHandle)new IntPtr( *(int*)r );
+		*(int*)t = (int)((IntPtr)GCHandle.Alloc(sourceHandle.Target)).ToPointer();
 		return t;
 	}
 	
 	[DebuggerStepThrough, SecurityCritical]
 	internal static unsafe void FreeViewSiteHandle(NativeBuffer* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		h_2.Free();
+		((GCHandle)new IntPtr( *(int*)r )).Free();
 		*(int*)r = 0;
 	}
 	
 	[SpecialName]
 	internal static unsafe NativeHandle2* CopyViewHandle(NativeHandle2* t, NativeHandle2* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		IntPtr p_3 = (IntPtr)GCHandle.Alloc((object)h_2.Target);
-		*(int*)t = (int)p_3.ToPointer();
+		GCHandle sourceHandle = (GCHandle)new IntPtr( *(int*)r );
+		*(int*)t = (int)((IntPtr)GCHandle.Alloc(sourceHandle.Target)).ToPointer();
 		return t;
 	}
 	
 	[SecurityCritical, DebuggerStepThrough]
 	internal static unsafe void FreeViewHandle(NativeHandle2* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		h_2.Free();
+		((GCHandle)new IntPtr( *(int*)r )).Free();
 		*(int*)r = 0;
 	}
 	
@@ -383,18 +363,14 @@ internal partial class Module1
 	[DebuggerStepThrough, SecurityCritical]
 	internal static unsafe void FreeStringHandle(StringHandle* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		h_2.Free();
+		((GCHandle)new IntPtr( *(int*)r )).Free();
 		*(int*)r = 0;
 	}
 	
 	[SecuritySafeCritical]
 	internal static unsafe String GetStringValue(StringHandle* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		return (String)((String)h_2.Target);
+		return (String)((GCHandle)new IntPtr( *(int*)r )).Target;
 	}
 	
 	internal static unsafe void DestroyStringVector(std.StringVector* r)
@@ -566,43 +542,35 @@ internal partial class Module1
 	[SecurityCritical, DebuggerStepThrough]
 	internal static unsafe NativeRef* SetAppViewSiteTarget(NativeRef* r, IHwordAppViewSiteProxy t)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		h_2.Target = (IHwordAppViewSiteProxy)t;
+		GCHandle handle = (GCHandle)new IntPtr( *(int*)r );
+		handle.Target = t;
 		return r;
 	}
 	
 	[SecuritySafeCritical]
 	internal static unsafe IHwordAppViewSiteProxy ResolveAppViewSite(NativeRef* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		return (IHwordAppViewSiteProxy)((IHwordAppViewSiteProxy)h_2.Target);
+		return (IHwordAppViewSiteProxy)((GCHandle)new IntPtr( *(int*)r )).Target;
 	}
 	
 	[SecuritySafeCritical]
 	internal static unsafe IHwordAppViewSiteProxy ResolveAppViewSiteTarget(NativeRef* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		return (IHwordAppViewSiteProxy)((IHwordAppViewSiteProxy)h_2.Target);
+		return (IHwordAppViewSiteProxy)((GCHandle)new IntPtr( *(int*)r )).Target;
 	}
 	
 	[DebuggerStepThrough, SecurityCritical]
 	internal static unsafe NativeSlot* SetAppViewTarget(NativeSlot* r, HwordAppViewProxy t)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		h_2.Target = (HwordAppViewProxy)t;
+		GCHandle handle = (GCHandle)new IntPtr( *(int*)r );
+		handle.Target = t;
 		return r;
 	}
 	
 	[SecuritySafeCritical]
 	internal static unsafe HwordAppViewProxy ResolveAppView(NativeSlot* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		return (HwordAppViewProxy)((HwordAppViewProxy)h_2.Target);
+		return (HwordAppViewProxy)((GCHandle)new IntPtr( *(int*)r )).Target;
 	}
 	
 	internal static unsafe int QueryViewInterface(HwordViewSiteProxy* r, _GUID* iid, void** ppObj)
@@ -674,34 +642,27 @@ internal partial class Module1
 	[SecurityCritical, DebuggerStepThrough]
 	internal static unsafe NativeBuffer* SetViewSiteTarget(NativeBuffer* r, IHwordViewSiteProxy t)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		h_2.Target = (IHwordViewSiteProxy)t;
+		GCHandle handle = (GCHandle)new IntPtr( *(int*)r );
+		handle.Target = t;
 		return r;
 	}
 	
 	[SecuritySafeCritical]
 	internal static unsafe IHwordViewSiteProxy ResolveViewSite(NativeBuffer* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		return (IHwordViewSiteProxy)((IHwordViewSiteProxy)h_2.Target);
+		return (IHwordViewSiteProxy)((GCHandle)new IntPtr( *(int*)r )).Target;
 	}
 	
 	[SecuritySafeCritical]
 	internal static unsafe IHwordViewSiteProxy ResolveViewSiteTarget(NativeBuffer* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		return (IHwordViewSiteProxy)((IHwordViewSiteProxy)h_2.Target);
+		return (IHwordViewSiteProxy)((GCHandle)new IntPtr( *(int*)r )).Target;
 	}
 	
 	[SecuritySafeCritical]
 	internal static unsafe HwordViewProxy ResolveView(NativeHandle2* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		return (HwordViewProxy)((HwordViewProxy)h_2.Target);
+		return (HwordViewProxy)((GCHandle)new IntPtr( *(int*)r )).Target;
 	}
 	
 	internal static unsafe void ReleaseStdStorage(std.StdStorage* r)
@@ -712,19 +673,15 @@ internal partial class Module1
 	[SpecialName]
 	internal static unsafe NativeSmartTagState* CopySmartTagHandle(NativeSmartTagState* t, NativeSmartTagState* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		IntPtr p_3 = (IntPtr)GCHandle.Alloc((object)h_2.Target);
-		*(int*)t = (int)p_3.ToPointer();
+		GCHandle sourceHandle = (GCHandle)new IntPtr( *(int*)r );
+		*(int*)t = (int)((IntPtr)GCHandle.Alloc(sourceHandle.Target)).ToPointer();
 		return t;
 	}
 	
 	[DebuggerStepThrough, SecurityCritical]
 	internal static unsafe void FreeSmartTagHandle(NativeSmartTagState* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		h_2.Free();
+		((GCHandle)new IntPtr( *(int*)r )).Free();
 		*(int*)r = 0;
 	}
 	
@@ -744,9 +701,7 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe IHwordSmartTagManagerSiteProxy ResolveSmartTagManagerSite(NativeSmartTagState* r)
 	{
-		IntPtr p_1 = new IntPtr( *(int*)r );
-		GCHandle h_2 = (GCHandle)p_1;
-		return (IHwordSmartTagManagerSiteProxy)((IHwordSmartTagManagerSiteProxy)h_2.Target);
+		return (IHwordSmartTagManagerSiteProxy)((GCHandle)new IntPtr( *(int*)r )).Target;
 	}
 	
 	internal static unsafe void RegisterExitHandler()
