@@ -179,7 +179,7 @@ internal partial class Module1
 		{
 			return (IHwordAppViewSite*)0;
 		}
-		return (IHwordAppViewSite*)((IHwordAppViewSite*)h_1.GetNativeSite());
+		return (IHwordAppViewSite*)h_1.GetNativeSite();
 	}
 	
 	[SecurityCritical, DebuggerStepThrough]
@@ -265,7 +265,7 @@ internal partial class Module1
 			t_3 = (uint)(int)(((byte*)p_2 - (byte*)_Ptr) >> 1);
 		}
 		Module1.AssignWideEntry(r, _Ptr, t_3);
-		return (std.WideStringEntry*)r;
+		return r;
 	}
 	
 	internal static unsafe void ClearContainer(std.ContainerVector* r)
@@ -292,7 +292,7 @@ internal partial class Module1
 		*(int*)((byte*)r + 20) = 0;
 		Module1.DestroyWideEntry(r, false, 0u);
 		Module1.AssignWideEntry(r, _Right, 0u, uint.MaxValue);
-		return (std.WideStringEntry*)r;
+		return r;
 	}
 	
 	internal static unsafe void DeleteBuffer(std.BufferHolder* r)
@@ -453,7 +453,7 @@ internal partial class Module1
 	internal static unsafe std.NodeSetIterator* InitIterator(std.NodeSetIterator* r, _tag_VBX_MACRO_PROC_INFO** _Parg, std._Container_base0* _Pvector)
 	{
 		*(int*)r = (int)_Parg;
-		return (std.NodeSetIterator*)r;
+		return r;
 	}
 	
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -461,7 +461,7 @@ internal partial class Module1
 	{
 		ScrollInfo p_3;
 		HwordAppViewSiteProxy* p_1 = (HwordAppViewSiteProxy*)((byte*)r + 4);
-		if( Object.ReferenceEquals((object)Module1.ResolveAppViewSite((NativeRef*)p_1), (object)null) == false )
+		if( Object.ReferenceEquals(Module1.ResolveAppViewSite((NativeRef*)p_1), null) == false )
 		{
 			p_3 = new ScrollInfo();
 			Module1.ResolveAppViewSiteTarget((NativeRef*)p_1).GetScrollInfo(bar, p_3);
@@ -478,7 +478,7 @@ internal partial class Module1
 	{
 		ScrollInfo p_3;
 		HwordAppViewSiteProxy* p_1 = (HwordAppViewSiteProxy*)((byte*)r + 4);
-		if( Object.ReferenceEquals((object)Module1.ResolveAppViewSite((NativeRef*)p_1), (object)null) == false )
+		if( Object.ReferenceEquals(Module1.ResolveAppViewSite((NativeRef*)p_1), null) == false )
 		{
 			p_3 = new ScrollInfo();
 			p_3.nMin = *(int*)((byte*)pinfo + 8);
@@ -510,7 +510,7 @@ internal partial class Module1
 		HwordAppViewSiteProxy* p_1 = (HwordAppViewSiteProxy*)((byte*)r + 4);
 		if( Module1.ResolveAppViewSite((NativeRef*)p_1) != null )
 		{
-			return (IHwordAppViewSite*)((IHwordAppViewSite*)Module1.ResolveAppViewSiteTarget((NativeRef*)p_1).GetNextAppViewProxy().GetNativeSite());
+			return (IHwordAppViewSite*)Module1.ResolveAppViewSiteTarget((NativeRef*)p_1).GetNextAppViewProxy().GetNativeSite();
 		}
 		return (IHwordAppViewSite*)0;
 	}
@@ -520,7 +520,7 @@ internal partial class Module1
 		HwordAppViewSiteProxy* p_1 = (HwordAppViewSiteProxy*)((byte*)r + 4);
 		if( Module1.ResolveAppViewSite((NativeRef*)p_1) != null )
 		{
-			return (IHwordAppViewSite*)((IHwordAppViewSite*)Module1.ResolveAppViewSiteTarget((NativeRef*)p_1).GetPreAppViewProxy().GetNativeSite());
+			return (IHwordAppViewSite*)Module1.ResolveAppViewSiteTarget((NativeRef*)p_1).GetPreAppViewProxy().GetNativeSite();
 		}
 		return (IHwordAppViewSite*)0;
 	}
@@ -594,7 +594,7 @@ internal partial class Module1
 	{
 		ScrollInfo p_3;
 		HwordViewSiteProxy* p_1 = (HwordViewSiteProxy*)((byte*)r + 4);
-		if( Object.ReferenceEquals((object)Module1.ResolveViewSite((NativeBuffer*)p_1), (object)null) == false )
+		if( Object.ReferenceEquals(Module1.ResolveViewSite((NativeBuffer*)p_1), null) == false )
 		{
 			p_3 = new ScrollInfo();
 			Module1.ResolveViewSiteTarget((NativeBuffer*)p_1).GetScrollInfo(bar, p_3);
@@ -611,7 +611,7 @@ internal partial class Module1
 	{
 		ScrollInfo p_3;
 		HwordViewSiteProxy* p_1 = (HwordViewSiteProxy*)((byte*)r + 4);
-		if( Object.ReferenceEquals((object)Module1.ResolveViewSite((NativeBuffer*)p_1), (object)null) == false )
+		if( Object.ReferenceEquals(Module1.ResolveViewSite((NativeBuffer*)p_1), null) == false )
 		{
 			p_3 = new ScrollInfo();
 			p_3.nMin = *(int*)((byte*)pinfo + 8);
@@ -625,7 +625,7 @@ internal partial class Module1
 	
 	internal static unsafe IHwordView* GetNativeView(HwordViewSiteProxy* r)
 	{
-		return ((HwordViewProxy)Module1.ResolveView((NativeHandle2*)((byte*)r + 8))).GetNativeView();
+		return Module1.ResolveView((NativeHandle2*)((byte*)r + 8)).GetNativeView();
 	}
 	
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -687,14 +687,14 @@ internal partial class Module1
 	
 	internal static unsafe void CloseSmartTag(HwordSmartTagManagerSiteProxy* r, HWND__* hwnd, [MarshalAs(UnmanagedType.U1)] bool allClose)
 	{
-		IntPtr p_3 = new IntPtr((void*)hwnd);
+		IntPtr p_3 = new IntPtr(hwnd);
 		Module1.ResolveSmartTagManagerSite((NativeSmartTagState*)((byte*)r + 4)).CloseSmartTag(p_3, allClose);
 	}
 	
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool UpdateSmartTagPosition(HwordSmartTagManagerSiteProxy* r, HWND__* hwnd, [MarshalAs(UnmanagedType.U1)] bool reCalc)
 	{
-		IntPtr p_3 = new IntPtr((void*)hwnd);
+		IntPtr p_3 = new IntPtr(hwnd);
 		return Module1.ResolveSmartTagManagerSite((NativeSmartTagState*)((byte*)r + 4)).UpdateSmartTagPos(p_3, reCalc);
 	}
 	
@@ -722,7 +722,7 @@ internal partial class Module1
 	internal static unsafe std.TreeNodeIterator* InitNodeIterator(std.TreeNodeIterator* r, std.TreeNode* _Pnode, std.TreeNodeList* _Plist)
 	{
 		*(int*)r = (int)_Pnode;
-		return (std.TreeNodeIterator*)r;
+		return r;
 	}
 	
 	internal static unsafe void DestroyTree(std.Tree* r, std.TreeNode* _Rootnode)
@@ -796,7 +796,7 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe int KeepCookieAlive(void* cookie)
 	{
-		GC.KeepAlive((object)2147483647);
+		GC.KeepAlive(2147483647);
 		return 0;
 	}
 	
