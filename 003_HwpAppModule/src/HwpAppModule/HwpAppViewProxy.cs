@@ -10,7 +10,7 @@ namespace HwpAppModule
     {
         private void Destruct()
         {
-            this.boy();
+            this.ReleaseNative();
         }
 
         public unsafe void SetRuler(HwpRulerCli horzRulerCli, HwpRulerCli vertRulerCli)
@@ -109,7 +109,7 @@ namespace HwpAppModule
         {
             if (!disposing)
             {
-                this.boy();
+                this.ReleaseNative();
             }
             else
             {

@@ -14,7 +14,7 @@ namespace HwpAppModule
             this.m_pCompMgrImpl = Module1.CreateCompMgr((CHwpFrameCompMgr*)Module1.Allocate((uint)sizeof(CHwpFrameCompMgr)), nativeSite);
         }
 
-        private unsafe void bpc()
+        private unsafe void ReleaseNative()
         {
             if (this.m_pCompMgrImpl != null)
             {

@@ -9,7 +9,7 @@ namespace HwpAppModule
     {
         private void Destruct()
         {
-            this.bpc();
+            this.ReleaseNative();
         }
 
         public unsafe void Create(HwpFrameProxy frame, [MarshalAs(UnmanagedType.U1)] bool splitview)
@@ -50,7 +50,7 @@ namespace HwpAppModule
             }
             else
             {
-                this.bpc();
+                this.ReleaseNative();
             }
         }
 

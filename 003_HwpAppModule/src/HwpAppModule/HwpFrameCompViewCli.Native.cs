@@ -11,7 +11,7 @@ namespace HwpAppModule
             this.m_Marker = new HwpEngineWrapper.HwpMarker();
         }
 
-        private unsafe void bpa()
+        private unsafe void ReleaseNative()
         {
             if (this.m_Native != null)
             {

@@ -10,7 +10,7 @@ namespace HwpAppModule
     {
         private void Destruct()
         {
-            this.bpa();
+            this.ReleaseNative();
         }
 
         public unsafe void SetRuler(HwpRulerCli horzRulerCli, HwpRulerCli vertRulerCli)
@@ -94,7 +94,7 @@ namespace HwpAppModule
         {
             if (!disposing)
             {
-                this.bpa();
+                this.ReleaseNative();
             }
             else
             {

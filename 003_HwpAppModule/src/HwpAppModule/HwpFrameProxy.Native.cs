@@ -17,7 +17,7 @@ namespace HwpAppModule
             this.m_CommCtrl = new HncOfficeModule.CommCtrlProxy();
         }
 
-        private unsafe void bow()
+        private unsafe void ReleaseNative()
         {
             if (this.m_Native != null)
             {

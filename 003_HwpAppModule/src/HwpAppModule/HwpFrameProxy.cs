@@ -11,7 +11,7 @@ namespace HwpAppModule
     {
         private void Destruct()
         {
-            this.bow();
+            this.ReleaseNative();
         }
 
         public unsafe CHwpMainFrame* GetNative()
@@ -299,7 +299,7 @@ namespace HwpAppModule
         {
             if (!disposing)
             {
-                this.bow();
+                this.ReleaseNative();
             }
             else
             {

@@ -7,7 +7,7 @@ namespace HwpAppModule
             this.m_Native = Module1.CreateRuler((CHwpRulerWnd*)Module1.Allocate((uint)sizeof(CHwpRulerWnd)), horizontal ? 1 : 0);
         }
 
-        private unsafe void bpi()
+        private unsafe void ReleaseNative()
         {
             if (this.m_Native != null)
             {

@@ -11,7 +11,7 @@ namespace HwpAppModule
     {
         private void Destruct()
         {
-            this.bpi();
+            this.ReleaseNative();
         }
 
         public unsafe void SetVisible([MarshalAs(UnmanagedType.U1)] bool visible)
@@ -59,7 +59,7 @@ namespace HwpAppModule
         {
             if (!disposing)
             {
-                this.bpi();
+                this.ReleaseNative();
             }
             else
             {
