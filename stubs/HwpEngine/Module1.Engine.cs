@@ -42,7 +42,7 @@ internal unsafe partial class Module1
     }
 
     // The word processor beside this engine.
-    internal static int GetLastStatus()
+    internal static int IsHwordInstalled()
     {
         string folder = AppDomain.CurrentDomain.BaseDirectory;
         return File.Exists(Path.Combine(folder, "Hword.exe")) ? 1 : 0;
@@ -89,22 +89,22 @@ internal unsafe partial class Module1
     }
 
     internal static void SetFrameLevel(CHwpMainFrame* frame, int level) { frame->Level = level; }
-    internal static void DetachView(CHwpMainFrame* frame, CHFrameAppView* view) { frame->ActiveView = (int)view; }
-    internal static void ResetFrameView(CHwpMainFrame* frame) { frame->FocusView = frame->ActiveView; }
-    internal static int GetFrameLayout(CHwpMainFrame* frame) { return frame->SaveSameTime; }
-    internal static int GetFrameMode(CHwpMainFrame* frame) { return frame->SaveSameTimeOnline; }
+    internal static void SetFrameActiveView(CHwpMainFrame* frame, CHFrameAppView* view) { frame->ActiveView = (int)view; }
+    internal static void SetFrameFocusMainView(CHwpMainFrame* frame) { frame->FocusView = frame->ActiveView; }
+    internal static int GetFrameSaveSameTime(CHwpMainFrame* frame) { return frame->SaveSameTime; }
+    internal static int GetFrameSaveSameTimeOnline(CHwpMainFrame* frame) { return frame->SaveSameTimeOnline; }
 
-    internal static void SetFrameActiveView(CHwpMainFrame* frame, CHFrameAppView* view)
+    internal static void AddFrameDeleteView(CHwpMainFrame* frame, CHFrameAppView* view)
     {
         frame->DeletedView = (int)view;
         if (frame->ActiveView == (int)view)
             frame->ActiveView = 0;
     }
 
-    internal static int GetFrameViewCount(CHwpMainFrame* frame) { return frame->BlockMode; }
+    internal static int GetFrameBlockMode(CHwpMainFrame* frame) { return frame->BlockMode; }
 
     // A document saved in the temporary folder (a recovered or downloaded one).
-    internal static int GetFrameDocCount(CHwpMainFrame* frame, CHFrameAppDoc* doc)
+    internal static int CheckFrameTempPath(CHwpMainFrame* frame, CHFrameAppDoc* doc)
     {
         string path = new string(doc->Path);
         if (path.Length == 0)
@@ -114,16 +114,16 @@ internal unsafe partial class Module1
     }
 
     // A document in the engine's own format.
-    internal static int GetFrameDocIndex(CHwpMainFrame* frame, CHFrameAppDoc* doc)
+    internal static int CheckFrameDefaultFormat(CHwpMainFrame* frame, CHFrameAppDoc* doc)
     {
         string path = new string(doc->Path);
         return path.Length == 0 || string.Equals(Path.GetExtension(path), ".hwp", StringComparison.OrdinalIgnoreCase) ? 1 : 0;
     }
 
-    internal static bool IsFrameDirty(CHwpMainFrame* frame) { return frame->ChartSelected != 0; }
+    internal static bool IsFrameChartSelected(CHwpMainFrame* frame) { return frame->ChartSelected != 0; }
 
     // Dropped files: a double-zero-terminated UTF-16 list of paths; each is opened through the frame site.
-    internal static bool IsFrameOpen(CHwpMainFrame* frame, uint hDrop)
+    internal static bool DropFilesOnFrame(CHwpMainFrame* frame, uint hDrop)
     {
         if (hDrop == 0u)
             return false;
@@ -142,7 +142,7 @@ internal unsafe partial class Module1
     }
 
     // Auto-saved documents left in the auto-save folder are reopened through the frame site.
-    internal static int GetFrameIndex(CHwpMainFrame* frame)
+    internal static int LoadFrameAutoSaveFiles(CHwpMainFrame* frame)
     {
         string folder = Path.Combine(Path.GetTempPath(), "HwpAutoSave");
         if (!Directory.Exists(folder))
@@ -158,11 +158,11 @@ internal unsafe partial class Module1
         return count;
     }
 
-    internal static bool IsFrameReady(CHwpMainFrame* frame) { return frame->TrackChange != 0; }
-    internal static int GetFrameFlags(CHwpMainFrame* frame) { return frame->CitationCount; }
-    internal static int GetFrameState(CHwpMainFrame* frame) { return frame->BibStyle; }
+    internal static bool IsFrameTrackChangeMode(CHwpMainFrame* frame) { return frame->TrackChange != 0; }
+    internal static int GetFrameCitationCount(CHwpMainFrame* frame) { return frame->CitationCount; }
+    internal static int GetFrameCurBibStyle(CHwpMainFrame* frame) { return frame->BibStyle; }
 
-    internal static bool IsFrameMenuItem(CHwpMainFrame* frame, int index)
+    internal static bool SetFrameTrackChangeAuthor(CHwpMainFrame* frame, int index)
     {
         if (index < 0)
             return false;
@@ -170,7 +170,7 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static bool IsFrameCommand(CHwpMainFrame* frame, int index)
+    internal static bool SetFramePrintPaper(CHwpMainFrame* frame, int index)
     {
         if (index < 0)
             return false;
@@ -178,7 +178,7 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static bool IsFrameKindSet(CHwpMainFrame* frame, uint index)
+    internal static bool SetFrameBlogAccount(CHwpMainFrame* frame, uint index)
     {
         if ((int)index < 0)
             return false;
@@ -187,25 +187,25 @@ internal unsafe partial class Module1
     }
 
     // Idle time: one pending window update is done; 1 while more remain.
-    internal static int GetFrameCount(CHwpMainFrame* frame)
+    internal static int OnFrameIdle(CHwpMainFrame* frame)
     {
         if (frame->PendingUpdates > 0)
             frame->PendingUpdates--;
         return frame->PendingUpdates > 0 ? 1 : 0;
     }
 
-    internal static void ResetFrameState(CHwpMainFrame* frame)
+    internal static void UpdateFrameAllWindows(CHwpMainFrame* frame)
     {
         if (frame->DrawAll != 0)
             frame->PendingUpdates++;
     }
 
-    internal static void SetFrameEnabled(CHwpMainFrame* frame, bool draw) { frame->DrawAll = draw ? 1 : 0; }
+    internal static void SetFrameDrawAllWindows(CHwpMainFrame* frame, bool draw) { frame->DrawAll = draw ? 1 : 0; }
 
     // Actions: the track-change toggle (1) and any other known id (> 0) run; the id is kept.
     internal const uint ActionTrackChange = 1u;
 
-    internal static bool IsFrameIdEqual(CHwpMainFrame* frame, uint aID)
+    internal static bool DoFrameAction(CHwpMainFrame* frame, uint aID)
     {
         if ((int)aID <= 0)
             return false;
@@ -217,7 +217,7 @@ internal unsafe partial class Module1
     }
 
     // Preview actions run only while the preview is on.
-    internal static bool IsFrameFlagSet(CHwpMainFrame* frame, uint aID)
+    internal static bool DoFramePreviewAction(CHwpMainFrame* frame, uint aID)
     {
         CHwpFramePreview* preview = (CHwpFramePreview*)frame->Preview;
         if (preview == null || preview->Active == 0 || (int)aID <= 0)
@@ -226,13 +226,13 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static void CloseFrame(CHwpMainFrame* frame) { frame->Created = 1; }
-    internal static void ResetFrame(CHwpMainFrame* frame) { frame->Created = 0; }
-    internal static void SetFrameView(CHwpMainFrame* frame, IHwpView2* view) { frame->DistanceView = (int)view; }
+    internal static void NotifyFrameCreated(CHwpMainFrame* frame) { frame->Created = 1; }
+    internal static void NotifyFrameDestroyed(CHwpMainFrame* frame) { frame->Created = 0; }
+    internal static void NotifyFrameDistanceWS(CHwpMainFrame* frame, IHwpView2* view) { frame->DistanceView = (int)view; }
 
     // Plug-in modules register once: bit 1 actions, bit 2 workspace.
-    internal static bool IsFrameMaximized(CHwpMainFrame* frame) { return RegisterPlugin(frame, 1); }
-    internal static bool IsFrameVisible(CHwpMainFrame* frame) { return RegisterPlugin(frame, 2); }
+    internal static bool RegisterFramePluginActionModule(CHwpMainFrame* frame) { return RegisterPlugin(frame, 1); }
+    internal static bool RegisterFramePluginWorkspaceModule(CHwpMainFrame* frame) { return RegisterPlugin(frame, 2); }
 
     private static bool RegisterPlugin(CHwpMainFrame* frame, int bit)
     {
@@ -242,19 +242,19 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static void RefreshFrame(CHwpMainFrame* frame) { UpdateSiteLayout(FrameSite(frame)); }
-    internal static void ActivateFrame(CHwpMainFrame* frame) { UpdateSiteUI(FrameSite(frame), 0, true); }
+    internal static void OnFrameLocationChanged(CHwpMainFrame* frame) { UpdateSiteLayout(FrameSite(frame)); }
+    internal static void OnFrameMenuTabChanged(CHwpMainFrame* frame) { UpdateSiteUI(FrameSite(frame), 0, true); }
 
-    internal static void AttachView(CHwpMainFrame* frame, CHFrameAppView* view, int master)
+    internal static void SerializeFrameViewState(CHwpMainFrame* frame, CHFrameAppView* view, int master)
     {
         frame->SavedView = (int)view;
         view->MasterPage = master;
     }
 
-    internal static void ReleaseFrame(CHwpMainFrame* frame) { frame->StateSaved++; }
+    internal static void SaveFrameState(CHwpMainFrame* frame) { frame->StateSaved++; }
 
     // Closes the in-place OLE item if there is one.
-    internal static bool IsFrameActive(CHwpMainFrame* frame)
+    internal static bool CloseFrameOleInplaceItem(CHwpMainFrame* frame)
     {
         if (frame->Ole.InplaceItem == 0)
             return false;
@@ -262,9 +262,9 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static void ReleaseOleFrame(CHncOleFrame* ole) { ole->LayoutCount++; }
-    internal static bool HasFrameDoc(CHwpMainFrame* frame) { return frame->Docs != 0; }
-    internal static bool IsFrameOwningDoc(CHwpMainFrame* frame, CHFrameAppDoc* doc) { return doc->MainFrame == (int)frame; }
+    internal static void OnOleFrameLayoutUpdated(CHncOleFrame* ole) { ole->LayoutCount++; }
+    internal static bool IsFrameWorkJoining(CHwpMainFrame* frame) { return frame->Docs != 0; }
+    internal static bool OnFrameCloseProcess(CHwpMainFrame* frame, CHFrameAppDoc* doc) { return doc->MainFrame == (int)frame; }
     internal static CHwpUIHelper* GetFrameUIHelper(CHwpMainFrame* frame) { return frame == null ? null : (CHwpUIHelper*)frame->UIHelper; }
     internal static CHwpUIImageManager* GetImageManager(CHwpMainFrame* frame) { return (CHwpUIImageManager*)frame->ImageManager; }
     internal static void SetFramePreview(CHwpMainFrame* frame, CHwpFramePreview* preview) { frame->Preview = (int)preview; preview->Frame = (int)frame; }

@@ -47,146 +47,146 @@ namespace HwpAppModule
         {
             if (view != null)
             {
-                Module1.DetachView(this.m_Native, view.GetNative());
+                Module1.SetFrameActiveView(this.m_Native, view.GetNative());
             }
             else
             {
-                Module1.DetachView(this.m_Native, null);
+                Module1.SetFrameActiveView(this.m_Native, null);
             }
         }
 
         public unsafe void SetFocusMainView()
         {
-            Module1.ResetFrameView(this.m_Native);
+            Module1.SetFrameFocusMainView(this.m_Native);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool SaveSameTime()
         {
-            return Module1.GetFrameLayout(this.m_Native) == 1;
+            return Module1.GetFrameSaveSameTime(this.m_Native) == 1;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool SaveSameTimeOnline()
         {
-            return Module1.GetFrameMode(this.m_Native) == 1;
+            return Module1.GetFrameSaveSameTimeOnline(this.m_Native) == 1;
         }
 
         public unsafe void AddDeleteView(IHwpAppViewCli view)
         {
-            Module1.SetFrameActiveView(this.m_Native, view.GetNative());
+            Module1.AddFrameDeleteView(this.m_Native, view.GetNative());
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool CheckBlockMode()
         {
-            return Module1.GetFrameViewCount(this.m_Native) == 1;
+            return Module1.GetFrameBlockMode(this.m_Native) == 1;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool CheckTempPath(HwpAppDocProxy doc)
         {
-            return Module1.GetFrameDocCount(this.m_Native, doc.GetNative()) == 1;
+            return Module1.CheckFrameTempPath(this.m_Native, doc.GetNative()) == 1;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool CheckDefaultFormat(HwpAppDocProxy doc)
         {
-            return Module1.GetFrameDocIndex(this.m_Native, doc.GetNative()) == 1;
+            return Module1.CheckFrameDefaultFormat(this.m_Native, doc.GetNative()) == 1;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsChartSelected()
         {
-            return Module1.IsFrameDirty(this.m_Native);
+            return Module1.IsFrameChartSelected(this.m_Native);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool OnDropFiles(IntPtr wParam)
         {
-            return Module1.IsFrameOpen(this.m_Native, (uint)wParam.ToInt32());
+            return Module1.DropFilesOnFrame(this.m_Native, (uint)wParam.ToInt32());
         }
 
         public unsafe void LoadAutoSaveFiles()
         {
-            Module1.GetFrameIndex(this.m_Native);
+            Module1.LoadFrameAutoSaveFiles(this.m_Native);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsTrackChangeMode()
         {
-            return Module1.IsFrameReady(this.m_Native);
+            return Module1.IsFrameTrackChangeMode(this.m_Native);
         }
 
         public unsafe int GetCitationCount()
         {
-            return Module1.GetFrameFlags(this.m_Native);
+            return Module1.GetFrameCitationCount(this.m_Native);
         }
 
         public unsafe int GetCurBibStyle()
         {
-            return Module1.GetFrameState(this.m_Native);
+            return Module1.GetFrameCurBibStyle(this.m_Native);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool OnTrackChangeAuthor(int index)
         {
-            return Module1.IsFrameMenuItem(this.m_Native, index);
+            return Module1.SetFrameTrackChangeAuthor(this.m_Native, index);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool SetPrintPaper(int index)
         {
-            return Module1.IsFrameCommand(this.m_Native, index);
+            return Module1.SetFramePrintPaper(this.m_Native, index);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool SetBlogAccount(int index)
         {
-            return Module1.IsFrameKindSet(this.m_Native, (uint)index);
+            return Module1.SetFrameBlogAccount(this.m_Native, (uint)index);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool OnIdle()
         {
-            return Module1.GetFrameCount(this.m_Native) == 1;
+            return Module1.OnFrameIdle(this.m_Native) == 1;
         }
 
         public unsafe void UpdateAllWindows()
         {
-            Module1.ResetFrameState(this.m_Native);
+            Module1.UpdateFrameAllWindows(this.m_Native);
         }
 
         public unsafe void SetDrawAllWindows([MarshalAs(UnmanagedType.U1)] bool draw)
         {
-            Module1.SetFrameEnabled(this.m_Native, draw);
+            Module1.SetFrameDrawAllWindows(this.m_Native, draw);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool DoAction(int aID)
         {
-            return Module1.IsFrameIdEqual(this.m_Native, (uint)aID);
+            return Module1.DoFrameAction(this.m_Native, (uint)aID);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool DoPreviewAction(int aID)
         {
-            return Module1.IsFrameFlagSet(this.m_Native, (uint)aID);
+            return Module1.DoFramePreviewAction(this.m_Native, (uint)aID);
         }
 
         public unsafe void NotifyFrameCreated()
         {
-            Module1.CloseFrame(this.m_Native);
+            Module1.NotifyFrameCreated(this.m_Native);
         }
 
         public unsafe void NotifyFrameDestroyed()
         {
-            Module1.ResetFrame(this.m_Native);
+            Module1.NotifyFrameDestroyed(this.m_Native);
         }
 
         public unsafe void NotifyDistanceWS(HwpViewProxy viewProxy)
         {
-            Module1.SetFrameView(this.m_Native, (IHwpView2*)viewProxy.GetNative());
+            Module1.NotifyFrameDistanceWS(this.m_Native, (IHwpView2*)viewProxy.GetNative());
         }
 
         [SecurityCritical, HandleProcessCorruptedStateExceptions]
@@ -199,7 +199,7 @@ namespace HwpAppModule
             }
             try
             {
-                return Module1.IsFrameMaximized(this.m_Native);
+                return Module1.RegisterFramePluginActionModule(this.m_Native);
             }
             catch (Exception)
             {
@@ -217,7 +217,7 @@ namespace HwpAppModule
             }
             try
             {
-                return Module1.IsFrameVisible(this.m_Native);
+                return Module1.RegisterFramePluginWorkspaceModule(this.m_Native);
             }
             catch (Exception)
             {
@@ -230,7 +230,7 @@ namespace HwpAppModule
             CHwpMainFrame* frame = this.m_Native;
             if (frame != null)
             {
-                Module1.RefreshFrame(frame);
+                Module1.OnFrameLocationChanged(frame);
             }
         }
 
@@ -239,18 +239,18 @@ namespace HwpAppModule
             CHwpMainFrame* frame = this.m_Native;
             if (frame != null)
             {
-                Module1.ActivateFrame(frame);
+                Module1.OnFrameMenuTabChanged(frame);
             }
         }
 
         public unsafe void SerializeViewState(HwpAppViewProxy appViewProxy, [MarshalAs(UnmanagedType.U1)] bool bmaster)
         {
-            Module1.AttachView(this.m_Native, appViewProxy.GetNative(), bmaster ? 1 : 0);
+            Module1.SerializeFrameViewState(this.m_Native, appViewProxy.GetNative(), bmaster ? 1 : 0);
         }
 
         public unsafe void SaveState()
         {
-            Module1.ReleaseFrame(this.m_Native);
+            Module1.SaveFrameState(this.m_Native);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -261,7 +261,7 @@ namespace HwpAppModule
             {
                 return false;
             }
-            return Module1.IsFrameActive(frame);
+            return Module1.CloseFrameOleInplaceItem(frame);
         }
 
         public unsafe void LayoutUpdated()
@@ -269,7 +269,7 @@ namespace HwpAppModule
             CHwpMainFrame* frame = this.m_Native;
             if (frame != null)
             {
-                Module1.ReleaseOleFrame((CHncOleFrame*)((byte*)frame + 8));
+                Module1.OnOleFrameLayoutUpdated((CHncOleFrame*)((byte*)frame + 8));
             }
         }
 
@@ -285,13 +285,13 @@ namespace HwpAppModule
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsWorkJoining()
         {
-            return Module1.HasFrameDoc(this.m_Native);
+            return Module1.IsFrameWorkJoining(this.m_Native);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool OnCloseProcess(HwpAppDocProxy doc)
         {
-            return Module1.IsFrameOwningDoc(this.m_Native, doc.GetNative());
+            return Module1.OnFrameCloseProcess(this.m_Native, doc.GetNative());
         }
 
         [HandleProcessCorruptedStateExceptions]

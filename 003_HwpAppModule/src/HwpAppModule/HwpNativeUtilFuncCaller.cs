@@ -10,7 +10,7 @@ public class HwpNativeUtilFuncCaller : IDisposable {
     
     [return: MarshalAs(UnmanagedType.U1)]
     public static bool IsInstalledHword() {
-        return Module1.GetLastStatus() == 1;
+        return Module1.IsHwordInstalled() == 1;
     }
     
     [HandleProcessCorruptedStateExceptions]
