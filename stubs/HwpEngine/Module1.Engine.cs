@@ -270,7 +270,7 @@ internal unsafe partial class Module1
     internal static void SetFramePreview(CHwpMainFrame* frame, CHwpFramePreview* preview) { frame->Preview = (int)preview; preview->Frame = (int)frame; }
 
     // ---- document ----
-    internal static CHFrameAppDoc* CloneDoc(CHFrameAppDoc* doc)
+    internal static CHFrameAppDoc* CreateAppDoc(CHFrameAppDoc* doc)
     {
         doc->Empty = 1;
         doc->PageCount = 1;
@@ -278,9 +278,9 @@ internal unsafe partial class Module1
         return doc;
     }
 
-    internal static CHwpFrameCompDoc* GetCompDoc(CHwpFrameCompDoc* doc)
+    internal static CHwpFrameCompDoc* CreateCompDoc(CHwpFrameCompDoc* doc)
     {
-        CloneDoc((CHFrameAppDoc*)doc);
+        CreateAppDoc((CHFrameAppDoc*)doc);
         ((CHFrameAppDoc*)doc)->IsCompare = 1;
         return doc;
     }
@@ -315,19 +315,19 @@ internal unsafe partial class Module1
         doc->Path[path.Length] = '\0';
     }
 
-    internal static int SetDocRange(CHFrameAppDoc* doc, int notifyXObject, int loadBatang)
+    internal static int NewDoc(CHFrameAppDoc* doc, int notifyXObject, int loadBatang)
     {
         doc->Path[0] = '\0';
         doc->Empty = 1;
         doc->Modified = 0;
         doc->PageCount = 1;
         if (loadBatang != 0)
-            GetDocPageCount(doc);
+            LoadDocBatang(doc);
         return 1;
     }
 
     // Loads the default template (Batang) into the document.
-    internal static int GetDocPageCount(CHFrameAppDoc* doc)
+    internal static int LoadDocBatang(CHFrameAppDoc* doc)
     {
         doc->Batang = 1;
         doc->PageCount = 1;
@@ -335,7 +335,7 @@ internal unsafe partial class Module1
     }
 
     // Saving needs a path.
-    internal static int SetDocFlags(CHFrameAppDoc* doc, uint saveAttr)
+    internal static int SaveDoc(CHFrameAppDoc* doc, uint saveAttr)
     {
         if (doc->Path[0] == '\0')
             return 0;
@@ -344,7 +344,7 @@ internal unsafe partial class Module1
         return 1;
     }
 
-    internal static void ReleaseDoc(CHFrameAppDoc* doc)
+    internal static void ClearDoc(CHFrameAppDoc* doc)
     {
         if (doc->Empty == 0)
             doc->Modified = 1;
@@ -352,9 +352,9 @@ internal unsafe partial class Module1
         doc->PageCount = 1;
     }
 
-    internal static int GetDocFlags(CHFrameAppDoc* doc) { return doc->Empty; }
+    internal static int IsDocEmpty(CHFrameAppDoc* doc) { return doc->Empty; }
 
-    internal static int GetDocState(CHFrameAppDoc* doc)
+    internal static int DeleteDocContents(CHFrameAppDoc* doc)
     {
         if (doc == null)
             return 0;
@@ -364,7 +364,7 @@ internal unsafe partial class Module1
     }
 
     // <temp>/HwpAutoSave/<document name>.asv, or "noname.asv" for an unsaved document.
-    internal static ushort* GetDocPath(CHFrameAppDoc* doc)
+    internal static ushort* GetDocAutoSavePath(CHFrameAppDoc* doc)
     {
         string path = new string(doc->Path);
         string name = path.Length == 0 ? "noname" : Path.GetFileNameWithoutExtension(path);
@@ -377,10 +377,10 @@ internal unsafe partial class Module1
         return (ushort*)doc->AutoSavePath;
     }
 
-    internal static void ActivateDoc(CHFrameAppDoc* doc) { doc->Closing = 1; }
-    internal static void SaveDoc(CHFrameAppDoc* doc) { doc->Closing = 2; }
+    internal static void NotifyDocClosingBefore(CHFrameAppDoc* doc) { doc->Closing = 1; }
+    internal static void NotifyDocClosedAfter(CHFrameAppDoc* doc) { doc->Closing = 2; }
 
-    internal static void CloseDoc(CHFrameAppDoc* doc)
+    internal static void NotifyDocChanged(CHFrameAppDoc* doc)
     {
         doc->Empty = 0;
         doc->Modified = 1;

@@ -23,7 +23,7 @@ namespace HwpAppModule
 
         private unsafe void ReleaseNative()
         {
-            Module1.GetDocState(this.m_Native);
+            Module1.DeleteDocContents(this.m_Native);
             if (this.m_EngineDoc != null)
             {
                 this.m_EngineDoc.Dispose();
@@ -34,14 +34,14 @@ namespace HwpAppModule
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool NewDocument([MarshalAs(UnmanagedType.U1)] bool bNotifyXObject, [MarshalAs(UnmanagedType.U1)] bool bLoadBatang)
         {
-            return Module1.SetDocRange(this.m_Native, bNotifyXObject ? 1 : 0, bLoadBatang ? 1 : 0) == 1;
+            return Module1.NewDoc(this.m_Native, bNotifyXObject ? 1 : 0, bLoadBatang ? 1 : 0) == 1;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool LoadBatangDoc()
         {
             bool flag;
-            flag = Module1.GetDocPageCount(this.m_Native) == 1;
+            flag = Module1.LoadDocBatang(this.m_Native) == 1;
             if (GetHwpDocument().GetBookmarkManager() != null)
             {
                 GetHwpDocument().GetBookmarkManager().UpdateData();
@@ -52,12 +52,12 @@ namespace HwpAppModule
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool SaveDocument(uint saveAttr)
         {
-            return Module1.SetDocFlags(this.m_Native, saveAttr) == 1;
+            return Module1.SaveDoc(this.m_Native, saveAttr) == 1;
         }
 
         public unsafe void Clear()
         {
-            Module1.ReleaseDoc(this.m_Native);
+            Module1.ClearDoc(this.m_Native);
             if (GetHwpDocument().GetBookmarkManager() != null)
             {
                 GetHwpDocument().GetBookmarkManager().UpdateData();
@@ -67,33 +67,33 @@ namespace HwpAppModule
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsEmpty()
         {
-            return Module1.GetDocFlags(this.m_Native) == 1;
+            return Module1.IsDocEmpty(this.m_Native) == 1;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool DeleteContents()
         {
-            return Module1.GetDocState(this.m_Native) == 1;
+            return Module1.DeleteDocContents(this.m_Native) == 1;
         }
 
         public unsafe string GetAutoSaveFilePath()
         {
-            return MarshalUtil.ToNetString(Module1.GetDocPath(this.m_Native));
+            return MarshalUtil.ToNetString(Module1.GetDocAutoSavePath(this.m_Native));
         }
 
         public unsafe void NotifyDocClosingBefore()
         {
-            Module1.ActivateDoc(this.m_Native);
+            Module1.NotifyDocClosingBefore(this.m_Native);
         }
 
         public unsafe void NotifyDocClosedAfter()
         {
-            Module1.SaveDoc(this.m_Native);
+            Module1.NotifyDocClosedAfter(this.m_Native);
         }
 
         public unsafe void NotifyDocChanged()
         {
-            Module1.CloseDoc(this.m_Native);
+            Module1.NotifyDocChanged(this.m_Native);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -101,7 +101,7 @@ namespace HwpAppModule
         {
             CHncOleServerDoc* c;
             string pathName = GetPathName();
-            if ((Module1.GetDocFlags(this.m_Native) == 1) || (IsModified() == 0))
+            if ((Module1.IsDocEmpty(this.m_Native) == 1) || (IsModified() == 0))
             {
                 if (pathName.Length == 0)
                 {
@@ -135,7 +135,7 @@ namespace HwpAppModule
             {
                 if (frameAppDocPtr2 != null)
                 {
-                    native = Module1.CloneDoc(frameAppDocPtr2);
+                    native = Module1.CreateAppDoc(frameAppDocPtr2);
                     constructed = true;
                 }
                 else

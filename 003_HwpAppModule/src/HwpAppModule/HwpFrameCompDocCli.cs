@@ -22,7 +22,7 @@ namespace HwpAppModule
             {
                 if (allocated != null)
                 {
-                    native = Module1.GetCompDoc(allocated);
+                    native = Module1.CreateCompDoc(allocated);
                     constructed = true;
                 }
                 else
