@@ -414,10 +414,10 @@ internal unsafe partial class Module1
     {
         view->HorzRuler = (int)horz;
         view->VertRuler = (int)vert;
-        ResetView(view);
+        UpdateViewRulerInfo(view);
     }
 
-    internal static int GetViewCount(CHFrameAppView* view) { return view->MasterPage; }
+    internal static int IsViewMasterPage(CHFrameAppView* view) { return view->MasterPage; }
 
     // Scroll bar commands: line up/down, page up/down, thumb position/track, top, bottom.
     private static int Scroll(int current, int command, int pos, int length)
@@ -436,16 +436,16 @@ internal unsafe partial class Module1
         return Math.Max(0, Math.Min(current, length));
     }
 
-    internal static void SetViewZoom(CHFrameAppView* view, int command, int pos) { view->VPos = Scroll(view->VPos, command, pos, view->DocLength); }
-    internal static void SetViewScroll(CHFrameAppView* view, int command, int pos) { view->HPos = Scroll(view->HPos, command, pos, Math.Max(view->Width, 0)); }
+    internal static void OnViewVScroll(CHFrameAppView* view, int command, int pos) { view->VPos = Scroll(view->VPos, command, pos, view->DocLength); }
+    internal static void OnViewHScroll(CHFrameAppView* view, int command, int pos) { view->HPos = Scroll(view->HPos, command, pos, Math.Max(view->Width, 0)); }
 
-    internal static void RefreshView(CHFrameAppView* view)
+    internal static void RefreshViewScrollBar(CHFrameAppView* view)
     {
         view->VPos = Math.Min(view->VPos, view->DocLength);
         UpdateSiteRuler(FrameSite((CHwpMainFrame*)view->Frame));
     }
 
-    internal static void CopyViewState(CHFrameAppView* view, CHFrameAppView* target)
+    internal static void ChangeViewMemoListView(CHFrameAppView* view, CHFrameAppView* target)
     {
         target->HPos = view->HPos;
         target->VPos = view->VPos;
@@ -454,7 +454,7 @@ internal unsafe partial class Module1
     }
 
     // The context at a point: 1 inside the page, 2 in the margin area outside it, 0 outside the view.
-    internal static int SetViewSize(CHFrameAppView* view, int x, int y)
+    internal static int GetViewContextID(CHFrameAppView* view, int x, int y)
     {
         if (x < 0 || y < 0 || x >= view->Width || y >= view->Height)
             return 0;
@@ -464,9 +464,9 @@ internal unsafe partial class Module1
     }
 
     // The context menu at lParam (x in the low word, y in the high word), shown through the frame site.
-    internal static int SetViewOption(CHFrameAppView* view, uint wParam, int lParam)
+    internal static int OnViewContextMenu(CHFrameAppView* view, uint wParam, int lParam)
     {
-        int contextId = SetViewSize(view, (short)(lParam & 0xFFFF), (short)(lParam >> 16));
+        int contextId = GetViewContextID(view, (short)(lParam & 0xFFFF), (short)(lParam >> 16));
         if (contextId == 0)
             return 0;
         HwpFrameSiteProxy* site = FrameSite((CHwpMainFrame*)view->Frame);
@@ -485,15 +485,15 @@ internal unsafe partial class Module1
             view->Relayouts++;
     }
 
-    internal static void SetViewOrigin(CHFrameAppView* view, int width, int height)
+    internal static void OnViewResized(CHFrameAppView* view, int width, int height)
     {
         view->Width = width;
         view->Height = height;
-        ResetView(view);
+        UpdateViewRulerInfo(view);
     }
 
     // Window messages: WM_MOUSEWHEEL scrolls three lines a notch.
-    internal static int GetViewRange(CHFrameAppView* view, int message, int wParam, int lParam)
+    internal static int RelayViewMessage(CHFrameAppView* view, int message, int wParam, int lParam)
     {
         view->LastMessage = message;
         if (message != 0x20A)
@@ -504,7 +504,7 @@ internal unsafe partial class Module1
     }
 
     // The rulers follow the view's scroll position and size.
-    internal static void ResetView(CHFrameAppView* view)
+    internal static void UpdateViewRulerInfo(CHFrameAppView* view)
     {
         CHwpRulerWnd* horz = (CHwpRulerWnd*)view->HorzRuler;
         CHwpRulerWnd* vert = (CHwpRulerWnd*)view->VertRuler;
@@ -622,7 +622,7 @@ internal unsafe partial class Module1
         preview->Zoom = parameters != null && parameters.ItemExist(1) ? parameters.GetInt(1) : 100;
     }
 
-    internal static int InitializePreview(CHwpFramePreview* preview, int width, int height, WindowHandle* parent, IHwpAppViewSite* site, CHwpMainFrame* frame)
+    internal static int CreatePreview(CHwpFramePreview* preview, int width, int height, WindowHandle* parent, IHwpAppViewSite* site, CHwpMainFrame* frame)
     {
         if (parent == null || width <= 0 || height <= 0)
             return 0;
@@ -645,13 +645,13 @@ internal unsafe partial class Module1
 
     internal static WindowHandle* GetPreviewWindow(CHwpFramePreview* preview) { return (WindowHandle*)preview->Window; }
 
-    internal static void SetPreviewZoom(CHwpFramePreview* preview, int width, int height)
+    internal static void OnPreviewResized(CHwpFramePreview* preview, int width, int height)
     {
         preview->Width = width;
         preview->Height = height;
     }
 
-    internal static int GetPreviewState(CHwpFramePreview* preview, int linkDoc)
+    internal static int DoPreview(CHwpFramePreview* preview, int linkDoc)
     {
         if (preview->Window == 0)
             return 0;
@@ -673,8 +673,8 @@ internal unsafe partial class Module1
     }
 
     // Vertical scrolling pages through the document, horizontal zooms.
-    internal static void SetPreviewOrigin(CHwpFramePreview* preview, int command, int pos) { preview->Page = Scroll(preview->Page * PageHeight, command == 0 ? 2 : command == 1 ? 3 : command, pos * PageHeight, 9 * PageHeight) / PageHeight; }
-    internal static void SetPreviewSize(CHwpFramePreview* preview, int command, int pos) { preview->Zoom = Math.Max(10, Math.Min(500, command == 0 ? preview->Zoom - 10 : command == 1 ? preview->Zoom + 10 : command == 4 || command == 5 ? pos : preview->Zoom)); }
+    internal static void OnPreviewVScroll(CHwpFramePreview* preview, int command, int pos) { preview->Page = Scroll(preview->Page * PageHeight, command == 0 ? 2 : command == 1 ? 3 : command, pos * PageHeight, 9 * PageHeight) / PageHeight; }
+    internal static void OnPreviewHScroll(CHwpFramePreview* preview, int command, int pos) { preview->Zoom = Math.Max(10, Math.Min(500, command == 0 ? preview->Zoom - 10 : command == 1 ? preview->Zoom + 10 : command == 4 || command == 5 ? pos : preview->Zoom)); }
 
     internal static HMENU__* GetPreviewMenu(CHwpFramePreview* preview)
     {
@@ -683,7 +683,7 @@ internal unsafe partial class Module1
         return (HMENU__*)preview->Menu;
     }
 
-    internal static void ShowPreview(CHwpFramePreview* preview) { preview->Focused = 1; }
+    internal static void SetPreviewFocus(CHwpFramePreview* preview) { preview->Focused = 1; }
 
     // ---- UI helper ----
     private static bool InGallery(int ctrlId) { return ctrlId >= 0 && ctrlId < s_GalleryItems.Length; }

@@ -24,27 +24,27 @@ namespace HwpAppModule
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsMasterPageView()
         {
-            return Module1.GetViewCount(this.m_Native) == 1;
+            return Module1.IsViewMasterPage(this.m_Native) == 1;
         }
 
         public unsafe void OnVScroll(int command, int pos)
         {
-            Module1.SetViewZoom(this.m_Native, command, pos);
+            Module1.OnViewVScroll(this.m_Native, command, pos);
         }
 
         public unsafe void OnHScroll(int command, int pos)
         {
-            Module1.SetViewScroll(this.m_Native, command, pos);
+            Module1.OnViewHScroll(this.m_Native, command, pos);
         }
 
         public unsafe void RefreshScrollBar()
         {
-            Module1.RefreshView(this.m_Native);
+            Module1.RefreshViewScrollBar(this.m_Native);
         }
 
         public unsafe void ChangeMemoListView(HwpAppViewProxy newAppViewProxy)
         {
-            Module1.CopyViewState(this.m_Native, newAppViewProxy.GetNative());
+            Module1.ChangeViewMemoListView(this.m_Native, newAppViewProxy.GetNative());
         }
 
         public virtual unsafe CHFrameAppView* GetNative()
@@ -64,13 +64,13 @@ namespace HwpAppModule
 
         public virtual unsafe int GetContextID(int x, int y)
         {
-            return Module1.SetViewSize(this.m_Native, x, y);
+            return Module1.GetViewContextID(this.m_Native, x, y);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool OnContextMenu(IntPtr wParam, IntPtr lParam)
         {
-            return Module1.SetViewOption(this.m_Native, (uint)wParam.ToInt32(), lParam.ToInt32()) == 1;
+            return Module1.OnViewContextMenu(this.m_Native, (uint)wParam.ToInt32(), lParam.ToInt32()) == 1;
         }
 
         public virtual unsafe uint GetViewFlag()
@@ -85,17 +85,17 @@ namespace HwpAppModule
 
         public unsafe void OnResized(int width, int height)
         {
-            Module1.SetViewOrigin(this.m_Native, width, height);
+            Module1.OnViewResized(this.m_Native, width, height);
         }
 
         public unsafe int RelayMessage(int message, int wParam, int lParam)
         {
-            return Module1.GetViewRange(this.m_Native, message, wParam, lParam);
+            return Module1.RelayViewMessage(this.m_Native, message, wParam, lParam);
         }
 
         public unsafe void UpdateRulerInfo()
         {
-            Module1.ResetView(this.m_Native);
+            Module1.UpdateViewRulerInfo(this.m_Native);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

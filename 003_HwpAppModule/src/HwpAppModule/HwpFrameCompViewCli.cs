@@ -23,24 +23,24 @@ namespace HwpAppModule
 
         public unsafe void RefreshScrollBar()
         {
-            Module1.RefreshView((CHFrameAppView*)this.m_Native);
+            Module1.RefreshViewScrollBar((CHFrameAppView*)this.m_Native);
         }
 
         public unsafe void OnVScroll(int command, int pos)
         {
-            Module1.SetViewZoom((CHFrameAppView*)this.m_Native, command, pos);
-            Module1.ResetView((CHFrameAppView*)this.m_Native);
+            Module1.OnViewVScroll((CHFrameAppView*)this.m_Native, command, pos);
+            Module1.UpdateViewRulerInfo((CHFrameAppView*)this.m_Native);
         }
 
         public unsafe void OnHScroll(int command, int pos)
         {
-            Module1.SetViewScroll((CHFrameAppView*)this.m_Native, command, pos);
-            Module1.ResetView((CHFrameAppView*)this.m_Native);
+            Module1.OnViewHScroll((CHFrameAppView*)this.m_Native, command, pos);
+            Module1.UpdateViewRulerInfo((CHFrameAppView*)this.m_Native);
         }
 
         public unsafe void ChangeMemoListView(HwpFrameCompViewCli newAppViewProxy)
         {
-            Module1.CopyViewState((CHFrameAppView*)this.m_Native, newAppViewProxy.GetNative());
+            Module1.ChangeViewMemoListView((CHFrameAppView*)this.m_Native, newAppViewProxy.GetNative());
         }
 
         public virtual unsafe CHFrameAppView* GetNative()
@@ -60,13 +60,13 @@ namespace HwpAppModule
 
         public virtual unsafe int GetContextID(int x, int y)
         {
-            return Module1.SetViewSize((CHFrameAppView*)this.m_Native, x, y);
+            return Module1.GetViewContextID((CHFrameAppView*)this.m_Native, x, y);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool OnContextMenu(IntPtr wParam, IntPtr lParam)
         {
-            return Module1.SetViewOption((CHFrameAppView*)this.m_Native, (uint)wParam.ToInt32(), lParam.ToInt32()) == 1;
+            return Module1.OnViewContextMenu((CHFrameAppView*)this.m_Native, (uint)wParam.ToInt32(), lParam.ToInt32()) == 1;
         }
 
         public virtual unsafe uint GetViewFlag()
@@ -81,12 +81,12 @@ namespace HwpAppModule
 
         public unsafe void OnResized(int width, int height)
         {
-            Module1.SetViewOrigin((CHFrameAppView*)this.m_Native, width, height);
+            Module1.OnViewResized((CHFrameAppView*)this.m_Native, width, height);
         }
 
         public unsafe void UpdateRulerInfo()
         {
-            Module1.ResetView((CHFrameAppView*)this.m_Native);
+            Module1.UpdateViewRulerInfo((CHFrameAppView*)this.m_Native);
         }
 
         [HandleProcessCorruptedStateExceptions]

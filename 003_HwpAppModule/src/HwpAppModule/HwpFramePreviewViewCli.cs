@@ -28,7 +28,7 @@ public partial class HwpFramePreviewViewCli : IDisposable {
     
     public unsafe IntPtr Create(int width, int height, HwpFrameProxy frame, IntPtr hParent) {
         IntPtr hWnd = IntPtr.Zero;
-        if (Module1.InitializePreview(m_pNativeFramePreview, width, height, (WindowHandle *) hParent.ToPointer(), (IHwpAppViewSite *) m_pFrameViewUISite, frame.GetNative()) != 0) {
+        if (Module1.CreatePreview(m_pNativeFramePreview, width, height, (WindowHandle *) hParent.ToPointer(), (IHwpAppViewSite *) m_pFrameViewUISite, frame.GetNative()) != 0) {
             hWnd = (IntPtr)(void *) Module1.GetPreviewWindow(m_pNativeFramePreview);
             Module1.SetFramePreview(frame.GetNative(), m_pNativeFramePreview);
         }
@@ -38,12 +38,12 @@ public partial class HwpFramePreviewViewCli : IDisposable {
     public unsafe void OnResized(int width, int height) {
         CHwpFramePreview * preview = m_pNativeFramePreview;
         if (preview != null) {
-            Module1.SetPreviewZoom(preview, width, height);
+            Module1.OnPreviewResized(preview, width, height);
         }
     }
     
     public unsafe bool DoPreview([MarshalAs(UnmanagedType.U1)] bool bLinkDoc) {
-        bool result = Module1.GetPreviewState(m_pNativeFramePreview, bLinkDoc ? 1 : 0) == 1;
+        bool result = Module1.DoPreview(m_pNativeFramePreview, bLinkDoc ? 1 : 0) == 1;
         return result;
     }
     
@@ -52,11 +52,11 @@ public partial class HwpFramePreviewViewCli : IDisposable {
     }
     
     public unsafe void OnVScroll(int command, int pos) {
-        Module1.SetPreviewOrigin(m_pNativeFramePreview, command, pos);
+        Module1.OnPreviewVScroll(m_pNativeFramePreview, command, pos);
     }
     
     public unsafe void OnHScroll(int command, int pos) {
-        Module1.SetPreviewSize(m_pNativeFramePreview, command, pos);
+        Module1.OnPreviewHScroll(m_pNativeFramePreview, command, pos);
     }
     
     public unsafe IntPtr GetAdditionalContextMenu() {
@@ -64,7 +64,7 @@ public partial class HwpFramePreviewViewCli : IDisposable {
     }
     
     public unsafe void SetFocus() {
-        Module1.ShowPreview(m_pNativeFramePreview);
+        Module1.SetPreviewFocus(m_pNativeFramePreview);
     }
     
     [HandleProcessCorruptedStateExceptions]
