@@ -688,11 +688,11 @@ internal unsafe partial class Module1
     // ---- UI helper ----
     private static bool InGallery(int ctrlId) { return ctrlId >= 0 && ctrlId < s_GalleryItems.Length; }
 
-    internal static int SetHelperItemIndex(CHwpUIHelper* helper, int ctrlId, int group) { return InGallery(ctrlId) ? helper->ItemCount[ctrlId] : 0; }
-    internal static int GetHelperItemIndex(CHwpUIHelper* helper, int ctrlId, int group) { return InGallery(ctrlId) ? helper->Selected[ctrlId] : -1; }
+    internal static int GetHelperItemCount(CHwpUIHelper* helper, int ctrlId, int group) { return InGallery(ctrlId) ? helper->ItemCount[ctrlId] : 0; }
+    internal static int GetHelperSelectedItemIndex(CHwpUIHelper* helper, int ctrlId, int group) { return InGallery(ctrlId) ? helper->Selected[ctrlId] : -1; }
 
     // An item's settings: 1 control id, 2 group, 3 item.
-    internal static bool ApplyHelperSet(CHwpUIHelper* helper, int ctrlId, int group, int item, IHncParameterSet* set)
+    internal static bool GetHelperItemSet(CHwpUIHelper* helper, int ctrlId, int group, int item, IHncParameterSet* set)
     {
         if (!InGallery(ctrlId) || item < 0 || item >= helper->ItemCount[ctrlId])
             return false;
@@ -703,7 +703,7 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static bool IsHelperInRange(CHwpUIHelper* helper, int ctrlId, int group, int item)
+    internal static bool ApplyHelperItem(CHwpUIHelper* helper, int ctrlId, int group, int item)
     {
         if (!InGallery(ctrlId) || item < 0 || item >= helper->ItemCount[ctrlId])
             return false;
@@ -712,7 +712,7 @@ internal unsafe partial class Module1
     }
 
     // Table insert: 1 to 256 rows, 1 to 64 columns.
-    internal static bool IsHelperPointOver(CHwpUIHelper* helper, int rows, int cols)
+    internal static bool HelperTableCreateRowCol(CHwpUIHelper* helper, int rows, int cols)
     {
         if (rows < 1 || rows > 256 || cols < 1 || cols > 64)
             return false;
@@ -721,7 +721,7 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static bool IsHelperPointInside(CHwpUIHelper* helper, int rows, int cols)
+    internal static bool SetHelperPreviewViewType(CHwpUIHelper* helper, int rows, int cols)
     {
         if (rows < 1 || cols < 1)
             return false;
@@ -730,42 +730,42 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static HMENU__* GetHelperMenu(CHwpUIHelper* helper)
+    internal static HMENU__* GetHelperOleUIAddVerbMenu(CHwpUIHelper* helper)
     {
         if (helper->Menu == 0)
             helper->Menu = (int)Allocate((uint)sizeof(HMENU__));
         return (HMENU__*)helper->Menu;
     }
 
-    internal static int GetHelperLeft(CHwpUIHelper* helper) { return helper->ItemCount[GalleryChartStyle]; }
-    internal static int GetHelperTop(CHwpUIHelper* helper) { return helper->Selected[GalleryChartStyle]; }
-    internal static int GetHelperAnchor(CHwpUIHelper* helper) { return helper->ItemCount[GalleryChartLayout]; }
-    internal static int GetHelperBinding(CHwpUIHelper* helper) { return helper->Selected[GalleryChartLayout]; }
-    internal static int GetHelperCapacity(CHwpUIHelper* helper) { return helper->Selected[GalleryShapeStyle]; }
-    internal static int GetHelperDepth(CHwpUIHelper* helper) { return helper->Selected[GalleryDash]; }
-    internal static int GetHelperRows(CHwpUIHelper* helper) { return helper->Selected[GalleryThickness]; }
-    internal static int GetHelperColumns(CHwpUIHelper* helper) { return helper->Selected[GalleryArrow]; }
-    internal static int GetHelperOffset(CHwpUIHelper* helper) { return helper->Selected[GalleryTextDash]; }
-    internal static int GetHelperStep(CHwpUIHelper* helper) { return helper->Selected[GalleryTextThickness]; }
-    internal static int GetHelperMinimum(CHwpUIHelper* helper) { return helper->Selected[GalleryHatch]; }
-    internal static int GetHelperMaximum(CHwpUIHelper* helper) { return helper->Selected[GalleryTextHatch]; }
+    internal static int GetHelperChartStyleCount(CHwpUIHelper* helper) { return helper->ItemCount[GalleryChartStyle]; }
+    internal static int GetHelperChartStyleIndex(CHwpUIHelper* helper) { return helper->Selected[GalleryChartStyle]; }
+    internal static int GetHelperChartLayoutCount(CHwpUIHelper* helper) { return helper->ItemCount[GalleryChartLayout]; }
+    internal static int GetHelperChartLayoutGroupIndex(CHwpUIHelper* helper) { return helper->Selected[GalleryChartLayout]; }
+    internal static int GetHelperShapeStyleIndex(CHwpUIHelper* helper) { return helper->Selected[GalleryShapeStyle]; }
+    internal static int GetHelperDashStyleIndex(CHwpUIHelper* helper) { return helper->Selected[GalleryDash]; }
+    internal static int GetHelperThicknessIndex(CHwpUIHelper* helper) { return helper->Selected[GalleryThickness]; }
+    internal static int GetHelperArrowInfoIndex(CHwpUIHelper* helper) { return helper->Selected[GalleryArrow]; }
+    internal static int GetHelperTextDashStyleIndex(CHwpUIHelper* helper) { return helper->Selected[GalleryTextDash]; }
+    internal static int GetHelperTextThicknessIndex(CHwpUIHelper* helper) { return helper->Selected[GalleryTextThickness]; }
+    internal static int GetHelperHatchBrushIndex(CHwpUIHelper* helper) { return helper->Selected[GalleryHatch]; }
+    internal static int GetHelperTextHatchBrushIndex(CHwpUIHelper* helper) { return helper->Selected[GalleryTextHatch]; }
 
     // The selected object: 0 none, 1 shape, 2 chart, 3 3-D chart.
-    internal static int GetHelperSelection(CHwpUIHelper* helper) { return helper->SelectedObject >= 2 ? helper->SelectedObject - 2 : -1; }
-    internal static bool IsHelperSelected(CHwpUIHelper* helper) { return helper->SelectedObject == 3; }
-    internal static bool IsHelperIndexed(CHwpUIHelper* helper, int actionID) { return helper->SelectedObject >= 2 && actionID > 0; }
-    internal static bool IsHelperActive(CHwpUIHelper* helper) { return helper->SelectedObject >= 2; }
-    internal static bool IsHelperEmpty(CHwpUIHelper* helper) { return helper->SelectedObject >= 2; }
-    internal static bool IsHelperEnabled(CHwpUIHelper* helper) { return helper->SelectedObject == 3; }
-    internal static bool IsHelperDirty(CHwpUIHelper* helper) { return helper->SelectedObject != 0; }
-    internal static bool IsHelperVisible(CHwpUIHelper* helper) { return false; }
-    internal static int GetHelperFlags(CHwpUIHelper* helper) { return helper->SelectedObject >= 2 ? 3 : 0; }
-    internal static int GetHelperCount(CHwpUIHelper* helper) { return helper->SelectedObject >= 2 ? 4 : 0; }
-    internal static int SetHelperIndex(CHwpUIHelper* helper, int group) { return group >= 0 ? helper->ItemCount[GalleryHatch] : 0; }
-    internal static int SetHelperHeight(CHwpUIHelper* helper, uint actionID) { return helper->SelectedObject != 0 ? (int)(actionID & 0xFF) : 0; }
-    internal static int SetHelperWidth(CHwpUIHelper* helper, uint actionID) { return helper->SelectedObject != 0 ? (int)(actionID & 0xFF) : 0; }
-    internal static int GetHelperIndex(CHwpUIHelper* helper) { return helper->TextDirection; }
-    internal static bool IsHelperIndexValid(CHwpUIHelper* helper, int actionId) { CHwpMainFrame* frame = (CHwpMainFrame*)helper->Frame; return actionId == (int)ActionTrackChange ? frame->TrackChange != 0 : actionId > 0 && frame->LastAction == actionId; }
+    internal static int GetHelperSelectedChartForm(CHwpUIHelper* helper) { return helper->SelectedObject >= 2 ? helper->SelectedObject - 2 : -1; }
+    internal static bool IsHelper3DChart(CHwpUIHelper* helper) { return helper->SelectedObject == 3; }
+    internal static bool IsHelperChartElementEnabled(CHwpUIHelper* helper, int actionID) { return helper->SelectedObject >= 2 && actionID > 0; }
+    internal static bool IsHelperVtChart(CHwpUIHelper* helper) { return helper->SelectedObject >= 2; }
+    internal static bool GetHelperTrendlineErrData(CHwpUIHelper* helper) { return helper->SelectedObject >= 2; }
+    internal static bool IsHelper3DChartPenEnable(CHwpUIHelper* helper) { return helper->SelectedObject == 3; }
+    internal static bool IsHelperEnableBrush(CHwpUIHelper* helper) { return helper->SelectedObject != 0; }
+    internal static bool HelperContainsInnerShadow(CHwpUIHelper* helper) { return false; }
+    internal static int GetHelperChartSeriesCount(CHwpUIHelper* helper) { return helper->SelectedObject >= 2 ? 3 : 0; }
+    internal static int GetHelperChartCategoryCount(CHwpUIHelper* helper) { return helper->SelectedObject >= 2 ? 4 : 0; }
+    internal static int GetHelperFillOverlayCount(CHwpUIHelper* helper, int group) { return group >= 0 ? helper->ItemCount[GalleryHatch] : 0; }
+    internal static int GetHelperShapeEffectUIIndex(CHwpUIHelper* helper, uint actionID) { return helper->SelectedObject != 0 ? (int)(actionID & 0xFF) : 0; }
+    internal static int GetHelperTextEffectUIIndex(CHwpUIHelper* helper, uint actionID) { return helper->SelectedObject != 0 ? (int)(actionID & 0xFF) : 0; }
+    internal static int GetHelperTextDirection(CHwpUIHelper* helper) { return helper->TextDirection; }
+    internal static bool IsHelperCheckedAction(CHwpUIHelper* helper, int actionId) { CHwpMainFrame* frame = (CHwpMainFrame*)helper->Frame; return actionId == (int)ActionTrackChange ? frame->TrackChange != 0 : actionId > 0 && frame->LastAction == actionId; }
 
     // Gradient queries read the brush set: 40964 the gradient sub-set, in it 40961 style, 40963 angle.
     private static HncParameterSet HelperSet(CHwpUIHelper* helper, int slot)
@@ -779,19 +779,19 @@ internal unsafe partial class Module1
         return brush == null ? null : brush.GetItemSet(40964);
     }
 
-    internal static int GetHelperWidth(CHwpUIHelper* helper) { HncParameterSet g = Gradient(helper, 0); return g == null ? 0 : g.GetInt(40961); }
-    internal static int GetHelperScale(CHwpUIHelper* helper) { HncParameterSet g = Gradient(helper, 2); return g == null ? 0 : g.GetInt(40961); }
-    internal static int GetHelperPosition(CHwpUIHelper* helper) { HncParameterSet g = Gradient(helper, 0); return g == null ? -1 : g.GetInt(40965); }
+    internal static int GetHelperGradientGroupType(CHwpUIHelper* helper) { HncParameterSet g = Gradient(helper, 0); return g == null ? 0 : g.GetInt(40961); }
+    internal static int GetHelperTextGradientGroupType(CHwpUIHelper* helper) { HncParameterSet g = Gradient(helper, 2); return g == null ? 0 : g.GetInt(40961); }
+    internal static int GetHelperGradientBrushCount(CHwpUIHelper* helper) { HncParameterSet g = Gradient(helper, 0); return g == null ? -1 : g.GetInt(40965); }
 
     // Linear gradients come in eight directions, 45 degrees apart.
-    internal static int SetHelperScale(CHwpUIHelper* helper, float angle)
+    internal static int GetHelperGradientLinearDirectionIndex(CHwpUIHelper* helper, float angle)
     {
         double normal = ((angle % 360.0) + 360.0) % 360.0;
         return (int)Math.Round(normal / 45.0) % 8;
     }
 
     // Face (radial) gradients: the centre quadrant of the set's gradient, 0-3, or 4 for the middle.
-    internal static int GetHelperParamCount(CHwpUIHelper* helper, CHncParameterSet* set)
+    internal static int GetHelperGradientFaceDirectionIndex(CHwpUIHelper* helper, CHncParameterSet* set)
     {
         HncParameterSet brush = HncParameterSet.FromNative((IntPtr)set);
         HncParameterSet gradient = brush == null ? null : brush.GetItemSet(40964);
@@ -803,10 +803,10 @@ internal unsafe partial class Module1
         return (x < 50 ? 0 : 1) + (y < 50 ? 0 : 2);
     }
 
-    internal static int GetHelperLevel(CHwpUIHelper* helper, bool isPen) { HncParameterSet g = Gradient(helper, isPen ? 1 : 0); return g == null ? -1 : g.GetInt(40961); }
-    internal static int GetHelperMode(CHwpUIHelper* helper, bool isPen) { HncParameterSet b = HelperSet(helper, isPen ? 3 : 2); return b == null || !b.ItemExist(40962) ? -1 : b.GetInt(40962); }
-    internal static bool IsHelperReady(CHwpUIHelper* helper) { return helper->SelectedObject >= 2 && HelperSet(helper, 0) == null; }
-    internal static bool IsHelperLocked(CHwpUIHelper* helper) { return helper->SelectedObject >= 2 && HelperSet(helper, 1) == null; }
+    internal static int GetHelperChartMarkerGradientStyle(CHwpUIHelper* helper, bool isPen) { HncParameterSet g = Gradient(helper, isPen ? 1 : 0); return g == null ? -1 : g.GetInt(40961); }
+    internal static int GetHelperTextBrushType(CHwpUIHelper* helper, bool isPen) { HncParameterSet b = HelperSet(helper, isPen ? 3 : 2); return b == null || !b.ItemExist(40962) ? -1 : b.GetInt(40962); }
+    internal static bool IsHelperChartBrushAuto(CHwpUIHelper* helper) { return helper->SelectedObject >= 2 && HelperSet(helper, 0) == null; }
+    internal static bool IsHelperChartPenAuto(CHwpUIHelper* helper) { return helper->SelectedObject >= 2 && HelperSet(helper, 1) == null; }
 
     private static void KeepSet(CHwpUIHelper* helper, int slot, HncParameterSet set)
     {
@@ -815,12 +815,12 @@ internal unsafe partial class Module1
         helper->Sets[slot] = set == null ? 0 : GCHandle.ToIntPtr(GCHandle.Alloc(set)).ToInt32();
     }
 
-    internal static void SetHelperParamFlag(CHwpUIHelper* helper, CHncParameterSet* set, bool isPen)
+    internal static void SetHelperRecentBrush(CHwpUIHelper* helper, CHncParameterSet* set, bool isPen)
     {
         KeepSet(helper, isPen ? 5 : 4, HncParameterSet.FromNative((IntPtr)set));
     }
 
-    internal static bool GetHelperParam(CHwpUIHelper* helper, CHncParameterSet* set, HwpParameterType type)
+    internal static bool SetHelperGlobalParameterSet(CHwpUIHelper* helper, CHncParameterSet* set, HwpParameterType type)
     {
         if (type < HwpParameterType.Brush || type > HwpParameterType.TextPenBrush)
             return false;
@@ -837,18 +837,18 @@ internal unsafe partial class Module1
     }
 
     // Templates: the built-in ones and the downloaded *.hwt files in the Template folder beside the engine.
-    internal static int GetHelperState(CHwpUIHelper* helper) { return helper->Templates; }
-    internal static bool IsHelperCommandOn(CHwpUIHelper* helper, int index) { return index >= helper->BuiltinTemplates && index < helper->Templates; }
+    internal static int GetHelperTemplateFilesCount(CHwpUIHelper* helper) { return helper->Templates; }
+    internal static bool IsHelperDownloadedTemplateIndex(CHwpUIHelper* helper, int index) { return index >= helper->BuiltinTemplates && index < helper->Templates; }
 
-    internal static void ResetHelper(CHwpUIHelper* helper)
+    internal static void InitializeHelperTemplateFile(CHwpUIHelper* helper)
     {
         string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template");
         helper->Templates = helper->BuiltinTemplates + (Directory.Exists(folder) ? Directory.GetFiles(folder, "*.hwt").Length : 0);
     }
 
-    internal static int SetHelperEnabled(CHwpUIHelper* helper, bool isHeader) { return isHeader ? helper->HeaderType : helper->FooterType; }
+    internal static int GetHelperHeaderFooterType(CHwpUIHelper* helper, bool isHeader) { return isHeader ? helper->HeaderType : helper->FooterType; }
 
-    internal static void SetHelperVisible(CHwpUIHelper* helper, bool isHeader, int type)
+    internal static void SetHelperHeaderFooterType(CHwpUIHelper* helper, bool isHeader, int type)
     {
         if (isHeader)
             helper->HeaderType = type;
@@ -857,5 +857,5 @@ internal unsafe partial class Module1
     }
 
     // Theme colour mapping: the dark and light pairs (0/1 and 2/3) swap, others stay.
-    internal static int GetHelperOption(CHwpUIHelper* helper, int schemeStyle) { return schemeStyle >= 0 && schemeStyle < 4 ? schemeStyle ^ 1 : schemeStyle; }
+    internal static int HelperColorMapping(CHwpUIHelper* helper, int schemeStyle) { return schemeStyle >= 0 && schemeStyle < 4 ? schemeStyle ^ 1 : schemeStyle; }
 }

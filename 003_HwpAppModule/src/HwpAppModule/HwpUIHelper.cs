@@ -24,7 +24,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.SetHelperItemIndex(helper, ctrlId, groupIndex);
+        return Module1.GetHelperItemCount(helper, ctrlId, groupIndex);
     }
     
     public unsafe int GetSelectedItemIndex(int ctrlId, int groupIndex) {
@@ -32,7 +32,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return -1;
         }
-        return Module1.GetHelperItemIndex(helper, ctrlId, groupIndex);
+        return Module1.GetHelperSelectedItemIndex(helper, ctrlId, groupIndex);
     }
     
     public unsafe bool GetItemSet(int ctrlId, int groupIndex, int itemIndex, HncParameterSetModule.HncParameterSet set) {
@@ -44,7 +44,7 @@ public partial class HwpUIHelper : IDisposable {
             return false;
         }
         IHncParameterSet * pParamSet = * (IHncParameterSet **) set.GetNative();
-        return Module1.ApplyHelperSet(helper, ctrlId, groupIndex, itemIndex, pParamSet);
+        return Module1.GetHelperItemSet(helper, ctrlId, groupIndex, itemIndex, pParamSet);
     }
     
     public unsafe bool ApplyItem(int ctrlId, int groupIndex, int itemIndex) {
@@ -52,7 +52,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperInRange(helper, ctrlId, groupIndex, itemIndex);
+        return Module1.ApplyHelperItem(helper, ctrlId, groupIndex, itemIndex);
     }
     
     public unsafe bool TableCreateRowCol(int rows, int cols) {
@@ -60,7 +60,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperPointOver(helper, rows, cols);
+        return Module1.HelperTableCreateRowCol(helper, rows, cols);
     }
     
     public unsafe bool SetPreviewViewType(int rows, int cols) {
@@ -68,7 +68,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperPointInside(helper, rows, cols);
+        return Module1.SetHelperPreviewViewType(helper, rows, cols);
     }
     
     public unsafe IntPtr GetOleUIAddVerbMenu() {
@@ -76,7 +76,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return IntPtr.Zero;
         }
-        IntPtr menu = new IntPtr((void *) Module1.GetHelperMenu(helper));
+        IntPtr menu = new IntPtr((void *) Module1.GetHelperOleUIAddVerbMenu(helper));
         return menu;
     }
     
@@ -85,7 +85,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperLeft(helper);
+        return Module1.GetHelperChartStyleCount(helper);
     }
     
     public unsafe int GetChartStyleIndex() {
@@ -93,7 +93,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperTop(helper);
+        return Module1.GetHelperChartStyleIndex(helper);
     }
     
     public unsafe int GetChartLayoutCount() {
@@ -101,7 +101,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperAnchor(helper);
+        return Module1.GetHelperChartLayoutCount(helper);
     }
     
     public unsafe int GetChartLayoutGroupIndex() {
@@ -109,7 +109,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperBinding(helper);
+        return Module1.GetHelperChartLayoutGroupIndex(helper);
     }
     
     public unsafe int GetSelectedChartForm() {
@@ -117,7 +117,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return -1;
         }
-        return Module1.GetHelperSelection(helper);
+        return Module1.GetHelperSelectedChartForm(helper);
     }
     
     public unsafe bool Is3DChart() {
@@ -125,7 +125,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperSelected(helper);
+        return Module1.IsHelper3DChart(helper);
     }
     
     public unsafe bool IsChartElementEnabled(int actionID) {
@@ -133,7 +133,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperIndexed(helper, actionID);
+        return Module1.IsHelperChartElementEnabled(helper, actionID);
     }
     
     public unsafe bool IsVtChart() {
@@ -141,7 +141,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperActive(helper);
+        return Module1.IsHelperVtChart(helper);
     }
     
     public unsafe bool GetTrendlineErrData() {
@@ -149,7 +149,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperEmpty(helper);
+        return Module1.GetHelperTrendlineErrData(helper);
     }
     
     public unsafe int GetShapeStyleIndex() {
@@ -157,7 +157,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return -1;
         }
-        return Module1.GetHelperCapacity(helper);
+        return Module1.GetHelperShapeStyleIndex(helper);
     }
     
     public unsafe int GetDashStyleIndex() {
@@ -165,7 +165,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return -1;
         }
-        return Module1.GetHelperDepth(helper);
+        return Module1.GetHelperDashStyleIndex(helper);
     }
     
     public unsafe int GetThicknessIndex() {
@@ -173,7 +173,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return -1;
         }
-        return Module1.GetHelperRows(helper);
+        return Module1.GetHelperThicknessIndex(helper);
     }
     
     public unsafe int GetArrowInfoIndex() {
@@ -181,7 +181,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return -1;
         }
-        return Module1.GetHelperColumns(helper);
+        return Module1.GetHelperArrowInfoIndex(helper);
     }
     
     public unsafe int GetFillOverlayCount(int groupIndex) {
@@ -189,7 +189,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.SetHelperIndex(helper, groupIndex);
+        return Module1.GetHelperFillOverlayCount(helper, groupIndex);
     }
     
     public unsafe int GetShapeEffectUIIndex(int actionID) {
@@ -197,7 +197,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.SetHelperHeight(helper, (uint)actionID);
+        return Module1.GetHelperShapeEffectUIIndex(helper, (uint)actionID);
     }
     
     public unsafe int GetTextEffectUIIndex(int actionID) {
@@ -205,7 +205,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.SetHelperWidth(helper, (uint)actionID);
+        return Module1.GetHelperTextEffectUIIndex(helper, (uint)actionID);
     }
     
     public unsafe int GetGradientGroupType() {
@@ -213,7 +213,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperWidth(helper);
+        return Module1.GetHelperGradientGroupType(helper);
     }
     
     public unsafe int GetTextDashStyleIndex() {
@@ -221,7 +221,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperOffset(helper);
+        return Module1.GetHelperTextDashStyleIndex(helper);
     }
     
     public unsafe int GetTextThicknessIndex() {
@@ -229,7 +229,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperStep(helper);
+        return Module1.GetHelperTextThicknessIndex(helper);
     }
     
     public unsafe int GetTextHatchBrushIndex() {
@@ -237,7 +237,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperMaximum(helper);
+        return Module1.GetHelperTextHatchBrushIndex(helper);
     }
     
     public unsafe int GetTextGradientGroupType() {
@@ -245,7 +245,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperScale(helper);
+        return Module1.GetHelperTextGradientGroupType(helper);
     }
     
     public unsafe int GetHatchBrushIndex() {
@@ -253,7 +253,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperMinimum(helper);
+        return Module1.GetHelperHatchBrushIndex(helper);
     }
     
     public unsafe int GetGradientLinearDirectionIndex(float angle) {
@@ -261,7 +261,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return -1;
         }
-        return Module1.SetHelperScale(helper, angle);
+        return Module1.GetHelperGradientLinearDirectionIndex(helper, angle);
     }
     
     public unsafe int GetGradientBrushCount() {
@@ -269,7 +269,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return -1;
         }
-        return Module1.GetHelperPosition(helper);
+        return Module1.GetHelperGradientBrushCount(helper);
     }
     
     public unsafe int GetGradientFaceDirectionIndex(HncParameterSetModule.HncParameterSet set) {
@@ -281,7 +281,7 @@ public partial class HwpUIHelper : IDisposable {
         if (pSet == null) {
             return -1;
         }
-        return Module1.GetHelperParamCount(helper, pSet);
+        return Module1.GetHelperGradientFaceDirectionIndex(helper, pSet);
     }
     
     public int GetGradientStyle([MarshalAs(UnmanagedType.U1)] bool isPen) {
@@ -327,7 +327,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return -1;
         }
-        return Module1.GetHelperLevel(helper, isPen);
+        return Module1.GetHelperChartMarkerGradientStyle(helper, isPen);
     }
     
     public int GetBrushType() {
@@ -371,7 +371,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return -1;
         }
-        return Module1.GetHelperMode(helper, isPen);
+        return Module1.GetHelperTextBrushType(helper, isPen);
     }
     
     public unsafe bool IsChartBrushAuto() {
@@ -379,7 +379,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperReady(helper);
+        return Module1.IsHelperChartBrushAuto(helper);
     }
     
     public unsafe bool IsChartPenAuto() {
@@ -387,7 +387,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperLocked(helper);
+        return Module1.IsHelperChartPenAuto(helper);
     }
     
     public unsafe void SetRecentBrush(HncParameterSetModule.HncParameterSet set, [MarshalAs(UnmanagedType.U1)] bool isPen) {
@@ -395,7 +395,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper != null) {
             CHncParameterSet * pSet = (CHncParameterSet *) set.GetNative();
             if (pSet != null) {
-                Module1.SetHelperParamFlag(helper, pSet, isPen);
+                Module1.SetHelperRecentBrush(helper, pSet, isPen);
             }
         }
     }
@@ -405,7 +405,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return -1;
         }
-        return Module1.GetHelperIndex(helper);
+        return Module1.GetHelperTextDirection(helper);
     }
     
     public unsafe bool IsCheckedAction(int actionId) {
@@ -413,7 +413,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperIndexValid(helper, actionId);
+        return Module1.IsHelperCheckedAction(helper, actionId);
     }
     
     public unsafe bool SetGlobalParameterSet(HncParameterSetModule.HncParameterSet set, ParameterType type) {
@@ -425,7 +425,7 @@ public partial class HwpUIHelper : IDisposable {
         if (pSet == null) {
             return false;
         }
-        return Module1.GetHelperParam(helper, pSet, (HwpParameterType) type);
+        return Module1.SetHelperGlobalParameterSet(helper, pSet, (HwpParameterType) type);
     }
     
     public unsafe bool IsEnableBrush() {
@@ -433,7 +433,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperDirty(helper);
+        return Module1.IsHelperEnableBrush(helper);
     }
     
     public unsafe int GetChartSeriesCount() {
@@ -441,7 +441,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperFlags(helper);
+        return Module1.GetHelperChartSeriesCount(helper);
     }
     
     public unsafe int GetChartCategoryCount() {
@@ -449,7 +449,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperCount(helper);
+        return Module1.GetHelperChartCategoryCount(helper);
     }
     
     public unsafe int GetTemplateFilesCount() {
@@ -457,7 +457,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.GetHelperState(helper);
+        return Module1.GetHelperTemplateFilesCount(helper);
     }
     
     public unsafe bool IsDownloadedTemplateIndex(int index) {
@@ -465,13 +465,13 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperCommandOn(helper, index);
+        return Module1.IsHelperDownloadedTemplateIndex(helper, index);
     }
     
     public unsafe void InitializeTemplateFile() {
         CHwpUIHelper * helper = Module1.GetFrameUIHelper(m_Frame.GetNative());
         if (helper != null) {
-            Module1.ResetHelper(helper);
+            Module1.InitializeHelperTemplateFile(helper);
         }
     }
     
@@ -480,13 +480,13 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return 0;
         }
-        return Module1.SetHelperEnabled(helper, isHeader);
+        return Module1.GetHelperHeaderFooterType(helper, isHeader);
     }
     
     public unsafe void SetHeaderFooterType([MarshalAs(UnmanagedType.U1)] bool isHeader, int type) {
         CHwpUIHelper * helper = Module1.GetFrameUIHelper(m_Frame.GetNative());
         if (helper != null) {
-            Module1.SetHelperVisible(helper, isHeader, type);
+            Module1.SetHelperHeaderFooterType(helper, isHeader, type);
         }
     }
     
@@ -495,7 +495,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperVisible(helper);
+        return Module1.HelperContainsInnerShadow(helper);
     }
     
     public unsafe int ColorMapping(int schemeStyle) {
@@ -503,7 +503,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return schemeStyle;
         }
-        return Module1.GetHelperOption(helper, schemeStyle);
+        return Module1.HelperColorMapping(helper, schemeStyle);
     }
     
     public unsafe bool Is3DChartPenEnable() {
@@ -511,7 +511,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return false;
         }
-        return Module1.IsHelperEnabled(helper);
+        return Module1.IsHelper3DChartPenEnable(helper);
     }
     
     private unsafe CHwpUIHelper * GetNative() {
