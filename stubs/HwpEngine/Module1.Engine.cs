@@ -557,7 +557,7 @@ internal unsafe partial class Module1
         CHwpMainFrame* frame = (CHwpMainFrame*)mgr->Frame;
         if (frame != null && frame->CompMgr == (int)mgr)
             frame->CompMgr = 0;
-        aol(mgr);
+        DeleteCompMgrSrcTempFile(mgr);
         delete(mgr->OrgTitle);
         delete(mgr->SrcFileName);
         delete(mgr->TgtFileName);
@@ -590,9 +590,9 @@ internal unsafe partial class Module1
         SetSplitMode(site, splitView);
     }
 
-    internal static ushort* aok(CHwpFrameCompMgr* mgr) { return (ushort*)mgr->SrcTempFile; }
+    internal static ushort* GetCompMgrSrcTempFile(CHwpFrameCompMgr* mgr) { return (ushort*)mgr->SrcTempFile; }
 
-    internal static void aol(CHwpFrameCompMgr* mgr)
+    internal static void DeleteCompMgrSrcTempFile(CHwpFrameCompMgr* mgr)
     {
         string temp = ReadString(mgr->SrcTempFile);
         if (temp != null && File.Exists(temp))
@@ -601,9 +601,9 @@ internal unsafe partial class Module1
         mgr->SrcTempFile = 0;
     }
 
-    internal static ushort* GetCompMgrPath(CHwpFrameCompMgr* mgr) { return (ushort*)EmptyIfNull(ref mgr->OrgTitle); }
-    internal static ushort* GetCompMgrTitle(CHwpFrameCompMgr* mgr) { return (ushort*)EmptyIfNull(ref mgr->SrcFileName); }
-    internal static ushort* GetCompMgrName(CHwpFrameCompMgr* mgr) { return (ushort*)EmptyIfNull(ref mgr->TgtFileName); }
+    internal static ushort* GetCompMgrOrgTitle(CHwpFrameCompMgr* mgr) { return (ushort*)EmptyIfNull(ref mgr->OrgTitle); }
+    internal static ushort* GetCompMgrSrcFileName(CHwpFrameCompMgr* mgr) { return (ushort*)EmptyIfNull(ref mgr->SrcFileName); }
+    internal static ushort* GetCompMgrTgtFileName(CHwpFrameCompMgr* mgr) { return (ushort*)EmptyIfNull(ref mgr->TgtFileName); }
 
     private static int EmptyIfNull(ref int text)
     {

@@ -19,26 +19,26 @@ namespace HwpAppModule
 
         public unsafe void DeleteTempFile()
         {
-            ushort* hwpSrcFileName = Module1.aok(this.m_pCompMgrImpl);
+            ushort* hwpSrcFileName = Module1.GetCompMgrSrcTempFile(this.m_pCompMgrImpl);
             if ((hwpSrcFileName != null) && (hwpSrcFileName[0] != 0))
             {
-                Module1.aol(this.m_pCompMgrImpl);
+                Module1.DeleteCompMgrSrcTempFile(this.m_pCompMgrImpl);
             }
         }
 
         public unsafe string GetOrgTitle()
         {
-            return new string((char*)Module1.GetCompMgrPath(this.m_pCompMgrImpl));
+            return new string((char*)Module1.GetCompMgrOrgTitle(this.m_pCompMgrImpl));
         }
 
         public unsafe string GetSrcFileName()
         {
-            return new string((char*)Module1.GetCompMgrTitle(this.m_pCompMgrImpl));
+            return new string((char*)Module1.GetCompMgrSrcFileName(this.m_pCompMgrImpl));
         }
 
         public unsafe string GetTgtFileName()
         {
-            return new string((char*)Module1.GetCompMgrName(this.m_pCompMgrImpl));
+            return new string((char*)Module1.GetCompMgrTgtFileName(this.m_pCompMgrImpl));
         }
 
         [HandleProcessCorruptedStateExceptions]

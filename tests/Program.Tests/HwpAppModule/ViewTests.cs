@@ -76,11 +76,11 @@ namespace Program.Tests.HwpAppModule
                 Assert.Equal(new[] { "title " + Path.GetFileName(src) + " 0", "view style True", "split mode 1" }, site.Calls);
 
                 CHwpFrameCompMgr* native = (CHwpFrameCompMgr*)frame.GetNative()->CompMgr;
-                string temp = new string((char*)Module1.aok(native));
+                string temp = new string((char*)Module1.GetCompMgrSrcTempFile(native));
                 Assert.True(File.Exists(temp));
                 mgr.DeleteTempFile();
                 Assert.False(File.Exists(temp));
-                Assert.True(Module1.aok(native) == null);
+                Assert.True(Module1.GetCompMgrSrcTempFile(native) == null);
 
                 leftView.SetRuler(vert, vert);
                 leftView.OnResized(500, 400);
