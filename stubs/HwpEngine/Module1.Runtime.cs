@@ -171,11 +171,6 @@ internal unsafe partial class Module1
         ((char*)s)[newSize] = '\0';
     }
 
-    internal static void apk(std.NativeVectorBuffer* self, bool built, uint newSize)
-    {
-        TidyVectorString(self, built, newSize);
-    }
-
     private static char* WideStringChars(std.NativeVectorBuffer* self)
     {
         return *(uint*)((byte*)self + 20) >= 8u ? *(char**)self : (char*)self;
@@ -198,7 +193,7 @@ internal unsafe partial class Module1
     }
 
     // assign(right, position, count)
-    internal static std.NativeVectorBuffer* api(std.NativeVectorBuffer* self, std.NativeVectorBuffer* right, uint position, uint count)
+    internal static std.NativeVectorBuffer* AssignVectorSubstring(std.NativeVectorBuffer* self, std.NativeVectorBuffer* right, uint position, uint count)
     {
         uint size = *(uint*)((byte*)right + 16);
         if (position > size)

@@ -12,14 +12,14 @@ namespace std
         {
             *(int*)((byte*)destination + 16) = 0;
             *(int*)((byte*)destination + 20) = 0;
-            Module1.apk(destination, false, 0);
-            Module1.api(destination, source, 0, uint.MaxValue);
+            Module1.TidyVectorString(destination, false, 0);
+            Module1.AssignVectorSubstring(destination, source, 0, uint.MaxValue);
         }
 
         [SpecialName]
         public unsafe static void DestroyValue(NativeVectorBuffer* value)
         {
-            Module1.apk(value, true, 0);
+            Module1.TidyVectorString(value, true, 0);
         }
     }
 }
