@@ -40,13 +40,13 @@ namespace HwpAppModule
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool LoadBatangDoc()
         {
-            bool flag;
-            flag = Module1.LoadDocBatang(this.m_Native) == 1;
+            bool loaded;
+            loaded = Module1.LoadDocBatang(this.m_Native) == 1;
             if (GetHwpDocument().GetBookmarkManager() != null)
             {
                 GetHwpDocument().GetBookmarkManager().UpdateData();
             }
-            return flag;
+            return loaded;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -128,14 +128,14 @@ namespace HwpAppModule
         {
             bool constructed = false;
             CHFrameAppDoc* native;
-            CHFrameAppDoc* frameAppDocPtr2;
+            CHFrameAppDoc* allocated;
 
-            frameAppDocPtr2 = (CHFrameAppDoc*)Module1.Allocate(0x91C);
+            allocated = (CHFrameAppDoc*)Module1.Allocate(0x91C);
             try
             {
-                if (frameAppDocPtr2 != null)
+                if (allocated != null)
                 {
-                    native = Module1.CreateAppDoc(frameAppDocPtr2);
+                    native = Module1.CreateAppDoc(allocated);
                     constructed = true;
                 }
                 else
@@ -148,7 +148,7 @@ namespace HwpAppModule
             {
                 if (!constructed)
                 {
-                    Module1.delete(frameAppDocPtr2);
+                    Module1.delete(allocated);
                 }
             }
             this.m_Native = native;

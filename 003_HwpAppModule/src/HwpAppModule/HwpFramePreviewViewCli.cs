@@ -43,8 +43,7 @@ public partial class HwpFramePreviewViewCli : IDisposable {
     }
     
     public unsafe bool DoPreview([MarshalAs(UnmanagedType.U1)] bool bLinkDoc) {
-        bool result = Module1.DoPreview(m_pNativeFramePreview, bLinkDoc ? 1 : 0) == 1;
-        return result;
+        return Module1.DoPreview(m_pNativeFramePreview, bLinkDoc ? 1 : 0) == 1;
     }
     
     public unsafe void EndPreview() {

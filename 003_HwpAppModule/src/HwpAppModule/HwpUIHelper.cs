@@ -76,8 +76,7 @@ public partial class HwpUIHelper : IDisposable {
         if (helper == null) {
             return IntPtr.Zero;
         }
-        IntPtr menu = new IntPtr((void *) Module1.GetHelperOleUIAddVerbMenu(helper));
-        return menu;
+        return new IntPtr((void *) Module1.GetHelperOleUIAddVerbMenu(helper));
     }
     
     public unsafe int GetChartStyleCount() {
@@ -299,8 +298,7 @@ public partial class HwpUIHelper : IDisposable {
         if (!subSet.ItemExist(40961)) {
             return -1;
         }
-        int result = subSet.GetInt(40961);
-        return result;
+        return subSet.GetInt(40961);
     }
     
     public int GetTextGradientStyle([MarshalAs(UnmanagedType.U1)] bool isPen) {
@@ -318,8 +316,7 @@ public partial class HwpUIHelper : IDisposable {
         if (!subSet.ItemExist(40961)) {
             return -1;
         }
-        int result = subSet.GetInt(40961);
-        return result;
+        return subSet.GetInt(40961);
     }
     
     public unsafe int GetChartMarkerGradientStyle([MarshalAs(UnmanagedType.U1)] bool isPen) {
