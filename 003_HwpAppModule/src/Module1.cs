@@ -12,9 +12,9 @@ internal partial class Module1
     [SpecialName]
     internal static unsafe FrameManagerRef* CopyGcHandle(FrameManagerRef* self, FrameManagerRef* source)
     {
-        IntPtr target = new IntPtr(*(int*) source);
-        IntPtr intPtr = (IntPtr) GCHandle.Alloc(((GCHandle) target).Target);
-        *(int*) self = intPtr.ToInt32();
+        IntPtr sourceHandle = new IntPtr(*(int*) source);
+        IntPtr copy = (IntPtr) GCHandle.Alloc(((GCHandle) sourceHandle).Target);
+        *(int*) self = copy.ToInt32();
         return self;
     }
 
@@ -128,8 +128,7 @@ internal partial class Module1
         int value)
     {
         int owner = *(int*) ((IntPtr) self + 4);
-        int bOn = value == 1 ? 1 : 0;
-        ((Hnc.Controls.Views.View) GetColorPicker((NativeSlotHandle*) (owner + 36))).IsEnabled = (bOn != 0);
+        ((Hnc.Controls.Views.View) GetColorPicker((NativeSlotHandle*) (owner + 36))).IsEnabled = value == 1;
     }
 
     internal static unsafe void EmbdPickerSetFlag(
@@ -239,8 +238,7 @@ internal partial class Module1
     internal static unsafe void PickerSetEnabled(CHwpFrameColorPicker.XFrameColorPicker* self, int value)
     {
         int owner = *(int*) ((IntPtr) self + 4);
-        int bOn = value == 1 ? 1 : 0;
-        ((Hnc.Controls.Widgets.Button) GetColorButton((NativeTokenHandle*) (owner + 36))).IsEnabled = (bOn != 0);
+        ((Hnc.Controls.Widgets.Button) GetColorButton((NativeTokenHandle*) (owner + 36))).IsEnabled = value == 1;
     }
 
     internal static unsafe void PickerSetFlag(CHwpFrameColorPicker.XFrameColorPicker* self, int value)
@@ -420,8 +418,7 @@ internal partial class Module1
         int value)
     {
         int owner = *(int*) ((IntPtr) self + 4);
-        int bOn = value == 1 ? 1 : 0;
-        ((Hnc.Controls.Views.View) GetSlider((NativeCookieHandle*) (owner + 36))).IsEnabled = (bOn != 0);
+        ((Hnc.Controls.Views.View) GetSlider((NativeCookieHandle*) (owner + 36))).IsEnabled = value == 1;
     }
 
     internal static unsafe int SliderGetEnabled(CHwpFrameEmbdColorPickerSlider.XFrameEmbdColorPickerSlider* self) =>
@@ -457,16 +454,15 @@ internal partial class Module1
 
     internal static unsafe int EmbdPickerReadEnabled(CHwpFrameEmbdColorPicker* self)
     {
-        bool expected = true;
-        return ((Hnc.Controls.Views.View) GetColorPicker((NativeSlotHandle*) ((IntPtr) self + 36))).IsEnabled == expected ? 1 : 0;
+        return ((Hnc.Controls.Views.View) GetColorPicker((NativeSlotHandle*) ((IntPtr) self + 36))).IsEnabled ? 1 : 0;
     }
 
     internal static unsafe void EmbdPickerApplyColor(CHwpFrameEmbdColorPicker* self, CHncColor* color)
     {
-        uint num = GetColorValue(color);
+        uint colorValue = GetColorValue(color);
         SetColor((CHncColor*) ((IntPtr) self + 44), GetColorPtr(color));
-        if (num != 3238002687U && num != (uint)uint.MaxValue)
-            GetColorPicker((NativeSlotHandle*) ((IntPtr) self + 36)).CurrentColor = new Hnc.Controls.Widgets.ColorInfo(System.Windows.Media.Color.FromArgb(byte.MaxValue, (byte) num, (byte) ((uint) (ushort) num >> 8), (byte) (num >> 16)),
+        if (colorValue != 3238002687U && colorValue != uint.MaxValue)
+            GetColorPicker((NativeSlotHandle*) ((IntPtr) self + 36)).CurrentColor = new Hnc.Controls.Widgets.ColorInfo(System.Windows.Media.Color.FromArgb(byte.MaxValue, (byte) colorValue, (byte) ((uint) (ushort) colorValue >> 8), (byte) (colorValue >> 16)),
                 (Hnc.Controls.Widgets.ColorScheme)null, (Hnc.Controls.Widgets.ColorEffect)null,
                 (string)null);
         else
@@ -476,7 +472,7 @@ internal partial class Module1
     internal static unsafe void EmbdPickerApplyColor(CHwpFrameEmbdColorPicker* self, uint color)
     {
         SetColor((CHncColor*) ((IntPtr) self + 44), color);
-        if (color != 3238002687U && color != (uint) uint.MaxValue)
+        if (color != 3238002687U && color != uint.MaxValue)
             GetColorPicker((NativeSlotHandle*) ((IntPtr) self + 36)).CurrentColor = new Hnc.Controls.Widgets.ColorInfo(System.Windows.Media.Color.FromArgb(byte.MaxValue, (byte) color, (byte) ((uint) (ushort) color >> 8), (byte) (color >> 16)),
                 (Hnc.Controls.Widgets.ColorScheme)null, (Hnc.Controls.Widgets.ColorEffect)null, (string)null);
         else
@@ -485,16 +481,15 @@ internal partial class Module1
 
     internal static unsafe int PickerReadEnabled(CHwpFrameColorPicker* self)
     {
-        bool expected = true;
-        return ((Hnc.Controls.Widgets.Button) GetColorButton((NativeTokenHandle*) ((IntPtr) self + 36))).IsEnabled == expected ? 1 : 0;
+        return ((Hnc.Controls.Widgets.Button) GetColorButton((NativeTokenHandle*) ((IntPtr) self + 36))).IsEnabled ? 1 : 0;
     }
 
     internal static unsafe void PickerApplyColor(CHwpFrameColorPicker* self, CHncColor* color)
     {
-        uint num = GetColorValue(color);
+        uint colorValue = GetColorValue(color);
         SetColor((CHncColor*) ((IntPtr) self + 44), GetColorPtr(color));
-        if (num != 3238002687U && num != (uint)uint.MaxValue)
-            GetColorButton((NativeTokenHandle*) ((IntPtr) self + 36)).ColorInfo = new Hnc.Controls.Widgets.ColorInfo(System.Windows.Media.Color.FromArgb(byte.MaxValue, (byte) num, (byte) ((uint) (ushort) num >> 8), (byte) (num >> 16)), (Hnc.Controls.Widgets.ColorScheme) null,
+        if (colorValue != 3238002687U && colorValue != uint.MaxValue)
+            GetColorButton((NativeTokenHandle*) ((IntPtr) self + 36)).ColorInfo = new Hnc.Controls.Widgets.ColorInfo(System.Windows.Media.Color.FromArgb(byte.MaxValue, (byte) colorValue, (byte) ((uint) (ushort) colorValue >> 8), (byte) (colorValue >> 16)), (Hnc.Controls.Widgets.ColorScheme) null,
                 (Hnc.Controls.Widgets.ColorEffect) null, (string) null);
         else
             GetColorButton((NativeTokenHandle*) ((IntPtr) self + 36)).ColorInfo = (Hnc.Controls.Widgets.ColorInfo) null;
@@ -503,7 +498,7 @@ internal partial class Module1
     internal static unsafe void PickerApplyColor(CHwpFrameColorPicker* self, uint color)
     {
         SetColor((CHncColor*) ((IntPtr) self + 44), color);
-        if (color != 3238002687U && color != (uint) uint.MaxValue)
+        if (color != 3238002687U && color != uint.MaxValue)
             GetColorButton((NativeTokenHandle*) ((IntPtr) self + 36)).ColorInfo = new Hnc.Controls.Widgets.ColorInfo(System.Windows.Media.Color.FromArgb(byte.MaxValue, (byte) color, (byte) ((uint) (ushort) color >> 8), (byte) (color >> 16)), (Hnc.Controls.Widgets.ColorScheme) null,
                 (Hnc.Controls.Widgets.ColorEffect) null, (string) null);
         else
@@ -512,14 +507,12 @@ internal partial class Module1
 
     internal static unsafe int SliderReadEnabled(CHwpFrameEmbdColorPickerSlider* self)
     {
-        bool expected = true;
-        return ((Hnc.Controls.Views.View) GetSlider((NativeCookieHandle*) ((IntPtr) self + 36))).IsEnabled == expected ? 1 : 0;
+        return ((Hnc.Controls.Views.View) GetSlider((NativeCookieHandle*) ((IntPtr) self + 36))).IsEnabled ? 1 : 0;
     }
 
     internal static unsafe int SliderCheckEnabled(CHwpFrameEmbdColorPickerSlider* self)
     {
-        bool expected = true;
-        return ((Hnc.Controls.Views.View) GetSlider((NativeCookieHandle*) ((IntPtr) self + 36))).IsEnabled == expected ? 1 : 0;
+        return ((Hnc.Controls.Views.View) GetSlider((NativeCookieHandle*) ((IntPtr) self + 36))).IsEnabled ? 1 : 0;
     }
 
     internal static unsafe void ReleaseHandleStorage(
@@ -531,9 +524,9 @@ internal partial class Module1
     [SpecialName]
     internal static unsafe NativeSlotHandle* CopyColorPickerHandle(NativeSlotHandle* self, NativeSlotHandle* source)
     {
-        IntPtr target = new IntPtr(*(int*) source);
-        IntPtr intPtr = (IntPtr) GCHandle.Alloc(((GCHandle) target).Target);
-        *(int*) self = intPtr.ToInt32();
+        IntPtr sourceHandle = new IntPtr(*(int*) source);
+        IntPtr copy = (IntPtr) GCHandle.Alloc(((GCHandle) sourceHandle).Target);
+        *(int*) self = copy.ToInt32();
         return self;
     }
 
@@ -556,9 +549,9 @@ internal partial class Module1
     [SpecialName]
     internal static unsafe NativeTokenHandle* CopyColorButtonHandle(NativeTokenHandle* self, NativeTokenHandle* source)
     {
-        IntPtr target = new IntPtr(*(int*) source);
-        IntPtr intPtr = (IntPtr) GCHandle.Alloc(((GCHandle) target).Target);
-        *(int*) self = intPtr.ToInt32();
+        IntPtr sourceHandle = new IntPtr(*(int*) source);
+        IntPtr copy = (IntPtr) GCHandle.Alloc(((GCHandle) sourceHandle).Target);
+        *(int*) self = copy.ToInt32();
         return self;
     }
 
@@ -581,9 +574,9 @@ internal partial class Module1
     [SpecialName]
     internal static unsafe NativeCookieHandle* CopySliderHandle(NativeCookieHandle* self, NativeCookieHandle* source)
     {
-        IntPtr target = new IntPtr(*(int*) source);
-        IntPtr intPtr = (IntPtr) GCHandle.Alloc(((GCHandle) target).Target);
-        *(int*) self = intPtr.ToInt32();
+        IntPtr sourceHandle = new IntPtr(*(int*) source);
+        IntPtr copy = (IntPtr) GCHandle.Alloc(((GCHandle) sourceHandle).Target);
+        *(int*) self = copy.ToInt32();
         return self;
     }
 
@@ -677,9 +670,9 @@ internal partial class Module1
 
     internal static unsafe int ComboBoxRemoveItemAt(CHwpFrameComboBox* self, uint nIndex)
     {
-        CHwpFrameComboBox* hwpFrameComboBoxPtr = (CHwpFrameComboBox*) ((IntPtr) self + 36);
-        GetComboWidget((NativeTextHandle*) hwpFrameComboBoxPtr).RemoveItemAt((int) nIndex);
-        return GetComboWidget((NativeTextHandle*) hwpFrameComboBoxPtr).ItemsCount;
+        NativeTextHandle* combo = (NativeTextHandle*) ((IntPtr) self + 36);
+        GetComboWidget(combo).RemoveItemAt((int) nIndex);
+        return GetComboWidget(combo).ItemsCount;
     }
 
     internal static unsafe int ComboBoxFindItem(
@@ -687,10 +680,10 @@ internal partial class Module1
         int nStartAfter,
         ushort* lpszString)
     {
-        CHwpFrameComboBox* hwpFrameComboBoxPtr = (CHwpFrameComboBox*) ((IntPtr) self + 36);
-        int itemIndex = GetComboWidget((NativeTextHandle*) hwpFrameComboBoxPtr).GetItemIndex(MarshalUtil.ToNetString(lpszString));
+        NativeTextHandle* combo = (NativeTextHandle*) ((IntPtr) self + 36);
+        int itemIndex = GetComboWidget(combo).GetItemIndex(MarshalUtil.ToNetString(lpszString));
         if (itemIndex >= 0)
-            GetComboWidget((NativeTextHandle*) hwpFrameComboBoxPtr).SelectedIndex = itemIndex;
+            GetComboWidget(combo).SelectedIndex = itemIndex;
         return itemIndex;
     }
 
@@ -698,20 +691,17 @@ internal partial class Module1
 
     internal static unsafe int ComboBoxIsDropDownOpen(CHwpFrameComboBox* self)
     {
-        bool expected = true;
-        return GetComboWidget((NativeTextHandle*) ((IntPtr) self + 36)).IsDropDownOpen == expected ? 1 : 0;
+        return GetComboWidget((NativeTextHandle*) ((IntPtr) self + 36)).IsDropDownOpen ? 1 : 0;
     }
 
     internal static unsafe void ComboBoxSetEnabled(CHwpFrameComboBox* self, int bOn)
     {
-        int enabled = bOn == 1 ? 1 : 0;
-        ((Hnc.Controls.Views.View) GetComboWidget((NativeTextHandle*) ((IntPtr) self + 36))).IsEnabled = (enabled != 0);
+        ((Hnc.Controls.Views.View) GetComboWidget((NativeTextHandle*) ((IntPtr) self + 36))).IsEnabled = bOn == 1;
     }
 
     internal static unsafe int ComboBoxGetEnabled(CHwpFrameComboBox* self)
     {
-        bool expected = true;
-        return ((Hnc.Controls.Views.View) GetComboWidget((NativeTextHandle*) ((IntPtr) self + 36))).IsEnabled == expected ? 1 : 0;
+        return ((Hnc.Controls.Views.View) GetComboWidget((NativeTextHandle*) ((IntPtr) self + 36))).IsEnabled ? 1 : 0;
     }
 
     internal static unsafe int FontComboGetCount(CHwpFrameFontComboBox* self) =>
@@ -755,8 +745,7 @@ internal partial class Module1
 
     internal static unsafe int FontComboIsDropDownOpen(CHwpFrameFontComboBox* self)
     {
-        bool expected = true;
-        return GetFontNameCombo((NativeBufferHandle*) ((IntPtr) self + 48)).IsDropDownOpen == expected ? 1 : 0;
+        return GetFontNameCombo((NativeBufferHandle*) ((IntPtr) self + 48)).IsDropDownOpen ? 1 : 0;
     }
 
     internal static unsafe uint FontComboGetLangFontType(CHwpFrameFontComboBox* self, int nIndex)
@@ -769,14 +758,12 @@ internal partial class Module1
 
     internal static unsafe void FontComboSetEnabled(CHwpFrameFontComboBox* self, int bOn)
     {
-        int enabled = bOn == 1 ? 1 : 0;
-        ((Hnc.Controls.Views.View) GetFontNameCombo((NativeBufferHandle*) ((IntPtr) self + 48))).IsEnabled = (enabled != 0);
+        ((Hnc.Controls.Views.View) GetFontNameCombo((NativeBufferHandle*) ((IntPtr) self + 48))).IsEnabled = bOn == 1;
     }
 
     internal static unsafe int FontComboGetEnabled(CHwpFrameFontComboBox* self)
     {
-        bool expected = true;
-        return ((Hnc.Controls.Views.View) GetFontNameCombo((NativeBufferHandle*) ((IntPtr) self + 48))).IsEnabled == expected ? 1 : 0;
+        return ((Hnc.Controls.Views.View) GetFontNameCombo((NativeBufferHandle*) ((IntPtr) self + 48))).IsEnabled ? 1 : 0;
     }
 
     [DebuggerStepThrough]
@@ -791,9 +778,9 @@ internal partial class Module1
     [SpecialName]
     internal static unsafe NativeTextHandle* CopyComboHandle(NativeTextHandle* self, NativeTextHandle* source)
     {
-        IntPtr target = new IntPtr(*(int*) source);
-        IntPtr intPtr = (IntPtr) GCHandle.Alloc(((GCHandle) target).Target);
-        *(int*) self = intPtr.ToInt32();
+        IntPtr sourceHandle = new IntPtr(*(int*) source);
+        IntPtr copy = (IntPtr) GCHandle.Alloc(((GCHandle) sourceHandle).Target);
+        *(int*) self = copy.ToInt32();
         return self;
     }
 
@@ -823,9 +810,9 @@ internal partial class Module1
     [SpecialName]
     internal static unsafe NativeBufferHandle* CopyFontComboHandle(NativeBufferHandle* self, NativeBufferHandle* source)
     {
-        IntPtr target = new IntPtr(*(int*) source);
-        IntPtr intPtr = (IntPtr) GCHandle.Alloc(((GCHandle) target).Target);
-        *(int*) self = intPtr.ToInt32();
+        IntPtr sourceHandle = new IntPtr(*(int*) source);
+        IntPtr copy = (IntPtr) GCHandle.Alloc(((GCHandle) sourceHandle).Target);
+        *(int*) self = copy.ToInt32();
         return self;
     }
 }
