@@ -71,12 +71,12 @@ internal unsafe partial class Module1
     }
 
     // CHwpFrameComboSpin::XFrameComboSpin forwards to the owning combo spin.
-    internal static uint GetComboFlags(CHwpFrameComboSpin.XFrameComboSpin* i)
+    internal static uint AddRefComboSpin(CHwpFrameComboSpin.XFrameComboSpin* i)
     {
         return ReleaseComRef(*(CHncComObject**)((byte*)i + 4));
     }
 
-    internal static uint GetComboState(CHwpFrameComboSpin.XFrameComboSpin* i)
+    internal static uint ReleaseComboSpin(CHwpFrameComboSpin.XFrameComboSpin* i)
     {
         return GetComRefCount(*(CHncComObject**)((byte*)i + 4));
     }
@@ -802,7 +802,7 @@ internal unsafe partial class Module1
 
     internal static void SetUIObjectText(CHwpFrameUIObject* i, ushort* szText)
     {
-        CompareString((CHncStringW*)((byte*)i + 12), szText);
+        AssignString((CHncStringW*)((byte*)i + 12), szText);
     }
 
     internal static IUnknown* GetUIObjectContext(CHwpFrameUIObject* i)

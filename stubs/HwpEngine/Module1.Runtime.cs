@@ -203,7 +203,7 @@ internal unsafe partial class Module1
     }
 
     // CHncStringW: assignment from a zero-terminated string, and release.
-    internal static void CompareString(CHncStringW* self, ushort* text)
+    internal static void AssignString(CHncStringW* self, ushort* text)
     {
         int old = self->Text;
         self->Text = NewString(text == null ? null : new string((char*)text));
